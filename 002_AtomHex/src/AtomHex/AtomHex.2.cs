@@ -1,0 +1,825 @@
+using System;
+using System.IO;
+using System.Collections.Generic;
+using System.Linq;
+
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+using GarveNo;
+using Microsoft.Xna.Framework.Audio;
+
+namespace AtomHex {
+	public partial class Atomhex : Game
+	{
+		public partial class score {
+			public int x;
+			public int y;
+			public string s;
+			public int life;
+			public float w;
+			
+			static long mlOldbestscore;
+			static int tim;
+			static string msSc;
+			static string msRank;
+			static int miHs;
+			static string msPlaytime;
+			static int miGmt;
+			static string msSettings;
+			static string msClockt;
+			static string msStr1;
+			static string msStr2;
+			static string msStr3;
+			static int miLstr1;
+			static int miLstr2;
+			static int miLstr3;
+			static string msAchs;
+			static string msAchstot;
+			static int miLachstot;
+			static int miAw;
+			static int miLachs;
+			static float mfPnamew;
+			static string msPersonalbest;
+			static int miPersonalbestw;
+		
+			static int miCnt;
+			
+			public static void Create(string s, float x, float y) {
+				Create(s, x, y, 0);
+			}
+			public static void Create(string s, float x, float y, int l) {
+				score ns = new score();
+				ns.w = s.Length/2;
+				ns.x = (int)x;
+				ns.y = (int)y;
+				ns.s = s;
+				ns.life = 40+l*20;
+				score_list.AddLast(ns);
+			}
+			public static void UpdatePoints() {
+				LinkedListNode<score> zn;
+				for (LinkedListNode<score> z = score_list.First; z != null; z = zn) {
+					zn = z.Next;
+					z.Value.life--;
+					if (z.Value.life <= 0) {
+						score_list.Remove(z);
+					}
+				}
+			}
+			public static void DrawPoints() {
+				Graphics.SetBlend(Graphics.BlendModes.DSTCOL_ZERO);
+				Graphics.SetScale(1f, 1f);
+				Graphics.SetAlpha(1f);
+				foreach(score o in score_list) {
+					float ss = 1 + o.life / 24.0f;
+					float tw = o.w * ss;
+					Graphics.SetAlpha((ss / 4) + 0.00f);
+					Graphics.SetColor((byte)gcol, (byte)bcol, (byte)rcol);
+					DrawString(ref o.s, o.x - gxoff - tw, o.y - gyoff - 25.0f + ss * 16, ss);
+				}
+				Graphics.SetAlpha(1f);
+			}
+			public static void ResetScore() {
+				lowesthiscore = scores_long[3,startingdifficulty];
+				hiscore = scores_long[0,startingdifficulty];
+				pscore = 0;
+				scoredirtyflag = 1;
+				scorestring = "0";
+				hiscoredirtyflag = 1;
+				hiscorestring = "0";
+			}
+			public static void IncScore(float x, float y, int amt) {
+				IncScore(x, y, amt, true);
+			}
+		}
+		
+		public class multiplier {
+			public int val;
+			public int life;
+			public int rate;
+			public static int totalval;
+			public static void Create(int v, int l) {
+				multiplier nm = new multiplier();
+				nm.val = v;
+				nm.life = l+40+5;
+				nm.rate = l;
+				multiplier_list.AddLast(nm);
+			}
+			public static void UpdateMultipliers() {
+				int i = 1;
+				LinkedListNode<multiplier> zn;
+				for (LinkedListNode<multiplier> z = multiplier_list.First; z != null; z = zn) {
+					zn = z.Next;
+					multiplier m = z.Value;
+					m.life--;
+					if (m.life < 0) {
+						m.val--;
+						if (m.val <= 1) {
+							multiplier_list.Remove(m);
+						} else {
+							m.life = m.rate;
+							if (i < 10000)
+								i *= m.val;
+						}
+					} else {
+						if (i < 10000)
+							i *= m.val;
+					}
+				}
+				if (i > 10000)
+					i = 10000;
+				totalval = i;
+				if (i > 10) {
+					ach_type.Achieve(ACH_10X);
+					if (i > 100) {
+						ach_type.Achieve(ACH_100X);
+						if (i > 200) {
+							ach_type.Achieve(ACH_200X);
+							if (i > 1000) {
+								ach_type.Achieve(ACH_1000X);
+								if (i > 5000) {
+									ach_type.Achieve(ACH_5000X);
+									if (i == 10000) {
+										ach_type.Achieve(ACH_10000X);
+									}
+								}
+							}
+						}
+					}
+				}
+			}
+			public static void Draw() {
+				if (totalval > 1) {
+					string s = totalval + "X";
+					FontText(ref s, (SCREENW/2) - (PLAYFIELDW / 2) + 20 + 72, SCREENH - 40 - windoffset - 32);
+				}
+			}
+			public static void Reset() {
+				multiplier_list.Clear();
+				totalval = 1;
+			}
+		}
+		public class shot {
+			private const int enemy_bigatom_Range = 4105;
+
+			private const int enemy_quark_Range = 1033;
+
+			private const int hub_Range = 3145;
+
+			private const int gem_Range = 265;
+
+			private const int enemy_hex_Range = 333;
+
+			private const int enemy_spinaker_Range = 409;
+
+			private const int enemy_exploder_Range = 333;
+
+			private const int enemy_pod_Range = 333;
+
+			private const int enemy_divider_Range = 109;
+
+			private const int enemy_debris_Range = 178;
+
+			private const int enemy_orbiter_Range = 409;
+
+			private const int petal_Range = 225;
+
+			private const int enemy_atom_Range = 153;
+
+			private const int le_Range = 109;
+
+			private const int enemy_barriermaker_Range = 333;
+
+			private const int enemy_chaser_Range = 585;
+
+			private const int enemy_freeze_Range = 265;
+			public static int shotcol;
+
+			public int rnb;
+			
+			public static int rbcol;
+			
+			public float x;
+			public float y;
+			public float dx;
+			public float dy;
+			public float sp;
+			public int scol;
+			public int splitcount;
+			public int splittimer;
+			
+			public static void Create(float x, float y, float xd, float yd, float sp) {
+				Create(x,y,xd,yd,sp,0,-1);
+			}
+			public static void Create(float x, float y, float xd, float yd, float sp, int split) {
+				Create(x,y,xd,yd,sp,split,-1);
+			}
+			public static void Create(float x, float y, float xd, float yd, float sp, int split, int col) {
+				if(shot_list.Count() < POINTS_BIGATOM) {	
+					shot ns = new shot();
+					ns.x = x;
+					ns.y = y;
+					ns.sp = sp;
+					ns.dx = xd;
+					ns.dy = yd;
+					ns.rnb = BraroVia.Rand(360);
+					if(col == -1) {
+						ns.scol = shotcol;
+					} else {
+						ns.scol = col;
+					}
+					if (rainbowshots > 0) {
+						ns.scol = 6;
+					}
+					ns.splitcount = split;
+					if(shot_split) {
+						ns.splittimer = 0;
+					} else {
+						ns.splittimer = -1000;
+					}
+					shot_list.AddLast(ns);
+				}
+			}
+			public void Update() {
+				bool collision = false;
+				rnb++;
+				for(int i = 0; i <= 1; i++) {
+					x += dx/2f;
+					y += dy/2f;
+					if (x < 0 || x > PLAYFIELDW-1) {
+						x -= dx*2f/2f;
+						collision = true;
+					}
+					if (y < 0 || y > PLAYFIELDH-1) {
+						y -= dy*2f/2f;
+						collision = true;
+					}
+					if (!collision)
+						collision = CheckCollisions();
+					float len = (float)Math.Sqrt(dx * dx + dy * dy);
+					if (len < sp/2f && len > 0) {
+						dx = dx / len * sp/2f;
+						dy = dy / len * sp/2f;
+					}
+					if (collision) {
+						int col = scol;
+						if (scol == 6) {
+							col = rnb / 4 % 6;
+						}
+						int rr;
+						int rg;
+						int rb;
+						switch (col) {
+							case 0:
+								rr = 255; rg = 32; rb = 32;
+							break;
+							case 2:
+								rr = 32; rg = 255; rb = 32;
+							break;
+							case 4:
+								rr = 32; rg = 32; rb = 255;
+							break;
+							case 1:
+								rr = 255; rg = 255; rb = 32;
+							break;
+							case 5:
+								rr = 255; rg = 32; rb = 255;
+							break;
+							case 3:
+								rr = 32; rg = 255; rb = 255;
+							break;
+							default:
+								rr = 255; rg = 255; rb = 255;
+							break;
+						}
+						for (int j = 0; j <= 2; j++) {
+							part.Create(x, y, 0, rr, rg, rb);
+						}
+						shot_list.Remove(this);
+						float shotpx = (x-px)/PLAYFIELDW;
+						float vol = (1f - Math.Abs(shotpx) / 10f) * (1f - Math.Abs(y - py) / PLAYFIELDH/10f);
+						PlaySound2(shot_hit_wall_snd, 1f, shotpx, vol);
+						break;
+					}
+				}
+				if (!collision) {
+					if (shot_split) {
+						splittimer++;
+						if(splittimer > 9) {
+							splittimer = 0;
+							splitcount++;
+							if(splitcount < 4) {
+								float newshotdx = dx;
+								float newshotdy = dy;
+								TFormR(0f, 0f, (int)(8f - splitcount * 1.75f), ref newshotdx, ref newshotdy);
+								Create(x, y, newshotdx, newshotdy, sp, splitcount, scol);
+								newshotdx = dx;
+								newshotdy = dy;
+								TFormR(0f, 0f, (int)(-8f + splitcount * 1.75f), ref newshotdx, ref newshotdy);
+								Create(x, y, newshotdx, newshotdy, sp, splitcount, scol);
+								shot_list.Remove(this);
+							}
+						}
+					}
+				}
+			}
+			public bool CheckCollisions() {
+				float distx;
+				float disty;
+				float sqr;
+				int x;
+				float x3;
+				float y3;
+				if(subatomic) {
+					foreach(enemy_bigatom b in enemy_bigatom_list) {
+						distx = this.x - b.x;
+						disty = this.y - b.y;
+						sqr = distx * distx + disty * disty;
+						if (sqr < enemy_bigatom_Range) {
+							b.Kill(true);
+							return true;
+						}
+					}
+					foreach(enemy_quark b in enemy_quark_list) {
+						distx = this.x - b.x;
+						disty = this.y - b.y;
+						sqr = distx * distx + disty * disty;
+						if (sqr < enemy_quark_Range) {
+							b.Kill(true, scol, -dx * 5, -dy * 5);
+							return true;
+						}
+					}
+					distx = this.x - hub.x;
+					disty = this.y - hub.y;
+					sqr = distx * distx + disty * disty;
+					if (sqr < hub_Range) {
+						hub.Hit(dx * 4, dy * 4);
+						return true;
+					}
+					if (hub.creatinggems > 0) {
+						foreach(gem b in gem_list) {
+							distx = this.x - b.x;
+							disty = this.y - b.y;
+							sqr = distx * distx + disty * disty;
+							if (sqr < gem_Range) {
+								if (b.hidden == 0) {
+									b.Hit(dx, dy, scol);
+									return true;
+								}
+							}
+						}
+					}
+				return false;
+				}
+				foreach (enemy_hex b in enemy_hex_list) {
+						distx = this.x - b.x;
+						disty = this.y - b.y;
+						sqr = distx * distx + disty * disty;
+						if (sqr < enemy_hex_Range + (b.num_atoms*b.num_atoms)) {
+							b.Kill(true, scol);
+							return true;
+						}
+				}
+				foreach(enemy_spinaker b in enemy_spinaker_list) {
+					distx = this.x - b.x;
+					disty = this.y - b.y;
+					sqr = distx * distx + disty * disty;
+					if (sqr < enemy_spinaker_Range-(b.sz*20)) {
+						b.Kill();
+						return true;
+					}
+				}
+				foreach(enemy_exploder b in enemy_exploder_list) {
+					distx = this.x - b.x;
+					disty = this.y - b.y;
+					sqr = distx * distx + disty * disty;
+					if (sqr < enemy_exploder_Range) {
+						b.Kill();
+						return true;
+					}
+				}
+				foreach(enemy_pod b in enemy_pod_list) {
+					distx = this.x - b.x;
+					disty = this.y - b.y;
+					sqr = distx * distx + disty * disty;
+					if (sqr < enemy_pod_Range) {
+						b.Kill(true, -dx * 4, -dy * 4);
+						return true;
+					}
+				}
+				foreach(enemy_divider b in enemy_divider_list) {
+					distx = this.x - b.x;
+					disty = this.y - b.y;
+					sqr = distx * distx + disty * disty;
+					if (sqr < enemy_divider_Range) {
+						b.Kill();
+						return true;
+					}
+				}
+				foreach(enemy_debris b in enemy_debris_list) {
+					distx = this.x - b.x;
+					disty = this.y - b.y;
+					sqr = distx * distx + disty * disty;
+					if (sqr < enemy_debris_Range) {
+						b.Kill();
+						return true;
+					}
+				}
+				foreach(enemy_orbiter b in enemy_orbiter_list) {
+					distx = this.x - b.x;
+					disty = this.y - b.y;
+					sqr = distx * distx + disty * disty;
+					if (sqr < enemy_orbiter_Range) {
+						for (x = 0; x <= 3; x++) {
+							if (b.petal[x] == 1) {
+								x3 = 0;
+								y3 = 0;
+								switch (x) {
+									case 0:
+										y3 = 16;
+									break;
+									case 1:
+										x3 = -16;
+									break;
+									case 2:
+										y3 = -16;
+									break;
+									case 3:
+										x3 = 16;
+									break;
+								}
+								distx = this.x + x3 - b.x;
+								disty = this.y + y3 - b.y;
+								sqr = distx * distx + disty * disty;
+								if (sqr < petal_Range) {
+									b.Kill(true, 0, x);
+									return true;
+								}
+							}
+						}
+					}
+				}
+				foreach(enemy_atom b in enemy_atom_list) {
+					distx = this.x - b.x;
+					disty = this.y - b.y;
+					sqr = distx * distx + disty * disty;
+					if (sqr < enemy_atom_Range) {
+						b.Kill();
+						return true;
+					}
+				}
+				foreach(le b in le_list) {
+					distx = this.x - b.x;
+					disty = this.y - b.y;
+					sqr = distx * distx + disty * disty;
+					if (sqr < le_Range) {
+						b.Kill(true, -dx * 5, -dy * 5);
+						return true;
+					}
+				}
+				foreach (enemy_barriermaker b in enemy_barriermaker_list) {
+					distx = this.x - b.x;
+					disty = this.y - b.y;
+					sqr = distx * distx + disty * disty;
+					if (sqr < enemy_barriermaker_Range) {
+						b.Kill();
+						return true;
+					}
+				}
+				foreach (enemy_chaser b in enemy_chaser_list) {
+					distx = this.x - b.x;
+					disty = this.y - b.y;
+					sqr = distx * distx + disty * disty;
+					if (sqr < enemy_chaser_Range) {
+						b.Kill();
+						return true;
+					}
+				}
+				foreach(gem b in gem_list) {
+					distx = this.x - b.x;
+					disty = this.y - b.y;
+					sqr = distx * distx + disty * disty;
+					if (sqr < gem_Range) {
+						b.Hit(dx, dy, scol);
+						return true;
+					}
+				}
+				foreach(enemy_freeze b in enemy_freeze_list) {
+					distx = this.x - b.x;
+					disty = this.y - b.y;
+					sqr = distx * distx + disty * disty;
+					if (sqr < enemy_freeze_Range) {
+						float len = (float)Math.Sqrt(dx * dx + dy * dy);
+						b.Kill(dx/len, dy/len);
+						return true;
+					}
+				}
+				return false;
+			}
+			public static void DrawAllshots() {
+				Graphics.SetOrigin(0,0);
+				Graphics.SetScale(1,1);
+				Graphics.SetBlend(Graphics.BlendModes.DSTCOL_ZERO);
+				Graphics.SetAlpha(1f);
+				foreach(shot s in shot_list) {
+					int col = s.scol;
+					if (enemy_frozen > 0 && !subatomic)
+						col = 6;
+					if (s.scol == 6) {
+						col = (s.rnb / 4) % 6;
+					}
+					SetToCol(col);
+					float angle = BraroVia.ATan2(s.dy, s.dx) + 90;
+					Graphics.SetRotation(angle);
+					Graphics.DrawImage(ref shot_img, virtualCameraPos(s.x-gxoff, s.y-gyoff));
+				}
+				Graphics.SetAlpha(1f);
+				Graphics.SetRotation(0f);
+			}
+			public static int bombdazzle = 0;
+
+			public static void DrawAllshotsLightning() {
+				if (bombdazzle > 0)
+					BombEffects();
+			}
+			public static void LightningBomb() {
+				int killed = 0;
+				float xi;
+				float xa;
+				float xd;
+				float check = PLAYFIELDW / 4 * PLAYFIELDW / 4 + PLAYFIELDH / 4 * PLAYFIELDH / 4;
+				if(!subatomic) {
+					LinkedListNode<enemy_freeze> node;
+					LinkedListNode<enemy_freeze> next;
+					enemy_freeze eo;
+					for (node = enemy_freeze_list.First; node != null; node = next) {
+						next = node.Next;
+						eo = node.Value;
+						xi = px - eo.x;
+						xa = py - eo.y;
+						xd = xi * xi + xa * xa;
+						if (xd < check) {
+							eo.Kill(0, 0, -1);
+							lightning.Create(eo.x, eo.y, px, py, true);
+							killed++;
+						}
+					}
+					LinkedListNode<enemy_hex> node1;
+					LinkedListNode<enemy_hex> next1;
+					enemy_hex eo1;
+					for (node1 = enemy_hex_list.First; node1 != null; node1 = next1) {
+						next1 = node1.Next;
+						eo1 = node1.Value;
+						xi = px - eo1.x;
+						xa = py - eo1.y;
+						xd = xi * xi + xa * xa;
+						if (xd < check) {
+							eo1.Kill(true, -1);
+							lightning.Create(eo1.x, eo1.y, px, py, true);
+							killed++;
+						}
+					}
+					LinkedListNode<enemy_spinaker> node2 = enemy_spinaker_list.First;
+					LinkedListNode<enemy_spinaker> next2;
+					enemy_spinaker eo2;
+					for (; node2 != null; node2 = next2) {
+						next2 = node2.Next;
+						eo2 = node2.Value;
+						xi = px - eo2.x;
+						xa = py - eo2.y;
+						xd = xi * xi + xa * xa;
+						if (xd < check) {
+							eo2.Kill(1);
+							lightning.Create(eo2.x, eo2.y, px, py, true);
+							killed++;
+						}
+					}
+					LinkedListNode<enemy_exploder> node3 = enemy_exploder_list.First;
+					LinkedListNode<enemy_exploder> next3;
+					enemy_exploder eo3;
+					while (node3 != null) {
+						next3 = node3.Next;
+						eo3 = node3.Value;
+						xi = px - eo3.x;
+						xa = py - eo3.y;
+						xd = xi * xi + xa * xa;
+						if (xd < check) {
+							eo3.Kill(true, -1);
+							lightning.Create(eo3.x, eo3.y, px, py, true);
+							killed++;
+						}
+						node3 = next3;
+					}
+					LinkedListNode<enemy_orbiter> node4;
+					LinkedListNode<enemy_orbiter> next4;
+					enemy_orbiter eo4;
+					for (node4 = enemy_orbiter_list.First; node4 != null; node4 = next4) {
+						next4 = node4.Next;
+						eo4 = node4.Value;
+						xi = px - eo4.x;
+						xa = py - eo4.y;
+						xd = xi * xi + xa * xa;
+						if (xd < check) {
+							eo4.Kill(true, -1, 0);
+							lightning.Create(eo4.x, eo4.y, px, py, true);
+							killed++;
+						}
+					}
+					LinkedListNode<enemy_atom> node7;
+					LinkedListNode<enemy_atom> next7;
+					enemy_atom eo7;
+					for (node7 = enemy_atom_list.First; node7 != null; node7 = next7) {
+						next7 = node7.Next;
+						eo7 = node7.Value;
+						xi = px - eo7.x;
+						xa = py - eo7.y;
+						xd = xi * xi + xa * xa;
+						if (xd < check) {
+							eo7.Kill();
+							lightning.Create(eo7.x, eo7.y, px, py, true);
+							killed++;
+						}
+					}
+					LinkedListNode<le> node8 = le_list.First;
+					while (node8 != null) {
+						LinkedListNode<le> next8 = node8.Next;
+						le eo8 = node8.Value;
+						xi = px - eo8.x;
+						xa = py - eo8.y;
+						xd = xi * xi + xa * xa;
+						if (xd < check) {
+							eo8.Kill(true, 0, 0, true);
+							lightning.Create(eo8.x, eo8.y, px, py, true);
+							killed++;
+						}
+						node8 = next8;
+					}
+					{
+						LinkedListNode<enemy_barriermaker> node10 = enemy_barriermaker_list.First;
+						LinkedListNode<enemy_barriermaker> next10;
+						enemy_barriermaker eo10;
+						for (; node10 != null; node10 = next10) {
+							next10 = node10.Next;
+							eo10 = node10.Value;
+							xi = px - eo10.x;
+							xa = py - eo10.y;
+							xd = xi * xi + xa * xa;
+							if (xd < check) {
+								eo10.Kill(true, -1);
+								lightning.Create(eo10.x, eo10.y, px, py, true);
+								killed++;
+							}
+						}
+					}
+					{
+						LinkedListNode<enemy_divider> node11 = enemy_divider_list.First;
+						LinkedListNode<enemy_divider> next11;
+						enemy_divider eo11;
+						for (; node11 != null; node11 = next11) {
+							next11 = node11.Next;
+							eo11 = node11.Value;
+							xi = px - eo11.x;
+							xa = py - eo11.y;
+							xd = xi * xi + xa * xa;
+							if (xd < check) {
+								eo11.Kill(true);
+								lightning.Create(eo11.x, eo11.y, px, py, true);
+								killed++;
+							}
+						}
+					}
+					{
+						LinkedListNode<enemy_debris> node12 = enemy_debris_list.First;
+						LinkedListNode<enemy_debris> next12;
+						enemy_debris eo12;
+						for (; node12 != null; node12 = next12) {
+							next12 = node12.Next;
+							eo12 = node12.Value;
+							xi = px - eo12.x;
+							xa = py - eo12.y;
+							xd = xi * xi + xa * xa;
+							if (xd < check) {
+								eo12.Kill();
+								lightning.Create(eo12.x, eo12.y, px, py, true);
+								killed++;
+							}
+						}
+					}
+					{
+						LinkedListNode<enemy_pod> node16 = enemy_pod_list.First;
+						LinkedListNode<enemy_pod> next16;
+						enemy_pod eo16;
+						for (; node16 != null; node16 = next16) {
+							next16 = node16.Next;
+							eo16 = node16.Value;
+							xi = px - eo16.x;
+							xa = py - eo16.y;
+							xd = xi * xi + xa * xa;
+							if (xd < check) {
+								eo16.Kill(true, 0, 0, true);
+								lightning.Create(eo16.x, eo16.y, px, py, true);
+								killed++;
+							}
+						}
+					}
+					{
+						LinkedListNode<enemy_chaser> node18 = enemy_chaser_list.First;
+						LinkedListNode<enemy_chaser> next18;
+						enemy_chaser eo18;
+						for (; node18 != null; node18 = next18) {
+							next18 = node18.Next;
+							eo18 = node18.Value;
+							xi = px - eo18.x;
+							xa = py - eo18.y;
+							xd = xi * xi + xa * xa;
+							if (xd < check) {
+								eo18.Kill(false, true);
+								lightning.Create(eo18.x, eo18.y, px, py, true);
+								killed--;
+								if (killed < 1) {
+									killed = 1;
+									ach_type.Achieve(ACH_KARKATA);
+								}
+							}
+						}
+					}
+				} else {
+					{
+						LinkedListNode<enemy_quark> node20 = enemy_quark_list.First;
+						LinkedListNode<enemy_quark> next20;
+						enemy_quark eo20;
+						for (; node20 != null; node20 = next20) {
+							next20 = node20.Next;
+							eo20 = node20.Value;
+							xi = px - eo20.x;
+							xa = py - eo20.y;
+							xd = xi * xi + xa * xa;
+							if (xd < check) {
+								eo20.Kill(true, -1, 0, 0);
+								lightning.Create(eo20.x, eo20.y, px, py, true);
+								killed++;
+							}
+						}
+					}
+				}
+				bombdazzle = 20;
+				if (killed > 0) {
+					PlaySound2(plasma_bomb_snd);
+					player_shield = ACH_HSURVIVE10;
+				}
+				if (killed < 2) {
+					float distfromship = BraroVia.Rand(60,GFX_HEIGHT);
+					int angfromship = BraroVia.Rand(0,360);
+					float nsx = px + BraroVia.Cos(angfromship) * distfromship;
+					float nsy = py + BraroVia.Sin(angfromship) * distfromship;
+					SafeXY(ref nsx, ref nsy, (int)px, (int)py, 2);
+					lightning.Create(nsx, nsy, px, py, true);
+					powerup.Create(nsx, nsy, (int)powerup.T.SHIELD, 10);
+				}
+			}
+			public static void BombEffects() {
+				bombdazzle--;
+				lightning.DrawAll();
+				if (bombdazzle == 0) {
+					lightning_list.Clear();
+				}
+			}
+		}
+
+		public partial class lightning {
+			public static void DrawAll() {
+				Graphics.SetColor((byte)(GFX_HEIGHT - shot.bombdazzle * 4), (byte)(GFX_HEIGHT - shot.bombdazzle * 8), 255);
+				LinkedListNode<lightning> zn;
+				for (LinkedListNode<lightning> z = lightning_list.First; z != null; z = zn) {
+					zn = z.Next;
+					lightning l = z.Value;
+					l.life--;
+					if (l.life > 0) {
+						if (l.track) {
+							l.xs = px;
+							l.ys = py;
+						}
+						float xis = (l.xs - l.xe)/8;
+						float yis = (l.ys - l.ye)/8;
+						float psx = l.xs;
+						float psy = l.ys;
+						float npx = l.xs - xis;
+						float npy = l.ys - yis;
+						for (int i = 2; i <= 7; i++) {
+							MakePlasmaSpot((int)psx, (int)psy, 100, 10, 100, hscale);
+							Graphics.DrawLine(psx - gxoff, psy - gyoff, npx - gxoff, npy - gyoff);
+							psx = npx;
+							psy = npy;
+							npx = l.xs - xis * i + BraroVia.Rand(-16,16);
+							npy = l.ys - yis * i + BraroVia.Rand(-16,16);
+						}
+						Graphics.DrawLine(psx - gxoff, psy - gyoff, l.xe - gxoff, l.ye - gyoff);
+					} else {
+						lightning_list.Remove(l);
+					}
+				}
+			}
+		}
+	}
+}
