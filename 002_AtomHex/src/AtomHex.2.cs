@@ -179,7 +179,7 @@ namespace AtomHex
 				
 				Graphics.SetAlpha (0.75f);
 				Graphics.SetScale (jetStrength + sz / shipSize, jetStrength + sz / shipSize);
-				Graphics.SetBlend (Graphics.BlendModes.Blend);
+				Graphics.SetBlend (Graphics.BlendModes.Alpha);
 				Graphics.SetRotation (rot);
 				Graphics.DrawImage (ref divider_img, virtualCameraPos (x - gxoff, y - gyoff));
 				Graphics.SetScale (1, 1);
@@ -299,7 +299,7 @@ namespace AtomHex
 				Graphics.SetColor (230, 210, 210);
 				Graphics.SetAlpha (1);
 				Graphics.SetTransform (0, cameraScale_bg, cameraScale_bg);
-				Graphics.SetBlend (Graphics.BlendModes.Blend);
+				Graphics.SetBlend (Graphics.BlendModes.Alpha);
 				Graphics.DrawImage (ref trispin_imgs, virtualCameraPos (x - gxoff, y - gyoff), (int)(r / 3) % ACH_SUB5MIN);
 				Graphics.SetColor (255, 255, 255);
 				if (r / 3 % 30 > 15)
@@ -744,7 +744,7 @@ namespace AtomHex
 					Graphics.SetScale (scl, scl);
 				} else
 					Graphics.SetScale (cameraScale_bg, cameraScale_bg);
-				Graphics.SetBlend (Graphics.BlendModes.Blend);
+				Graphics.SetBlend (Graphics.BlendModes.Alpha);
 				Graphics.SetColor (rcol, gcol, bcol);
 				Graphics.DrawImage (ref particle_img, virtualCameraPos (x - gxoff, y - gyoff));
 			}

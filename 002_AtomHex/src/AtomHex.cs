@@ -149,6 +149,76 @@ namespace AtomHex
             scoreCounter = 0;
         }
         //================================================================
+        // The score table: the ten places from miHighScoreSel of each difficulty, the last
+        // score's place lit; after a game, its time and hexes (gc, gmt, gmr) beneath.
+        static public void ShowScores(int gc, int gmt, int[] gmr)
+        {
+            int i, ts, j;
+            float fsc = 0.5f;
+            DrawHexBackground();
+            Graphics.SetBlend(Graphics.BlendModes.Alpha);
+            Draw_MenuButtonA(ref ksDone, SCREENW / 2 - ACH_100THOUSAND1LIFE, SCREENH - 100);
+            CycleColours();
+            CycleColours();
+            for (ts = 0; ts <= 2; ts++)
+            {
+                int x = 40 + ts * 420;
+                Graphics.SetColor(gcDeepBlue);
+                FontText(ref difficulty[ts], x, SCREENH / 2 - 280, 0.75f);
+                for (i = miHighScoreSel; i <= miHighScoreSel + 9; i++)
+                {
+                    int y = SCREENH / 2 - 220 + (i - miHighScoreSel) * 36;
+                    if (ts == laststartingdifficulty && i == miLastScore)
+                        SetToCol((scoreCounter / 6) % 6);
+                    else
+                        Graphics.SetColor(240, 240, 240);
+                    string s = GetRank(i);
+                    FontText(ref s, x, y, fsc);
+                    FontText(ref names[i, ts], x + 70, y, fsc);
+                    FontText(ref scores_string[i, ts], x + 250, y, fsc);
+                }
+            }
+            if (gmr != null)
+            {
+                string s = GetPlayTime(gc) + "  ^" + gmt + "^ hexes";
+                for (i = 0; i <= 5; i++)
+                    s += (i == 0 ? ", runs " : ",") + "^" + gmr[i] + "^";
+                Graphics.SetColor(0, (byte)kiLogoHoldFrames, 240);
+                FontTextC(s, 40, SCREENH / 2 + 160, fsc, (scoreCounter / 6) % 6);
+            }
+            bombtime--;
+            if (bombtime < 0)
+                bombtime = 0;
+            tabletime--;
+            j = 0;
+            for (i = 1; i < 5; i++)
+                j += Convert.ToInt32(Joy.Hit(i, currentPlayer()));
+            if ((j > 0 && bombtime == 0) || tabletime == 0)
+            {
+                if (j > 0)
+                    PlaySound2(menu_click_snd);
+                bombtime = 20;
+                if (GameState == gameState.showScoresEnd)
+                {
+                    if (mbShowAchievements)
+                    {
+                        mbShowAchievements = false;
+                        SetupAchievements(true);
+                    }
+                    else
+                        GameState = gameState.setupIntro;
+                }
+                else if (GameStateCache == gameState.viewAwards)
+                    SetUpAwards(0);
+                else
+                {
+                    titleCounter2 = 0;
+                    GameState = gameState.introLoop;
+                }
+            }
+            scoreCounter++;
+        }
+        //================================================================
         public static void SetupAchievements(bool showgame)
         {
             if (current_player != null)
@@ -372,7 +442,7 @@ namespace AtomHex
             int i, j;
             bool flag = false;
             DrawHexBackground();
-            Graphics.SetBlend(Graphics.BlendModes.PSPAlpha);
+            Graphics.SetBlend(Graphics.BlendModes.Alpha);
             Draw_MenuButtonA(ref ksDone, SCREENW / 2 - ACH_100THOUSAND1LIFE, SCREENH - 100);
             CycleColours();
             CycleColours();

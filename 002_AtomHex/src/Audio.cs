@@ -164,7 +164,7 @@ namespace AtomHex
                             return;
                         }
                     }
-                    musicchannel = GarveNo.Audio.Play((GarveNo.Music)musicTracks[song] );
+                    musicchannel = GarveNo.Audio.Play((GarveNo.Sound)musicTracks[song] );
                     //overRideMusic is to skip the timed queue when loading the next song, if that song is 
                     //from this program and there are no songs queued up.  If there are songs queued up, then
                     //we will let it continue, so that the music keeps playing uninterrupted if possible.

@@ -337,7 +337,7 @@ namespace AtomHex
 
 			GarveNo.Graphics.SetScale(1, 1);
 			GarveNo.Graphics.SetLineWidth(2);
-			GarveNo.Graphics.SetBlend(GarveNo.Graphics.BlendModes.Add);
+			GarveNo.Graphics.SetBlend(GarveNo.Graphics.BlendModes.Additive);
 			GarveNo.Graphics.SetAlpha(1.0f);
 
 			GarveNo.Graphics.Cls();
@@ -346,7 +346,7 @@ namespace AtomHex
 
 
 			GarveNo.Graphics.SetLineWidth(2);
-			GarveNo.Graphics.SetBlend(GarveNo.Graphics.BlendModes.Add);
+			GarveNo.Graphics.SetBlend(GarveNo.Graphics.BlendModes.Additive);
 			GarveNo.Graphics.SetAlpha(1.0f);
 			
 			CycleColours();

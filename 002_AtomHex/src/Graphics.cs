@@ -268,7 +268,7 @@ namespace AtomHex
         public static void FontTextH(ref string m, float x, float y, float sz, int rh, int gh, int bh)
         {
 			int r = 0, g = 0, b = 0;
-			Graphics.GetColor(ref r, ref g, ref b);
+			Graphics.GetColor(out r, out g, out b);
 			int k;
             int j = 0;
             bool inHighlight = false;
@@ -308,7 +308,7 @@ namespace AtomHex
         public static void FontTextC(string m, float x, float y, float sz, int i)
         {
             int r = 0, g = 0, b = 0;
-            Graphics.GetColor(ref r, ref g, ref b);
+            Graphics.GetColor(out r, out g, out b);
             int k;
             int curHighlightColor = -1;
             int j = 0;

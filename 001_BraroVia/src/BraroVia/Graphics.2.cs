@@ -5,7 +5,7 @@ using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Storage;
 using Microsoft.Xna.Framework.GamerServices;
-using Color=Microsoft.Xna.Framework.Graphics.Color;
+using Color=Microsoft.Xna.Framework.Color;
 using Buffer = System.Buffer;
 
 namespace GarveNo {

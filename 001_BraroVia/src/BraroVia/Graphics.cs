@@ -27,7 +27,8 @@ namespace GarveNo
 			Mask,
 			Additive,
 			Multiply,
-			Overlay
+			Overlay,
+			Subtract
 		};
 
 		internal enum DrawObjectTypes
@@ -62,9 +63,9 @@ namespace GarveNo
 
 		private static Viewport defaultViewport = new Viewport();
 
-		private static Color clsColor = Microsoft.Xna.Framework.Graphics.Color.Black;
+		private static Color clsColor = Microsoft.Xna.Framework.Color.Black;
 
-		private static Color gmDrawColor = Microsoft.Xna.Framework.Graphics.Color.White;
+		private static Color gmDrawColor = Microsoft.Xna.Framework.Color.White;
 
 		private static Vector2 gmScale = Vector2.One;
 
@@ -201,15 +202,13 @@ namespace GarveNo
 
 			//Creates a new sprite batch
 			gmSpriteBatch = new SpriteBatch( gd );
-			PrimitivesBasicEffect = new BasicEffect( gd, null );
+			PrimitivesBasicEffect = new BasicEffect( gd );
 			PrimitivesBasicEffect.VertexColorEnabled = true;
 			PrimitivesBasicEffect.Projection = Matrix.CreateOrthographicOffCenter( 0, gd.Viewport.Width, gd.Viewport.Height, 0, 0.0f, -1.0f );
 			PrimitivesBasicEffect.View = Matrix.Identity;
 			PrimitivesBasicEffect.World = Matrix.Identity;
 
-			PrimitivesVertexDeclaration = new VertexDeclaration( gd, VertexPositionColor.VertexElements );
-
-			Mouse.WindowHandle = BraroVia.gmGame.Window.Handle;
+			PrimitivesVertexDeclaration = VertexPositionColor.VertexDeclaration;
 
 			gmViewPort = graphics.GraphicsDevice.Viewport;
 			defaultViewport = graphics.GraphicsDevice.Viewport;
@@ -275,7 +274,7 @@ namespace GarveNo
 		/// <returns>retuns true if mode exists, false if not</returns>
 		public static bool ModeExists( int width, int height, int depth, int hertz )
 		{
-			SurfaceFormat surfaceFormat = SurfaceFormat.Unknown;
+			SurfaceFormat? surfaceFormat = null;
 
 			switch ( depth )
 			{
@@ -294,11 +293,11 @@ namespace GarveNo
 
 			foreach ( DisplayMode vm in dm )
 			{
-				if ( surfaceFormat == SurfaceFormat.Unknown || surfaceFormat != SurfaceFormat.Unknown && vm.Format == surfaceFormat )
+				if ( surfaceFormat == null || surfaceFormat != null && vm.Format == surfaceFormat )
 				{
 					if ( vm.Width == width && vm.Height == height )
 					{
-						if ( hertz == 0 || ( hertz != 0 && ( hertz == vm.RefreshRate ) ) )
+						if ( hertz == 0 )	// MonoGame's DisplayMode has no refresh rate to compare
 						{
 							return true;
 						}
@@ -1370,7 +1369,7 @@ namespace GarveNo
 			//find a unused imageObject
 			imageObject io = maImageObjectBuffer[imageObject.CurrentIndex];
 
-			io.AddImage( x, y, ref image, false, frame, Vector2.One, Microsoft.Xna.Framework.Graphics.Color.White, gmRotation, ref gmViewPort, gmBlendMode );
+			io.AddImage( x, y, ref image, false, frame, Vector2.One, Microsoft.Xna.Framework.Color.White, gmRotation, ref gmViewPort, gmBlendMode );
 
 			maDrawObjectBuffer[DrawObject.CurrentIndex].Add( ref io );
 
@@ -2131,12 +2130,13 @@ namespace GarveNo
 		{
 			int objectsDrawed = mDrawQueue.Count;
 
-			Joy.update( (int)time.ElapsedRealTime.TotalMilliseconds );
+			Joy.update( (int)time.ElapsedGameTime.TotalMilliseconds );
 
 			Audio.update();
 	
-			gmGraphics.GraphicsDevice.RenderState.AlphaBlendEnable = true;
-			gmGraphics.GraphicsDevice.RenderState.DepthBufferEnable = false;
+			gmGraphics.GraphicsDevice.BlendState = BlendState.NonPremultiplied;
+			gmGraphics.GraphicsDevice.DepthStencilState = DepthStencilState.None;
+			gmGraphics.GraphicsDevice.RasterizerState = RasterizerState.CullNone;
 
 			if ( mDrawQueue.Count != 0 )
 				draw2DGraphics();
@@ -2148,6 +2148,18 @@ namespace GarveNo
 
 
 		static int stateChangeCount = 0;
+
+		// The blend of each BlendModes member: Not_Set and Solid keep the sprite batch's alpha blend,
+		// Mask is One/Zero (MonoGame has no alpha test), Alpha SourceAlpha/InverseSourceAlpha,
+		// Additive SourceAlpha/One, Multiply DestinationColor/Zero, Overlay DestinationColor/SourceColor,
+		// Subtract takes SourceAlpha from the destination.
+		static BlendState[] blendStates =
+		{
+			BlendState.NonPremultiplied, BlendState.NonPremultiplied, BlendState.NonPremultiplied, BlendState.Opaque, BlendState.Additive,
+			new BlendState { ColorSourceBlend = Blend.DestinationColor, AlphaSourceBlend = Blend.DestinationColor, ColorDestinationBlend = Blend.Zero, AlphaDestinationBlend = Blend.Zero },
+			new BlendState { ColorSourceBlend = Blend.DestinationColor, AlphaSourceBlend = Blend.DestinationColor, ColorDestinationBlend = Blend.SourceColor, AlphaDestinationBlend = Blend.SourceColor },
+			new BlendState { ColorBlendFunction = BlendFunction.ReverseSubtract, AlphaBlendFunction = BlendFunction.ReverseSubtract, ColorSourceBlend = Blend.SourceAlpha, AlphaSourceBlend = Blend.SourceAlpha, ColorDestinationBlend = Blend.One, AlphaDestinationBlend = Blend.One }
+		};
 
 		static int spriteBatchCount = 0;
 
@@ -2226,7 +2238,7 @@ namespace GarveNo
 			
 					if ( doEndSprite )
 					{
-						gmSpriteBatch.Begin( SpriteBlendMode.AlphaBlend, gmSpriteSortMode, SaveStateMode.None, spriteDrawMatrix );
+						gmSpriteBatch.Begin( gmSpriteSortMode, blendStates[(int)currentBlendMode], null, DepthStencilState.None, RasterizerState.CullNone, null, spriteDrawMatrix );
 						spriteBatchCount++;
 					}
 					
@@ -2297,35 +2309,12 @@ namespace GarveNo
 				switch( blendMode )
 				{
 					case Graphics.BlendModes.Mask:
-						gmGraphics.GraphicsDevice.RenderState.AlphaTestEnable = true;
-						gmGraphics.GraphicsDevice.RenderState.ReferenceAlpha = 128;
-						gmGraphics.GraphicsDevice.RenderState.SourceBlend = Blend.One;
-						gmGraphics.GraphicsDevice.RenderState.DestinationBlend = Blend.Zero;
-						gmGraphics.GraphicsDevice.RenderState.BlendFunction = BlendFunction.Add;
-						break;
 					case Graphics.BlendModes.Alpha:
-						gmGraphics.GraphicsDevice.RenderState.AlphaTestEnable = true;
-						gmGraphics.GraphicsDevice.RenderState.SourceBlend = Blend.SourceAlpha;
-						gmGraphics.GraphicsDevice.RenderState.DestinationBlend = Blend.InverseSourceAlpha;
-						gmGraphics.GraphicsDevice.RenderState.BlendFunction = BlendFunction.Add;
-						break;
 					case Graphics.BlendModes.Additive:
-						gmGraphics.GraphicsDevice.RenderState.AlphaTestEnable = false;
-						gmGraphics.GraphicsDevice.RenderState.SourceBlend = Blend.SourceAlpha;
-						gmGraphics.GraphicsDevice.RenderState.DestinationBlend = Blend.One;
-						gmGraphics.GraphicsDevice.RenderState.BlendFunction = BlendFunction.Add;
-						break;
 					case Graphics.BlendModes.Multiply:
-						gmGraphics.GraphicsDevice.RenderState.AlphaTestEnable = false;
-						gmGraphics.GraphicsDevice.RenderState.SourceBlend = Blend.DestinationColor;
-						gmGraphics.GraphicsDevice.RenderState.DestinationBlend = Blend.Zero;
-						gmGraphics.GraphicsDevice.RenderState.BlendFunction = BlendFunction.Add;
-						break;
 					case Graphics.BlendModes.Overlay:
-						gmGraphics.GraphicsDevice.RenderState.AlphaTestEnable = false;
-						gmGraphics.GraphicsDevice.RenderState.SourceBlend = Blend.DestinationColor;
-						gmGraphics.GraphicsDevice.RenderState.DestinationBlend = Blend.SourceColor;
-						gmGraphics.GraphicsDevice.RenderState.BlendFunction = BlendFunction.Add;
+					case Graphics.BlendModes.Subtract:
+						gmGraphics.GraphicsDevice.BlendState = blendStates[(int)blendMode];
 						break;
 				}
 			}

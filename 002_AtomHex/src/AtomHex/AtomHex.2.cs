@@ -68,7 +68,7 @@ namespace AtomHex {
 				}
 			}
 			public static void DrawPoints() {
-				Graphics.SetBlend(Graphics.BlendModes.DSTCOL_ZERO);
+				Graphics.SetBlend(Graphics.BlendModes.Multiply);
 				Graphics.SetScale(1f, 1f);
 				Graphics.SetAlpha(1f);
 				foreach(score o in score_list) {
@@ -135,7 +135,7 @@ namespace AtomHex {
 					if (i > 100) {
 						ach_type.Achieve(ACH_100X);
 						if (i > 200) {
-							ach_type.Achieve(ACH_200X);
+							ach_type.Achieve(ACH_500X);
 							if (i > 1000) {
 								ach_type.Achieve(ACH_1000X);
 								if (i > 5000) {
@@ -520,7 +520,7 @@ namespace AtomHex {
 			public static void DrawAllshots() {
 				Graphics.SetOrigin(0,0);
 				Graphics.SetScale(1,1);
-				Graphics.SetBlend(Graphics.BlendModes.DSTCOL_ZERO);
+				Graphics.SetBlend(Graphics.BlendModes.Multiply);
 				Graphics.SetAlpha(1f);
 				foreach(shot s in shot_list) {
 					int col = s.scol;

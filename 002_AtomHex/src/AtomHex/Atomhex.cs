@@ -13,7 +13,7 @@ namespace AtomHex
         {
             int x = (SCREENW / 2) - 380;
 
-            Graphics.SetBlend(Graphics.BlendModes.Shade);
+            Graphics.SetBlend(Graphics.BlendModes.Multiply);
 
             Graphics.SetAlpha(1);
             Graphics.SetScale(1, 1);
@@ -108,7 +108,7 @@ namespace AtomHex
         {
             int x = (SCREENW / 2) - 380;
 
-            Graphics.SetBlend(Graphics.BlendModes.Shade);
+            Graphics.SetBlend(Graphics.BlendModes.Multiply);
 
             Graphics.SetAlpha(1);
             Graphics.SetScale(1, 1);
@@ -144,7 +144,7 @@ namespace AtomHex
         {
             int x = (SCREENW / 2) - 380;
 
-            Graphics.SetBlend(Graphics.BlendModes.Shade);
+            Graphics.SetBlend(Graphics.BlendModes.Multiply);
 
             Graphics.SetAlpha(1);
             Graphics.SetColor(255, 255, 255);
@@ -187,7 +187,7 @@ namespace AtomHex
 
             Graphics.SetAlpha(1);
             Graphics.SetRotation(0);
-            Graphics.SetBlend(Graphics.BlendModes.Shade);
+            Graphics.SetBlend(Graphics.BlendModes.Multiply);
             Graphics.SetColor(255, 255, 255);
             Graphics.DrawImage(ref powerups_imgs, SCREENW / 2 - 340, SCREENH / 2 - 225, 0);
             Graphics.DrawImage(ref powerups_imgs, SCREENW / 2 - 340, SCREENH / 2 - 160, 5);
@@ -200,7 +200,7 @@ namespace AtomHex
             Graphics.DrawImage(ref powerups_imgs, SCREENW / 2 + 40, SCREENH / 2 - 30, 6);
             Graphics.DrawImage(ref powerups_imgs, SCREENW / 2 + 150, SCREENH / 2 + 80, 8 + (cnt / 16 % 8));
 
-            Graphics.SetBlend(Graphics.BlendModes.Shade);
+            Graphics.SetBlend(Graphics.BlendModes.Multiply);
 
             Graphics.SetRotation(cnt * 6);
 
@@ -238,7 +238,7 @@ namespace AtomHex
 
         public static void DrawPage9(int count)
         {
-            Graphics.SetBlend(Graphics.BlendModes.Shade);
+            Graphics.SetBlend(Graphics.BlendModes.Multiply);
 
             Graphics.SetAlpha(1);
             Graphics.SetScale(1, 1);
@@ -366,7 +366,7 @@ namespace AtomHex
 
 
             Graphics.SetAlpha(1);
-            Graphics.SetBlend(Graphics.BlendModes.Shade);
+            Graphics.SetBlend(Graphics.BlendModes.Multiply);
 
             switch (LogoState)
             {
@@ -500,7 +500,7 @@ namespace AtomHex
             int sp = 40;
 
             Graphics.SetLineWidth(2);
-            Graphics.SetBlend(Graphics.BlendModes.Shade);
+            Graphics.SetBlend(Graphics.BlendModes.Multiply);
 
             bool doit = false;
             if (mbInSubMenu)

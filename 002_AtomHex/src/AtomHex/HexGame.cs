@@ -4,7 +4,6 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 using System;
 using System.Collections.Generic;
@@ -377,7 +376,7 @@ namespace AtomHex
                             }
                             if ((web.le_head == null) && (web.le_tail == null))
                             {
-                                web.Kill(false);
+                                web.Kill(false, 0, 0);
                             }
                         }
                         web = null;
@@ -415,7 +414,7 @@ namespace AtomHex
             {
                 Graphics.SetColor(255, 255, 255);
                 Graphics.SetAlpha(1.0f);
-                Graphics.SetBlend(Graphics.BlendModes.Blend_Alpha);
+                Graphics.SetBlend(Graphics.BlendModes.Alpha);
 
                 if (move > 0)
                 {
@@ -720,7 +719,7 @@ namespace AtomHex
             {
                 Graphics.SetColor(64, 64, 64);
                 Graphics.SetOrigin(0, 0);
-                Graphics.SetBlend(Graphics.BlendModes.Blend_Alpha);
+                Graphics.SetBlend(Graphics.BlendModes.Alpha);
                 Graphics.SetScale(1, 1);
                 Graphics.SetAlpha(0.5f);
                 Vector2 ctr = virtualCameraPos(x - gxoff - 32, y - gyoff - 32);
@@ -959,7 +958,7 @@ namespace AtomHex
                 }
                 idx = 4 - (int)strength;
                 if (idx < 0) { idx = 0; }
-                Graphics.SetBlend(Graphics.BlendModes.Blend_Alpha);
+                Graphics.SetBlend(Graphics.BlendModes.Alpha);
                 Graphics.SetRotation(r);
                 Graphics.SetColor((byte)(64 + rcol * 3 / 4), (byte)(64 + gcol * 3 / 4), (byte)(64 + bcol * 3 / 4));
                 Graphics.DrawImage(ref pod_center_imgs, virtualCameraPos(x - gxoff, y - gyoff), idx);

@@ -7,7 +7,6 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 using Microsoft.Xna.Framework.Media;
 using GarveNo;
@@ -570,7 +569,7 @@ namespace AtomHex
             IList<MediaSource> availableSources = MediaSource.GetAvailableMediaSources();
             if (availableSources.Count > 0)
             {
-                MediaLibrary md = new MediaLibrary(availableSources[0]);
+                MediaLibrary md = new MediaLibrary();
                 if (md.Playlists.Count > 0)
                 {
                     playListCollection = md.Playlists;
@@ -973,8 +972,8 @@ namespace AtomHex
             if (controllerCounter == 360)
                 controllerCounter = 0;
             DrawHexBackground();
-            Graphics.SetBlend(Graphics.BlendModes.NoBlend);
-            Graphics.SetColor(Microsoft.Xna.Framework.Graphics.Color.White);
+            Graphics.SetBlend(Graphics.BlendModes.Solid);
+            Graphics.SetColor(Microsoft.Xna.Framework.Color.White);
 
             Draw_MenuButtonA(ref ksContinue, SCREENW / 2 - 100, SCREENH - 100);
 
@@ -991,7 +990,7 @@ namespace AtomHex
             FontText(ref ksMove, 370, 226);
             FontText(ref ksFire, 848, 380);
 
-            if (Joy.Hit(Buttons.X, currentPlayer()))
+            if (Joy.Hit(Buttons.A, currentPlayer()))
                 GameState = gameState.setupGame;
         }
 

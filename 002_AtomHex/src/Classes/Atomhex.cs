@@ -373,7 +373,7 @@ namespace AtomHex
 				Graphics.SetAlpha(1);
 				Graphics.SetScale(1, 1);
 				Graphics.SetRotation(r);
-				Graphics.SetBlend(Graphics.BlendModes.COPY);
+				Graphics.SetBlend(Graphics.BlendModes.Solid);
 				SetToCol(col);
 				Graphics.DrawImage(ref gem_img, virtualCameraPos((float)(x - gxoff), (float)(y - gyoff)), 1 );
 				float rr = r % 64;
@@ -486,6 +486,7 @@ namespace AtomHex
 			public int move;
 			public int life;				// Amount of time in-game
 			public static int[] pubon = new int[3];
+			public enum T { SHIELD = 4 }			// kinds: see the switch in PowerUp
 
 			public static void ResetCounts()
 			{
@@ -651,7 +652,7 @@ namespace AtomHex
 				Graphics.SetAlpha(1);
 				Graphics.SetScale(1, 1);
 				Graphics.SetRotation(0);
-				Graphics.SetBlend(Graphics.BlendModes.COPY);
+				Graphics.SetBlend(Graphics.BlendModes.Solid);
 				Graphics.SetColor(255, 255, 255);
 				Graphics.DrawImage(ref powerups_imgs, virtualCameraPos((float)(x - gxoff), (float)(y - gyoff)), kind );
 				Graphics.SetRotation((float)(life * 6));

@@ -239,7 +239,7 @@ namespace AtomHex
             }
 
 
-            Graphics.SetBlend(Graphics.BlendModes.Add);
+            Graphics.SetBlend(Graphics.BlendModes.Additive);
             	
         	Graphics.SetAlpha(0.5f);
 			Graphics.SetScale(scl, scl);
@@ -686,7 +686,7 @@ namespace AtomHex
         {
 			
             int x=SCREENW / 2 - 380;
-            Graphics.SetBlend(Graphics.BlendModes.Add);
+            Graphics.SetBlend(Graphics.BlendModes.Additive);
 			Graphics.SetAlpha(1);
 			Graphics.SetScale(1,1);
 			
@@ -796,7 +796,7 @@ namespace AtomHex
 		public static void DrawPage2(int count)
         {
         	int x=SCREENW / 2 - 380;
-            Graphics.SetBlend(Graphics.BlendModes.Add);
+            Graphics.SetBlend(Graphics.BlendModes.Additive);
 			Graphics.SetAlpha(1);
 			Graphics.SetScale(1,1);
 			

@@ -2,13 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using GarveNo;
-using GarveNo.XNA;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 using Microsoft.Xna.Framework.Media;
 
@@ -292,7 +290,7 @@ namespace AtomHex
                 {
                     ach_type ach = achNode.Value;
 
-                    Graphics.SetColor(Microsoft.Xna.Framework.Graphics.Color.White);
+                    Graphics.SetColor(Microsoft.Xna.Framework.Color.White);
 
                     bool displayTruncated = false;
 

@@ -1,7 +1,7 @@
 using System;
+using System.Collections.Generic;
 using Microsoft.Xna.Framework.Storage;
 using Microsoft.Xna.Framework.Media;
-using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Graphics;
@@ -9,9 +9,8 @@ using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework;
 using GarveNo;
-using GarveNo.Input;
-using GarveNo.Joy;
-using GarveNo.Graphics;
+using static GarveNo.Joy;
+using static GarveNo.Graphics;
 
 namespace AtomHex
 {
@@ -22,8 +21,8 @@ namespace AtomHex
     {
         private const Int32 kiInputDelay = 10;
         #region graphics defines
-        public const BlendModes LIGHTBLEND = BlendModes.BM_FUSION2;
-        public const BlendModes ALPHABLEND = BlendModes.BM_ADDATOP;
+        public const BlendModes LIGHTBLEND = BlendModes.Additive;
+        public const BlendModes ALPHABLEND = BlendModes.Alpha;
         public const Int32 SPI_SETSCREENSAVEACTIVE = 17;
         public const Int32 SPIF_SENDWININICHANGE = 0x0002;
         public const Int32 POINTS_POD = 40;
@@ -543,7 +542,7 @@ namespace AtomHex
 
         #endregion DotNet structs
         #region variable declarations
-        public static gameState GameStateCache = gameState.GAME_OVER;
+        public static gameState GameStateCache = gameState.gameOver;
         private const Single cameraScale_objects = 1.4f;
         private const Single cameraScale_bg = 1.2f;
         private const Single cameraScale_distantBG = 0.4f;
@@ -637,6 +636,687 @@ namespace AtomHex
         private static String[] playListMenuNames = { "Cool", "The Surf", "Veezy", "Neptune" };
 
         private static Boolean mbInTrialModeCache = false;
+        // bitmap font (gfx/font: 32x32 frames, one frame per character from ' ' (32) upwards)
+        public const Int32 FONT_CHARCOUNT = 96;
+        public const Int32 FONT_CHARSIZE = 32;
+        public static GarveNo.Image font_imgs;
+        public static Int32[] charwidths = new Int32[256];
+        // logo
+        public static GarveNo.Image logo_imgs;
+        public static GarveNo.Image escapistLogo_img, escapistMan_img;
+        public static Int32 logolooper = 0;
+        // images loaded in LoadContent (AtomHex_XBL/Atomhex.cs)
+        public static GarveNo.Image awardPopUp1_img, awardPopUp2_img, awardPopUpBG_img, awardPopUpCap_img;
+        public static GarveNo.Image splashScreen_img;
+        public static GarveNo.Image buyMe_img;
+        // images loaded in LoadImages (Graphics.cs): menus, awards, hud
+        public static GarveNo.Image icon_img;
+        public static GarveNo.Image arrows_imgs;
+        public static GarveNo.Image powerups_imgs;
+        public static GarveNo.Image rings_imgs;
+        public static GarveNo.Image award0_img, award1_img, award2_img, award3_img, award4_img, award5_img;
+        public static GarveNo.Image blob_img;
+        public static GarveNo.Image particle_img;
+        public static GarveNo.Image shipTrail_img;
+        // images loaded in LoadImages (Graphics.cs): player, shots, pickups
+        public static GarveNo.Image player_img;
+        public static GarveNo.Image pshield_img;
+        public static GarveNo.Image shooter_img;
+        public static GarveNo.Image shot_img;
+        public static GarveNo.Image gem_img;
+        public static GarveNo.Image gem_halo_img;
+        public static GarveNo.Image bonus_ring_img;
+        public static GarveNo.Image hexshield_img;
+        // images loaded in LoadImages (Graphics.cs): enemies
+        public static GarveNo.Image trispin_imgs;
+        public static GarveNo.Image freeze_crystal_img;
+        public static GarveNo.Image spinakercenter_img, spinakerout_img;
+        public static GarveNo.Image big_hex_img;
+        public static GarveNo.Image divider_img;
+        public static GarveNo.Image chaser_imgs, chaser_zap_imgs;
+        public static GarveNo.Image yellowjacket_img, yellowjacket_stripes_imgs, wings_imgs;
+        public static GarveNo.Image exploderinner_img, exploderout_img;
+        public static GarveNo.Image orbiter_imgs;
+        public static GarveNo.Image pod_imgs, pod_center_imgs;
+        public static GarveNo.Image atom_small_img;
+        public static GarveNo.Image quark_img, grayquark_img, quark_petals_imgs;
+        public static GarveNo.Image atomic_force_img;
+        // music
+        public static GarveNo.Sound[] musicTracks = new GarveNo.Sound[3];
+        public static GarveNo.Audio.Channel musicchannel;
+        // sound channels (what PlaySound2 returns)
+        public static GarveNo.Audio.Channel freeze_chn;
+        // sound effects loaded in LoadSounds (Audio.cs): enemies
+        public static GarveNo.Sound atom_attach_snd, atom_born_snd, atom_hit_snd;
+        public static GarveNo.Sound atomic_force_born_snd;
+        public static GarveNo.Sound frying_snd;
+        public static GarveNo.Sound bigatom_hit_snd, bigatom_killed_snd;
+        public static GarveNo.Sound bm_born_snd, bm_eat_gem_snd, bm_hit_snd, bm_killed_snd, bm_polinate_snd;
+        public static GarveNo.Sound pod_born_snd, pod_hit_snd, pod_killed_snd;
+        public static GarveNo.Sound chaser_born_snd, chaser_hit_snd, chaser_killed_snd, chaser_steal_snd, chaser_zap_snd;
+        public static GarveNo.Sound debris_hit_snd;
+        public static GarveNo.Sound divider_born_snd, divider_grow_snd, divider_hit_snd;
+        public static GarveNo.Sound exploder_born_snd, exploder_pop2_snd, exploder_pop_snd;
+        public static GarveNo.Sound freeze_born_snd, freeze_killed_snd, freeze_em_snd;
+        public static GarveNo.Sound hex_born_snd, hex_hit_snd, hex_killed_snd;
+        public static GarveNo.Sound hub_change_snd, hub_hit_snd, hub_create_gem_snd;
+        public static GarveNo.Sound laser_snd, laser_warning_snd;
+        public static GarveNo.Sound le_born_snd, le_hit_snd, le_killed_snd;
+        public static GarveNo.Sound molecular_snd;
+        public static GarveNo.Sound orbiter_born_snd, orbiter_hit_snd;
+        public static GarveNo.Sound quark_hit_snd, quark_killed_snd, quark_lose_petal_snd;
+        public static GarveNo.Sound spinaker_born_snd, spinaker_explode_snd, spinaker_hit_snd;
+        public static GarveNo.Sound subatomic_snd;
+        public static GarveNo.Sound pulledin_snd;
+        public static GarveNo.Sound tricatch_snd;
+        // sound effects loaded in LoadSounds (Audio.cs): player, pickups
+        public static GarveNo.Sound bonus_born_snd;
+        public static GarveNo.Sound bump_snd;
+        public static GarveNo.Sound extra_life_snd, extraplayerborn_snd;
+        public static GarveNo.Sound gem_pickup_snd;
+        public static GarveNo.Sound multiplier_pickup_snd;
+        public static GarveNo.Sound plasma_bomb_snd;
+        public static GarveNo.Sound player_can_shoot_snd, player_freeze_snd, player_hit_snd;
+        public static GarveNo.Sound pu_collect_snd;
+        public static GarveNo.Sound shield_warning_snd, shield_snd;
+        public static GarveNo.Sound shot_born_snd, shot_hit_wall_snd;
+        public static GarveNo.Sound rainbow_snd;
+        public static GarveNo.Sound shooter_split_snd, shooter_trip_snd, shooter_fast_snd;
+        // sound effects loaded in LoadSounds (Audio.cs): game flow, menus, awards
+        public static GarveNo.Sound game_over_snd, get_ready_snd, high_score_snd;
+        public static GarveNo.Sound menu_change_snd, menu_click_snd;
+        public static GarveNo.Sound message_snd;
+        public static GarveNo.Sound achieve_snd, achieve_all_snd;
+        public static GarveNo.Sound gwbonus_snd;
+        // menu buttons and common menu words (Draw_MenuButtonA/B, MenuItem, Conf: passed by ref, so fields)
+        public static String msSelectA = "Select";
+        public static String msSelectB = "Back";
+        public static String msPurchase = "Purchase";
+        public static String ksDone = "Done";
+        public static String ksContinue = "Continue";
+        public static String ksQuit = "Quit";
+        public static String ksYes = "Yes";
+        public static String ksNo = "No";
+        public static String ksSure = "Are you sure?";
+        public static String ksNext = "Next";
+        public static String ksPrevious = "Previous";
+        // splash screen, profile, storage, purchase
+        public static String ksQuitGameConfirm = "Quit AtomHex?";
+        public static String ksRetrievingProfile = "Retrieving profile...";
+        public static String ksStartGame = "Press   to start";
+        public static String ksStartTrial = "Press   to play the trial";
+        public static String ksNoStorage = "Press    to choose a storage device";
+        public static String msProfileCantSave = "No storage device: progress is not saved";
+        public static Boolean saveLocationDisplayed = false;
+        public static String ksPurchaseError1 = "Purchase failed";
+        public static String ksPurchaseError3 = "Press A to go back to the title screen.";
+        // title menu: [0] start a game, [1] settings, [2] hall of fame, [3] how to play, [4] quit (back to the splash screen)
+        public static String[] saStartMenu = { "Start game", "Settings", "Hall of Fame", "How to play", "Quit" };
+        // difficulty choice before a game (sel 0..2 -> startingdifficulty)
+        public static String ksDifficultyMenu = "Choose difficulty";
+        public static String[] saDifficultyOptions = { "Normal", "Hard", "Insane" };
+        // in-game menu: [0] title, [1] quit AtomHex, [2] settings, [3] hall of fame, [4] end the game, [5] resume
+        public static String[] saGameMenu = { "Paused", "Quit AtomHex", "Settings", "Hall of Fame", "End game", "Resume game" };
+        // settings menu: [0] title, [1] audio settings; rumble [mbRumbleEnabled]; difficulty [startingdifficulty], [3] ask each game; tutorial [mbFirstPlay]
+        public static String[] saSettingsMenu = { "Settings", "Audio settings" };
+        public static String[] saRumble = { "Rumble: Off", "Rumble: On" };
+        public static String[] saDifficulty = { "Difficulty: Normal", "Difficulty: Hard", "Difficulty: Insane", "Difficulty: Ask each game" };
+        public static String[] saFirstPlay = { "Tutorial: Off", "Tutorial: On" };
+        // audio settings: [0] title, [1] effects volume bar, [2] music volume bar; music [(int)playMusic]; shuffle [shuffle_mp3s]
+        public static String[] maAudioSettings = { "Audio settings", "Effects volume", "Music volume" };
+        public static String[] maMusicOn = { "Music: Off", "Music: AtomHex", "Music: Playlist" };
+        public static String[] maSuffleSongs = { "Shuffle: Off", "Shuffle: On" };
+        public static String ksNoPlaylist = "No playlists found";
+        public static String ksDpadControls = "In game: D-pad left shows the song, right skips, up/down sets the volume";
+        public static String msExternalMusicPlaying = "Music from another player is playing";
+        public static String ksNowPlaying = "Now playing:";
+        public static String ksSkipping = "Skipping to:";
+        // hall of fame: [0] title, [1] high score table
+        public static String[] saAwards = { "Hall of Fame", "High scores" };
+        public static String ksAwardsOnlyInFullVersion = "Awards are only saved in the full game";
+        public static String ksCompleted = "Completed";
+        public static String ksCompletedGame = "Completed this game!";
+        public static String ksNotCompleted = "Not completed";
+        // personal bests: [0] title, [1] awards %, [2] player name, [3] no score in this game, [4] label of the this-game row,
+        // [5] and [6] not used, [7] no score on a difficulty, [8] award level
+        public static String[] ksBests = { "Personal Bests", "Awards:", "Name:", "No score this game", "This game", "", "", "No score yet", "Level:" };
+        public const String ks100 = "100";
+        public const String ksPassword = "AtomHex";
+        public static String ks100Msg = "100% complete! Your secret code:";
+        // award levels (title screen and personal bests)
+        public const String ksBeginner = "Beginner";
+        public static String ksBronze = "Bronze";
+        public static String ksSilver = "Silver";
+        public static String ksGold = "Gold";
+        public static String ksPlatinum = "Platinum";
+        public static String ksDiamond = "Diamond";
+        public static String ksQuintessence = "Quintessence";
+        // high score screen: only measured (FontTextWidth) to take the '^' highlight marks of msStr3 out of its width
+        public static String ksHighscorePaddingLong = "^^^^^^^^^^^^^^";
+        public static String ksHighscorePaddingShort = "^^";
+        // power-up messages (kind 0..15 in PowerUp)
+        public static String ksExtraShip = "Extra ship!";
+        public const String ksFastShot = "Fast shot";
+        public const String ksFastBonus = "Fast bonus!";
+        public const String ksSplitShot = "Split shot";
+        public const String ksSplitBonus = "Split bonus!";
+        public const String ksTripleShot = "Triple shot";
+        public const String ksTripleBonus = "Triple bonus!";
+        public const String ksShield = "Shield!";
+        public const String ksFreeze = "Freeze!";
+        public const String ksRainbow = "Rainbow shots!";
+        public const String ksPlasma = "Plasma bomb!";
+        public const String ks2X = "2X";
+        public const String ks3X = "3X";
+        public const String ks4X = "4X";
+        public const String ks5X = "5X";
+        public const String ks6X = "6X";
+        public const String ks7X = "7X";
+        public const String ks8X = "8X";
+        public const String ks9X = "9X";
+        // in-game messages
+        public static String ksGotcha = "Gotcha!";
+        public static String ksTriCatch = "Tri-catch!";
+        public static String ksSubAtomic = "SubAtomic!";
+        public static String ksGridWars = "Grid Wars";
+        public static String ksGluons = "Gluons";
+        public static String ksMultishot = "Multishot";
+        public static String ksMethuselah = "Methuselah";
+        public static String ksMeter = "Meter";
+        public static String ksAt = "at";
+        public static String ksGameOver = "Game Over";
+        public static String ksGetReady = "Get Ready";
+        public static String ksUnderScore = "_";
+        public static Int32 maxhexcolours;
+        // first play (tutorial) and controller screen
+        public static String ksTutorial = "Tutorial";
+        public static String ksWeaponEnabled = "Weapon enabled!";
+        public static String ksWeaponDisabled = "Weapon disabled";
+        public static String ksMove = "Move";
+        public static String ksFire = "Fire";
+        // how-to-play picture labels
+        public static String ksNaus = "Naus";
+        public static String ksAtom = "Atom";
+        public static String ksHex = "Hex";
+        public static String ksShieldedHex = "Shielded Hex";
+        public static String ksEnergizedHex = "Energized Hex";
+        public static String ksKarkata = "Karkata";
+        public static String ksWeb = "Web";
+        public static String ksPos = "Pos";
+        public static String ksCholox = "Cholox";
+        public static String ksVespa = "Vespa";
+        public static String ksGrex = "Grex";
+        public static String ksDrex = "Drex";
+        public static String ksXap = "Xap";
+        public static String ksCrux = "Crux";
+        public static String ksPax = "Pax";
+        public static String ksPuncti = "Puncti";
+        public static String ksPunctus = "Punctus";
+        public static String ksAtomHex = "AtomHex";
+        public static String ksQuark = "Quark";
+        public static String ksHexHub = "Hex Hub";
+        // how-to-play pages, one line per index drawn ('^' switches the highlight colour on/off in FontTextH lines)
+        // page 1 (DrawPage1)
+        public static String[] ksHowToPlay =
+        {
+            "How to play",
+            "You fly the ^Naus^. Move with the ^left stick^,",
+            "shoot with the ^right stick^.",
+            "Atoms float around and are pulled into Hexes.",
+            "Shoot a ^Shielded Hex^ to break its shield,",
+            "then fly into the ^Hex^",
+            "to collect it.",
+            "Collect Hexes of one colour",
+            "in a row to make a run.",
+            "Longer runs score ^more points^.",
+            "Enemies that touch you cost you a ship.",
+            "You earn extra ships as your score grows.",
+            "Lose every ship and it's ^game over^."
+        };
+        // page 2 (DrawPage2)
+        public static String[] ksHowToPlay2 =
+        {
+            "Atoms and the Karkata",
+            "^Atoms^ are pulled into",
+            "nearby ^Hexes^.",
+            "When two ^Atoms^ meet",
+            "they form a ^Karkata^.",
+            "The Karkata won't kill you, but its ^zap^",
+            "^disables^ your weapon for a while.",
+            "Keep moving until it works again.",
+            "The Karkata spins",
+            "a ^web^ between",
+            "its ^joints^.",
+            "Shoot a joint",
+            "to ^break^ the web.",
+            "Don't fly ^into^ it!"
+        };
+        // page 3 (DrawPage3)
+        public static String[] ksHowToPlay3 =
+        {
+            "Energized Hexes",
+            "A Hex that holds ^Atoms^ is ^energized^.",
+            "It ^flashes^, then",
+            "releases ^enemies^.",
+            "The more ^Atoms^ it holds,",
+            "the ^tougher^ the enemies.",
+            "Collect it early.",
+            "^One^ Atom: Pos. ^Two^: Vespa. ^Three^: Grex.",
+            "Four: Xap. Five: Punctus.",
+            "A Hex that gets ^six^ Atoms",
+            "takes you ^Subatomic^.",
+            "Keep the Atoms ^apart^ to",
+            "stop them making a ^Karkata^."
+        };
+        // page 4 (DrawPage3b)
+        public static String[] ksHowToPlay4 =
+        {
+            "Enemies",
+            "^One^ Atom in a Hex",
+            "releases ^Pos^. They drift",
+            "slowly towards ^you^.",
+            "^Cholox^ grow",
+            "and ^divide^.",
+            "Shoot them",
+            "while they are ^small^.",
+            "Don't let them spread.",
+            "A Hex with ^two^ Atoms",
+            "releases ^Vespa^.",
+            "Vespa ^eat^ the Hexes",
+            "you leave lying around",
+            "and ^spread^ them.",
+            "Collect Hexes ^quickly^."
+        };
+        // page 5 (DrawPage4)
+        public static String[] ksHowToPlay5 =
+        {
+            "More enemies",
+            "A Hex with ^three^ Atoms releases ^Grex^.",
+            "Grex ^explode^",
+            "when shot, so keep",
+            "your ^distance^.",
+            "^Drex^ spin in groups of ^three^.",
+            "Shoot them one by one.",
+            "^Four^ Atoms release an orbiter.",
+            "With its arms open",
+            "it is a ^Xap^ and fires",
+            "^beams^. Closed, it is",
+            "a ^Crux^. Stay out",
+            "of its ^lines^.",
+            "^Pax^ crystals ^freeze^ your ship for a moment.",
+            "Shoot them before they ^reach^ you."
+        };
+        // page 6 (DrawPage5)
+        public static String[] ksHowToPlay6 =
+        {
+            "The AtomHex",
+            "^Five^ Atoms release a ^Punctus^.",
+            "Shot, it splits into many ^Puncti^.",
+            "Clear the small ones",
+            "before they swarm you.",
+            "A Hex that holds ^six^",
+            "Atoms is an ^AtomHex^.",
+            "It takes you ^Subatomic^:",
+            "the other enemies ^wait^.",
+            "Go Subatomic when you need a ^breather^."
+        };
+        // page 7 (DrawPage6)
+        public static String[] ksHowToPlay7 =
+        {
+            "Subatomic",
+            "In ^Subatomic^ mode",
+            "you fly inside an ^Atom^.",
+            "Three ^Quarks^ circle",
+            "around its core.",
+            "Shooting a ^Quark^",
+            "^pushes^ it away.",
+            "A Quark loses a ^petal^",
+            "with every ^hit^.",
+            "Strip the Quarks to",
+            "escape the Atom.",
+            "Escape ^fast^: the ^Hex Hub^",
+            "then makes ^new Hexes^.",
+            "^Gluons^ fly at your ship.",
+            "Let them ^catch^ you for a",
+            "^Grid Wars^ bonus: Multishot."
+        };
+        // page 8 (DrawPage7, beside the power-up icons; plain FontText lines)
+        public static String[] ksHowToPlay8 =
+        {
+            "Power ups",
+            "Extra ship",
+            "Triple shot",
+            "Freeze",
+            "Split shot",
+            "Shield",
+            "Fast shot",
+            "Rainbow shots",
+            "Plasma bomb",
+            "Multipliers",
+            "A multiplier from 2X to 9X",
+            "multiplies every point",
+            "you score while it lasts.",
+            "Collect a shot you already have for a bonus."
+        };
+        // page 9 (DrawPage8)
+        public static String[] ksHowToPlay9 =
+        {
+            "Controls",
+            "^Left stick^: move the Naus",
+            "Right stick: shoot",
+            "START: pause the game and open the menu",
+            "B: go back in menus",
+            "^Music^ in game",
+            "D-pad up / down: music volume",
+            "^Playlist^ music",
+            "D-pad left: show the song, right: skip it",
+            "^Awards^",
+            "See all 100 awards in the Hall of Fame."
+        };
+        // page 10 (DrawPage9): [0..11]; [12] is the last line of page 9 (DrawPage8)
+        public static String[] ksCredits =
+        {
+            "Credits",
+            "^AtomHex^ for Xbox 360",
+            "^Design and code^: the AtomHex team",
+            "^Graphics^: the AtomHex team",
+            "^Music and sound^: the AtomHex team",
+            "^Made with^ XNA Game Studio",
+            "^Ported to^ MonoGame",
+            "^Engine^: GarveNo",
+            "^Thanks to^",
+            "our ^testers^ and families",
+            "and ^you^ for playing.",
+            "Thanks to ^everyone^ who played",
+            "Thanks for playing ^AtomHex^!"
+        };
+        // PC edition registration error strings: filled (and cleared) by SetStrings/UnSetStrings (Objects/Chaser.cs:508-533)
+        public static String es_invalidmac, es_notreg, es_regpending, es_reg, es_macmismatch, es_invalidemail;
+        // screen and playfield
+        public const Int32 SCREENW = 1280;
+        public const Int32 SCREENH = 720;
+        public const Int32 PLAYFIELDW = 1280;
+        public const Int32 PLAYFIELDH = 720;
+        public static Single cameraScale = cameraScale_objects;
+        public static Single hscale = 1f;
+        // game state
+        public static gameState GameState = gameState.start;
+        public static Int32 gcount;
+        public static Boolean dying;
+        public static Boolean firsttimetitle = true;
+        public static Int32 howToPlayPage;
+        public static Int32 controllerCounter = 0;
+        public static Boolean guideVisibleCache;
+        public static Int32 AbortGame = 0;
+        public static String[] errormessages;
+        public static Int32 errornumber;
+        public static Microsoft.Xna.Framework.Storage.StorageDevice gmStorageDevice;
+        public static Int32 atomHexLettersDataIndex = 0;
+        // cheats
+        public static Boolean cheat;
+        public static Boolean cheatenabled;
+        public static Boolean[] cheatarray = new Boolean[9];
+        // colours
+        public static Int32 gcol, bcol;
+        public static Single gcoldelta = 2f, bcoldelta = 3f;
+        public static Int32[] colr = new Int32[4096];
+        public static Int32[] colg = new Int32[4096];
+        public static Int32[] colb = new Int32[4096];
+        public static Int32[] cosinus = new Int32[1024];
+        public static Int32[] AchColr = new Int32[12];
+        public static Int32[] AchColg = new Int32[12];
+        public static Int32[] AchColb = new Int32[12];
+        public static Microsoft.Xna.Framework.Color gcDeepBlue = new Microsoft.Xna.Framework.Color(0, 80, 255);
+        public const Int32 SHOT_RED = 0;
+        public const Int32 SHOT_GREEN = 1;
+        public const Int32 SHOT_BLUE = 2;
+        public const Int32 SHOT_YELLOW = 3;
+        public const Int32 SHOT_PURPLE = 4;
+        public const Int32 SHOT_CYAN = 5;
+        public const Int32 SHOT_WHITE = 6;
+        // messages
+        public const Int32 MESSAGE_FONT_STATE = 0;
+        public const Int32 MESSAGE_FONT_SITUATION = 1;
+        public const Int32 MESSAGE_FONT_BIG = 2;
+        public const Int32 MESSAGE_FONT_SHIP = 5;
+        // achievements
+        public static Boolean[] achvcomplete = new Boolean[NUMACHS];
+        public static Boolean[] achvrecent = new Boolean[NUMACHS];
+        public static String[] achvdesc = new String[NUMACHS];
+        public static Int32 achievementset = 0;
+        // scores and players
+        public static player_type current_player;
+        public static Int64 hiscore;
+        public static Int32 hiscoredirtyflag;
+        public static String hiscorestring;
+        public static String[] difficulty = { "Normal", "Hard", "Insane" };
+        public static String[,] clocktime = new String[100, 3];
+        public static Int32[,] gemstot = new Int32[100, 3];
+        public static Int32[,,] gemsrun = new Int32[100, 3, 6];
+        public static GarveNo.TBank inbuff = GarveNo.Bank.Create(600);
+        public const String g_v_num = "1.0";
+        // settings and controls
+        public static Int32 controltype;
+        public static String[] control_method = new String[5];
+        public static Boolean autofire;
+        public static Int32 h_config, j_config;
+        public static Int32 j_pad_1, j_pad_2, j_pad_3, j_pad_4, j_pad_option;
+        public static Microsoft.Xna.Framework.Input.Keys k_fire_left, k_fire_down;
+        public static bbjoypad[] j = new bbjoypad[4];
+        public static String[] joy_label = new String[16];
+        public static Single jdmx, jdmy, jdfx, jdfy;
+        public static Single game_music_vol = 0.6f;
+        public const Int32 MAXSTRINPUT = 20;
+        // player
+        public const Single MAXPLAYERSPEED = 10f;
+        public static Int32 freeze_speed;
+        public static Int32 bombtime;
+        public static Int32 extralife;
+        public static Int32 gwbonus;
+        public static Int32 NOSHOOTBONUSTIME;
+        // particles
+        public const Int32 MAXPARTICLES = 2000;
+        // enemies
+        public static System.Collections.Generic.LinkedList<enemy_atom> enemy_atom_list = new System.Collections.Generic.LinkedList<enemy_atom>();
+        public static System.Collections.Generic.LinkedList<enemy_atomic_force> enemy_atomic_force_list = new System.Collections.Generic.LinkedList<enemy_atomic_force>();
+        public static System.Collections.Generic.LinkedList<enemy_barriermaker> enemy_barriermaker_list = new System.Collections.Generic.LinkedList<enemy_barriermaker>();
+        public static System.Collections.Generic.LinkedList<enemy_bigatom> enemy_bigatom_list = new System.Collections.Generic.LinkedList<enemy_bigatom>();
+        public static System.Collections.Generic.LinkedList<enemy_chaser> enemy_chaser_list = new System.Collections.Generic.LinkedList<enemy_chaser>();
+        public static System.Collections.Generic.LinkedList<enemy_debris> enemy_debris_list = new System.Collections.Generic.LinkedList<enemy_debris>();
+        public static System.Collections.Generic.LinkedList<enemy_divider> enemy_divider_list = new System.Collections.Generic.LinkedList<enemy_divider>();
+        public static System.Collections.Generic.LinkedList<enemy_exploder> enemy_exploder_list = new System.Collections.Generic.LinkedList<enemy_exploder>();
+        public static System.Collections.Generic.LinkedList<enemy_freeze> enemy_freeze_list = new System.Collections.Generic.LinkedList<enemy_freeze>();
+        public static System.Collections.Generic.LinkedList<enemy_hex> enemy_hex_list = new System.Collections.Generic.LinkedList<enemy_hex>();
+        public static System.Collections.Generic.LinkedList<enemy_orbiter> enemy_orbiter_list = new System.Collections.Generic.LinkedList<enemy_orbiter>();
+        public static System.Collections.Generic.LinkedList<enemy_pod> enemy_pod_list = new System.Collections.Generic.LinkedList<enemy_pod>();
+        public static System.Collections.Generic.LinkedList<enemy_quark> enemy_quark_list = new System.Collections.Generic.LinkedList<enemy_quark>();
+        public static System.Collections.Generic.LinkedList<enemy_spinaker> enemy_spinaker_list = new System.Collections.Generic.LinkedList<enemy_spinaker>();
+        public static System.Collections.Generic.LinkedList<gem> gem_list = new System.Collections.Generic.LinkedList<gem>();
+        public static Boolean colorchangehex = false;
+        public const Single ENEMYMEGAFREEZE_TIMING_PERFADE = 60f;
+        public const Int32 FREEZE_CRYSTAL_DURATION = 120;
+        public const Int32 DIVIDER_GROWTH_RATE = 30;
+        public const Int32 MAXLEDISTANCE = 48;
+        public const Int32 CHASER_FREEZE_TIME = 120;
+        public const Int32 CHASER_RETREAT_TIME = 90;
+        public static Int32 CHASER_WEB_TIME;
+        public static Int32 SPINAKER_SPLIT_TIME;
+        // hex release timings (set per difficulty in SetSpeeds)
+        public static Int32 POD_RELEASETIME, BM_RELEASETIME, EXPLODER_RELEASETIME, ORBITER_RELEASETIME, SPINAKER_RELEASETIME;
+        public const Int32 POD_RELEASECOUNTER = 30;
+        public const Int32 BM_RELEASECOUNTER = 60;
+        public const Int32 EXPLODER_RELEASECOUNTER = 80;
+        public const Int32 ORBITER_RELEASECOUNTER = 90;
+        public const Int32 SPINAKER_RELEASECOUNTER = 130;
+        // NOTE: these lines need `using System.Collections.Generic;` (LinkedList), `using Microsoft.Xna.Framework.Input;` (Keys)
+        // and `using GarveNo;` (TBank) in the file they go into. SourceCode/Atomhex.cs has the last two, not the first.
+        // keyboard / mouse config (SetDefaults, AtomHex/GarveNo/AtomHex/Atomhex.cs:36-51)
+        public static Keys k_move_left, k_move_right, k_move_up, k_move_down;
+        public static Keys k_fire_right, k_fire_up, k_fire_stop;
+        public static Single m_sensitivity;
+        public static Int32 m_fire, m_fire2, m_fire3;
+        public static String[] keystring = new String[300];
+        // config / settings
+        public static String lastplayername = "";
+        public static String musicplaylist = "";
+        public static musicSelection playMusic = musicSelection.Internal;
+        public static Int32 playListIndex = 0;
+        public static Int32 playListCount = 0;
+        public static Boolean overRideMusic = false;
+        public static Boolean mbStartMusic = true;
+        public static Boolean mbFirstPlay = true;
+        public static Boolean mbAskForDifficulty = true;
+        public static Boolean mbRumbleEnabled = true;
+        public const String localversion = "1.0";
+        // playfield sizes (pairs w,h; entry 0 is the user's size)
+        public static Int32 playsize = 0;
+        public static Int32 playsizew, playsizeh;
+        public static Int32[] playfieldsizes = { PLAYFIELDW, PLAYFIELDH };
+        public static Int32 numplayfieldsizes = 0;
+        // particles and trails (part, trail)
+        public static LinkedList<part> part_list = new LinkedList<part>();
+        public static Int32 particlelife = 50;
+        public static Single particledecay = 0.95f;
+        public static trail[] trailarray = new trail[MAXTRAILS];
+        // music file extensions a playlist folder takes
+        public static String filefilter = ".mp3.wma.ogg.wav";
+        // menu / front-end state flags
+        public static logoState LogoState = logoState.escapistHoldStart;
+        public static Int32 oldsel = 0;
+        public static Int32 miParentMenuSel = 0;
+        public static Int32 miInputTimer = 0;
+        public static Int32 memSelectCount = 0;
+        public static Int32 miPlayerSigningInIndex = 0;
+        public static Boolean mbInSubMenu = false;
+        public static Boolean mbInputScrolling = false;
+        public static Boolean mbConfirmQuit = false;
+        public static Boolean mbQuit = false;
+        public static Boolean mbQuitRequest = false;
+        public static Boolean mbPaused = false;
+        public static Boolean mbPausedLastFrame = false;
+        public static Boolean mbPlayingGame = false;
+        public static Boolean mbShowAchievements = false;
+        public static Boolean mbShowingPurchase = false;
+        public static Boolean playgame = false;
+        // profile / storage
+        public static Boolean mbGameDataLoaded = false;
+        public static Boolean mbProfileRetrieved = false;
+        public static Boolean mbRetrievingProfile = false;
+        public static Boolean mbSafeToShowStorage = false;
+        public static Boolean mbSplashScreenReached = false;
+        public static Boolean mbStorageShown = false;
+        // tutorial
+        public static Int32 miFirstPlayStage = 0;
+        public static Int32 miShootDelayCount = 0;
+        public static Int32 miMoveBackWarnings = 0;
+        public static Boolean mbTutorialCounterActive = false;
+        public static Boolean mbRedShotsMessageDone = false;
+        // game state / counters
+        public static Single mfGlobalSpeedMultiplier = 1.0f;
+        public static Single megafreeze = 0;
+        public static Int32 killCount = 0;
+        public static Int32 numplayers;
+        public static Int32 numshots;
+        public static Int32 player_shield = 0;
+        public static Boolean nokillme = false;
+        public static Boolean nodeath;
+        public static Int32 nodeathcount = 0;
+        public static Int32 notshooting = 0;
+        public static Int32 notshootbonus = 0;
+        public static Int32 oldgcount = 0;
+        public static Int32 oldshocked = 0;
+        public static Int32 pattern_next;
+        public static Int32 laststartingdifficulty = 0;
+        public static Int32[] mrgb = new Int32[4096];
+        // high-score table (hiscores.dat: 100 records x 3 difficulties) and file buffer
+        public static Int64 lowesthiscore;
+        public static String[,] names = new String[100, 3];
+        public static Int32[,] playtimes_int = new Int32[100, 3];
+        public static TBank outbuff = new TBank(600);
+        // object lists
+        public static LinkedList<laser> laser_list = new LinkedList<laser>();
+        public static LinkedList<le> le_list = new LinkedList<le>();
+        public static LinkedList<lebond> lebond_list = new LinkedList<lebond>();
+        public static LinkedList<lightning> lightning_list = new LinkedList<lightning>();
+        public static LinkedList<multiplier> multiplier_list = new LinkedList<multiplier>();
+        public static LinkedList<Message_type> message_type_list = new LinkedList<Message_type>();
+        public static LinkedList<playlist_type> playlist_type_list = new LinkedList<playlist_type>();
+        // player position, direction and movement
+        public static Single px, py;
+        public static Int32 pr;
+        public static Microsoft.Xna.Framework.Vector2 velocity;
+        public static Microsoft.Xna.Framework.Vector2 virtualCamera;
+        // player state during a game (reset in ResetGame, Content/Scripts/AtomHex.cs)
+        public static Int64 pscore;
+        public static Boolean subatomic;
+        public static Int32 subatomiccount;
+        public static Int32 shocked;
+        public static Int32 shooterfrozen;
+        public static Int32 shottimer;
+        public static Int32 shotspeed;
+        public static Int32 shot_back, shot_side;
+        public static Boolean shot_split;
+        public static Int32 rainbowshots;
+        public static Int32 upgradetime;
+        public static Int32 releasecounter;
+        public static Int32 spawncnt, spawninc;
+        public static Int32 survivalinc;
+        public static Int32 survival_bonus;
+        public static Int32 tranquilcount;
+        public static Int32 screenflash, screenflashcol;
+        public static String timer;
+        public static Boolean valid;
+        public static Boolean showdebug;
+        public const Int32 POD_RELEASECOUNTER_Tutorial = 300;
+        // enemy speeds (set in SetSpeeds, Content/Scripts/AtomHex.cs)
+        public static Single speed_enemy_freeze, speed_enemy_spinaker, speed_enemy_exploder, speed_enemy_orbiter;
+        public static Single speed_enemy_atom, speed_enemy_hex, speed_enemy_barriermaker, speed_enemy_quark;
+        public static Single speed_enemy_chaser, speed_enemy_divider, speed_enemy_debris;
+        public static Single speed_le, speed_pod;
+        public static Single speed_enemy_atomic_force, speed_enemy_bigatom;
+        // object lists
+        public static System.Collections.Generic.LinkedList<powerup> pu_list = new System.Collections.Generic.LinkedList<powerup>();
+        public static System.Collections.Generic.LinkedList<shot> shot_list = new System.Collections.Generic.LinkedList<shot>();
+        public static System.Collections.Generic.LinkedList<trail> trail_list = new System.Collections.Generic.LinkedList<trail>();
+        public static System.Collections.Generic.LinkedList<score> score_list = new System.Collections.Generic.LinkedList<score>();
+        // score display
+        public static Int32 scoredirtyflag;
+        public static String scorestring;
+        // high score table of class score: [entry 0..ACH_3POWERUPS (99), difficulty 0..2]
+        public static Int64[,] scores_long = new Int64[100, 3];
+        public static String[,] scores_string = new String[100, 3];
+        public static String[,] playtimes_string = new String[100, 3];
+        public static String[,] scoresetting = new String[100, 3];
+        // colour cycling (CycleColours, AtomHex.cs) and title colours
+        public static Int32 rcol = 128;
+        public static Single rcoldelta = 3.0f;
+        public static Int32[] titleColr = new Int32[10];
+        public static Int32[] titleColg = new Int32[10];
+        public static Int32[] titleColb = new Int32[10];
+        // plasma background (Objects/Chaser.cs)
+        public static Int32[] sinus = new Int32[1024];
+        public static Single[,] rgb_r = new Single[32, 32];
+        public static Single[,] rgb_g = new Single[32, 32];
+        public static Single[,] rgb_b = new Single[32, 32];
+        // menus and front end
+        public static Int32 sel = 0;
+        public static Int32 pressYCount = 0;
+        public static Boolean waitForPlayerSignIn = false;
+        public static Int32 windoffset = 0;
+        // settings (SetDefaults/SaveConfig in AtomHex/GarveNo/AtomHex/Atomhex.cs, LoadConfig in Misc.cs)
+        public static Single sfxvol = 1.0f;
+        public static Int32 startingdifficulty = 0;
+        public static Boolean shuffle_mp3s = false;
+        public static Boolean resetAllData = false;
+        public static Boolean runInTrial = false;
+        // PC edition leftovers (written, hardly read)
+        public static Boolean windowed;
+        public static Int32 screensize;
+        public static Int32 screensizew, screensizeh;
+        public static Char[] stringinput = new Char[MAXSTRINPUT];
+        public static String trial_licence_end_installed, trial_licence_registry, trial_key_name, trial_file_name;
+        // MD5 of the code shown at 100% (CreateShortMD5)
+        public static MD5.MD5 md = new MD5.MD5();
         #endregion variable declarations
         #region overloaded constructor
         public Atomhex()

@@ -100,7 +100,7 @@ namespace GarveNo
             Sound sound;
             Cue cue;
             bool playing;
-            float pitch = 1.0f;
+            float pitch = 0f;
             float pan;
             bool paused;
             float volume = 1f;
@@ -116,7 +116,7 @@ namespace GarveNo
             {
                 this.sound = sound;
                 this.cue = sound.getCue();
-                pitch = 1.0f;
+                pitch = 0f;
                 pan = 0f;
                 volume = 1f;
                 depth = 1.0f;

@@ -8,7 +8,6 @@ using System.IO;
 using System.Collections;
 using System.Text;
 using System.Linq;
-using WindowsGameLibrary1;
 using Microsoft.Xna.Framework.Content;
 
 namespace GarveNo
@@ -36,7 +35,7 @@ namespace GarveNo
     ///      - Z test will likely not work as intended.
     ///      - Graphics functions will differ in that you must start, and end your scene.
     ///      - Left hand coordinates not currently implemented.
-    public class BraroVia : Microsoft.Xna.Framework.Game
+    public class BraroVia
     {
         /// <summary>
         /// Amount of millisecond based off 1 second.
@@ -142,7 +141,7 @@ namespace GarveNo
             iMilliseconds += System.DateTime.Now.Minute * kiMinutesInMilliseconds;
             iMilliseconds += System.DateTime.Now.Hour * kiHoursInMilliseconds;
             GameTime gTime = new GameTime();
-            var iTime = gTime.ElapsedRealTime;
+            var iTime = gTime.ElapsedGameTime;
 
             return iMilliseconds;
         }

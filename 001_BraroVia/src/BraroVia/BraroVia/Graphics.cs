@@ -123,3 +123,131 @@ namespace GarveNo
         }
     }
 }
+
+namespace GarveNo
+{
+    /// <summary>
+    /// Stores the vertices of one run of points, lines or triangles drawn in the same blend mode.
+    /// Draw calls add to the current object, which is then drawn in one call with the primitives effect.
+    /// </summary>
+    public abstract class primitiveObject
+    {
+        GraphicsDevice graphicsDevice;
+        float alpha;
+        Graphics.BlendModes blendMode;
+        VertexPositionColor[] vertices = new VertexPositionColor[96];
+        int vertexCount;
+
+        protected primitiveObject(GraphicsDevice graphicsDevice, float alpha, Graphics.BlendModes blendMode)
+        {
+            this.graphicsDevice = graphicsDevice;
+            this.alpha = alpha;
+            this.blendMode = blendMode;
+        }
+
+        protected void addVertex(Vector2 position, Color color)
+        {
+            if (vertexCount == vertices.Length)
+                System.Array.Resize(ref vertices, vertices.Length * 2);
+
+            vertices[vertexCount].Position = new Vector3(position, 0);
+            vertices[vertexCount].Color = color;
+            vertexCount++;
+        }
+
+        protected void draw(PrimitiveType primitiveType, int verticesPerPrimitive)
+        {
+            if (vertexCount < verticesPerPrimitive)
+                return;
+
+            Graphics.PrimitivesBasicEffect.Alpha = alpha;
+            foreach (EffectPass pass in Graphics.PrimitivesBasicEffect.CurrentTechnique.Passes)
+            {
+                pass.Apply();
+                graphicsDevice.DrawUserPrimitives(primitiveType, vertices, 0, vertexCount / verticesPerPrimitive);
+            }
+        }
+
+        public Graphics.BlendModes BlendMode
+        {
+            get { return blendMode; }
+        }
+    }
+
+    /// <summary>
+    /// Plotted points, each drawn as a square of the point size.
+    /// </summary>
+    public class PointObject : primitiveObject
+    {
+        int pointSize;
+
+        public PointObject(GraphicsDevice graphicsDevice, float alpha, int pointSize, Graphics.BlendModes blendMode)
+            : base(graphicsDevice, alpha, blendMode)
+        {
+            this.pointSize = pointSize;
+        }
+
+        public void Add(Vector2 position, Color color)
+        {
+            Vector2 right = new Vector2(pointSize, 0);
+            Vector2 down = new Vector2(0, pointSize);
+
+            addVertex(position, color);
+            addVertex(position + right, color);
+            addVertex(position + right + down, color);
+            addVertex(position + right + down, color);
+            addVertex(position + down, color);
+            addVertex(position, color);
+        }
+
+        public void Draw()
+        {
+            draw(PrimitiveType.TriangleList, 3);
+        }
+    }
+
+    /// <summary>
+    /// Lines, drawn as a line list.
+    /// </summary>
+    public class LineObject : primitiveObject
+    {
+        public LineObject(GraphicsDevice graphicsDevice, float alpha, Graphics.BlendModes blendMode)
+            : base(graphicsDevice, alpha, blendMode)
+        {
+        }
+
+        public void Add(Vector2 start, Vector2 end, Color color)
+        {
+            addVertex(start, color);
+            addVertex(end, color);
+        }
+
+        public void Draw()
+        {
+            draw(PrimitiveType.LineList, 2);
+        }
+    }
+
+    /// <summary>
+    /// Filled triangles, drawn as a triangle list.
+    /// </summary>
+    public class PolyObject : primitiveObject
+    {
+        public PolyObject(GraphicsDevice graphicsDevice, float alpha, Graphics.BlendModes blendMode)
+            : base(graphicsDevice, alpha, blendMode)
+        {
+        }
+
+        public void Add(Vector2 a, Vector2 b, Vector2 c, Color color)
+        {
+            addVertex(a, color);
+            addVertex(b, color);
+            addVertex(c, color);
+        }
+
+        public void Draw()
+        {
+            draw(PrimitiveType.TriangleList, 3);
+        }
+    }
+}

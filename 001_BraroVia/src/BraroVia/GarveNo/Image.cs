@@ -150,7 +150,7 @@ namespace GarveNo
             for (int i = 0; i < count; i++)
             {
                 lmTexture.Add(new Texture2D(Graphics.gmGraphics.GraphicsDevice, width, height));
-                lmTexture[i].SetData<Color>(pixels, i * f, f, SetDataOptions.None);
+                lmTexture[i].SetData<Color>(pixels, i * f, f);
             }
 
             animated = true;

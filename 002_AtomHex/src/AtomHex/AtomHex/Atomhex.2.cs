@@ -107,27 +107,27 @@ namespace AtomHex
                 }
                 // draw bg
                 Graphics.SetScale(1.0f, 1.0f);
-                Graphics.SetBlend(Graphics.BlendModes.BLEND_MULTIPLY);
+                Graphics.SetBlend(Graphics.BlendModes.Multiply);
                 Graphics.SetColor(128, 128, 128);
                 foreach (Tutorial tut in tutorials)
                 {
                     if (tut != null)
                         tut.drawTextBG();
                 }
-                Graphics.SetBlend(Graphics.BlendModes.BLEND_ALPHA);
+                Graphics.SetBlend(Graphics.BlendModes.Alpha);
                 foreach (Tutorial tut in tutorials)
                 {
                     if (tut != null)
                         tut.drawTextBox();
                 }
-                Graphics.SetBlend(Graphics.BlendModes.BLEND_ADDITIVE);
-                Graphics.SetColor(Microsoft.Xna.Framework.Graphics.Color.White);
+                Graphics.SetBlend(Graphics.BlendModes.Additive);
+                Graphics.SetColor(Microsoft.Xna.Framework.Color.White);
                 foreach (Tutorial tut in tutorials)
                 {
                     if (tut != null)
                         tut.drawText();
                 }
-                Graphics.SetBlend(Graphics.BlendModes.BLEND_ALPHA);
+                Graphics.SetBlend(Graphics.BlendModes.Alpha);
             }
             public static void CreateAll()
             {
@@ -236,7 +236,7 @@ namespace AtomHex
                         bri = (hintCounter) * 5;
                     float size = 0.66F;
                     int width = (int)(FontTextWidth(ref hintsAndTips[hintsIndices[hintIndex]]) * size);
-                    Graphics.SetBlend(Graphics.BlendModes.BLEND_ALPHA);
+                    Graphics.SetBlend(Graphics.BlendModes.Alpha);
                     Graphics.SetColor((float)bri, (float)bri, (float)bri);
                     FontText(ref hintsAndTips[hintsIndices[hintIndex]], SCREENW / 2 - width / 2, 140, size);
                     hintCounter--;

@@ -17,7 +17,7 @@ namespace AtomHex
         public static void DrawPage3(int count)
         {
             int hpos = SCREENW / 2 - 380;
-            Graphics.SetBlend(Graphics.BlendModes.ColorBurn);
+            Graphics.SetBlend(Graphics.BlendModes.Multiply);
             
             Graphics.SetAlpha(1.0f);
             Graphics.SetScale(1.0f, 1.0f);
@@ -84,7 +84,7 @@ namespace AtomHex
         public static void DrawPage3b(int count)
         {
             int hpos = SCREENW / 2 - 380;
-            Graphics.SetBlend(Graphics.BlendModes.ColorBurn);
+            Graphics.SetBlend(Graphics.BlendModes.Multiply);
            
             Graphics.SetAlpha(1.0f);
             Graphics.SetScale(1.0f, 1.0f);
@@ -144,7 +144,7 @@ namespace AtomHex
                     Graphics.SetAlpha(0.75f);
                 }
                 Graphics.SetScale(((0.25f + (12.0f - i * 2.0f) / 20.0f)), ((0.25f + (12.0f - i * 2.0f) / 20.0f)));
-                Graphics.SetBlend(Graphics.BlendModes.ColorBurn);
+                Graphics.SetBlend(Graphics.BlendModes.Multiply);
                 Graphics.SetRotation(BraroVia.Sin((count / 3) + i * 8) * 360.0f + i * 45.0f);
 
                 Graphics.DrawImage(ref divider_img,
@@ -178,7 +178,7 @@ namespace AtomHex
         public static void DrawPage4(int count)
         {
             int hpos = SCREENW / 2 - 380;
-            Graphics.SetBlend(Graphics.BlendModes.ColorBurn);
+            Graphics.SetBlend(Graphics.BlendModes.Multiply);
     
             Graphics.SetAlpha(1.0f);
             Graphics.SetScale(1.0f, 1.0f);
@@ -304,7 +304,7 @@ namespace AtomHex
         public static void DrawPage5(int count)
         {
             int hpos = SCREENW / 2 - 380;
-            Graphics.SetBlend(Graphics.BlendModes.ColorBurn);
+            Graphics.SetBlend(Graphics.BlendModes.Multiply);
             
             Graphics.SetAlpha(1.0f);
             Graphics.SetScale(1.0f, 1.0f);

@@ -44,6 +44,32 @@ namespace MD5
 
 
     /// <summary>
+    /// Hashes a string: set Value, read FingerPrint (the MD5 digest as hex digits).
+    /// </summary>
+    public class MD5
+    {
+        private string value = "";
+        private string fingerPrint = "";
+
+        public string Value
+        {
+            get { return value; }
+            set
+            {
+                this.value = value;
+                var MyData = new byte[value.Length];
+                for (int i = 0; i < value.Length; i++) MyData[i] = (byte)value[i];
+                fingerPrint = Convert.ToHexString(System.Security.Cryptography.MD5.HashData(MyData));
+            }
+        }
+
+        public string FingerPrint
+        {
+            get { return fingerPrint; }
+        }
+    }
+
+    /// <summary>
     /// Definisce alcune costanti utili per l'inizializzazione dell'algoritmo
     /// </summary>
     public enum MD5InitializerConstant : uint

@@ -403,7 +403,7 @@ namespace AtomHex
 
         public static void DrawAll()
         {
-            GarveNo.Graphics.SetBlend(Graphics.BlendModes.Plasma2);
+            GarveNo.Graphics.SetBlend(Graphics.BlendModes.Additive);
             GarveNo.Graphics.SetScale(1f, 1f);
             GarveNo.Graphics.SetAlpha(1f);
             GarveNo.Graphics.SetOrigin(0f, 0f);
@@ -701,7 +701,7 @@ namespace AtomHex
             }
             GarveNo.Graphics.SetScale(0.8f, 0.8f);
             GarveNo.Graphics.SetAlpha(1f);
-            GarveNo.Graphics.SetBlend(GarveNo.Graphics.BlendModes.Plasma2);
+            GarveNo.Graphics.SetBlend(GarveNo.Graphics.BlendModes.Additive);
             if (Atomhex.freeze_speed > 0 && Atomhex.gcount % 20 < 10)
             {
                 GarveNo.Graphics.SetColor(64, 160, 160);

@@ -340,7 +340,7 @@ namespace AtomHex
           if (miFirstPlayStage == 5)
             miShootDelayCount--;
         }
-        GarveNo.Graphics.SetBlend(GarveNo.Graphics.BlendModes.LIGHT);
+        GarveNo.Graphics.SetBlend(GarveNo.Graphics.BlendModes.Additive);
         GarveNo.Graphics.SetColor(Microsoft.Xna.Framework.Color.White);
         Atomhex.FontText(ref ksTutorial, SCREENW / 2 - Atomhex.FontTextWidth(ref ksTutorial) / 2, 40);
         if (mbTutorialCounterActive && !mbPaused)

@@ -23,7 +23,7 @@ namespace AtomHex
 			Graphics.SetAlpha(0.65f);
 			Graphics.DrawRect(0, 0, Graphics.Width(), Graphics.Height());
 			Graphics.SetAlpha(1);
-			Graphics.SetBlend(Graphics.BlendModes.AlphaBlend);
+			Graphics.SetBlend(Graphics.BlendModes.Alpha);
 		}
 
 		#endregion

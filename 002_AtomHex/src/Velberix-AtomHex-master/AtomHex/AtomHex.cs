@@ -190,7 +190,7 @@ public partial class Atomhex : Game{
       GarveNo.Graphics.Cls();
 	    Draw_MenuButtonA(ref ksDone, SCREENW/2-ACH_100THOUSAND1LIFE, SCREENH-100);
 
-		GarveNo.Graphics.SetBlend(GarveNo.Graphics.BlendModes.LIGHTBLEND);
+		GarveNo.Graphics.SetBlend(GarveNo.Graphics.BlendModes.Additive);
 
 		miCnt++;
   		tim = GarveNo.BraroVia.MilliSecs();

@@ -330,7 +330,7 @@ using Bliss = GarveNo;
             Draw_MenuButtonA(ref msSelectA, SCREENW / 2 - 64, SCREENH - 100);
             Draw_MenuButtonB(ref msSelectB, SCREENW / 2 + 50, SCREENH - 100);
 
-			Bliss.Graphics.SetBlend(Graphics.BlendModes.Add);
+			Bliss.Graphics.SetBlend(Graphics.BlendModes.Additive);
 			Bliss.Graphics.SetColor(255, 255, 0);
 		    FontText(ref st, SCREENW/2-280, SCREENH/2-soff*2+yOffset);
 		   
@@ -363,7 +363,7 @@ using Bliss = GarveNo;
 			int opt = 0;
 			int soff = 40;
             if (mbPlayingGame) { DrawAllStatic(0.8f); } else { DrawHexBackground(); }
-			Bliss.Graphics.SetBlend(Graphics.BlendModes.Add);
+			Bliss.Graphics.SetBlend(Graphics.BlendModes.Additive);
             Draw_MenuButtonA(ref msSelectA, SCREENW / 2 - 64, SCREENH - 100);
             Draw_MenuButtonB(ref msSelectB, SCREENW / 2 + 50, SCREENH - 100);
 
@@ -478,7 +478,7 @@ using Bliss = GarveNo;
            if (mbPlayingGame) { DrawAllStatic(0.8f); } else { DrawHexBackground(); }
             Draw_MenuButtonA(ref msSelectA, SCREENW / 2 - 64, SCREENH - 100);
             Draw_MenuButtonB(ref msSelectB, SCREENW / 2 + 50, SCREENH - 100);
-            Bliss.Graphics.SetBlend(Graphics.BlendModes.Add);
+            Bliss.Graphics.SetBlend(Graphics.BlendModes.Additive);
 			Bliss.Graphics.SetColor(255, 255, 0);
 			
             FontTextU(ref maAudioSettings[0], SCREENW / 2 - 280, SCREENH / 2 - soff * 4);

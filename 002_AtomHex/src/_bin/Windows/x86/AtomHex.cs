@@ -3,14 +3,11 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.GamerServices;
-using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 using Microsoft.Xna.Framework.Input;
 using System.IO;
 using GarveNo;
 
-using Brush = GarveNo.Graphics.Brush;
-using Joystick = GarveNo.BraroVia.Joystick;
 
 namespace AtomHex
 {
@@ -372,9 +369,9 @@ namespace AtomHex
 
                                                 Message_type.CreateMessage(ref ksSubAtomic, (int)SCREENW / 2, (int)SCREENH / 2 + 100, 1, 60, 30, 3f);
                                                 Message_type.CreateMessage(ref ksSubAtomic, (int)SCREENW / 2, (int)SCREENH / 2 + 100, 1, 60, 50, 3f);
-                                                Message_type.CreateMessage(ref ksSubAtomic, (int)SCREENW / 2, (int)SCREENH / 2 + 100, 1, 60, Achieve.ACH_HSURVIVE25, 3f);
-                                                Message_type.CreateMessage(ref ksSubAtomic, (int)SCREENW / 2, (int)SCREENH / 2 + 100, 1, 60, Achieve.ACH_PASSIVE45, 3f);
-                                                Message_type.CreateMessage(ref ksSubAtomic, (int)SCREENW / 2, (int)SCREENH / 2 + 100, 1, 60, Achieve.ACH_SUBNOHEXCOLLECTED, 3f);
+                                                Message_type.CreateMessage(ref ksSubAtomic, (int)SCREENW / 2, (int)SCREENH / 2 + 100, 1, 60, ACH_HSURVIVE25, 3f);
+                                                Message_type.CreateMessage(ref ksSubAtomic, (int)SCREENW / 2, (int)SCREENH / 2 + 100, 1, 60, ACH_PASSIVE45, 3f);
+                                                Message_type.CreateMessage(ref ksSubAtomic, (int)SCREENW / 2, (int)SCREENH / 2 + 100, 1, 60, ACH_SUBNOHEXCOLLECTED, 3f);
                                                 Message_type.CreateMessage(ref ksSubAtomic, (int)SCREENW / 2, (int)SCREENH / 2 + 100, 1, 60, 110, 3f);
                                                 Message_type.CreateMessage(ref ksSubAtomic, (int)SCREENW / 2, (int)SCREENH / 2 + 100, 1, 60, 64, 3f);
                                                 Message_type.CreateMessage(ref ksSubAtomic, (int)SCREENW / 2, (int)SCREENH / 2 + 100, 1, 60, 128, 3f);
@@ -936,23 +933,23 @@ namespace AtomHex
 
                             if (gem.lost == 0)
                             {
-                                Atomhex.ach_type.Achieve(Achieve.ACH_SUBNOHEXLOST);
+                                Atomhex.ach_type.Achieve(ACH_SUBNOHEXLOST);
                             }
 
                             if (gem.collected == 0)
                             {
-                                Atomhex.ach_type.Achieve(Achieve.ACH_SUBNOHEXCOLLECTED);
+                                Atomhex.ach_type.Achieve(ACH_SUBNOHEXCOLLECTED);
                             }
 
                             if (gcount < 15000)
                             {
-                                Atomhex.ach_type.Achieve(Achieve.ACH_SUB5MIN);
+                                Atomhex.ach_type.Achieve(ACH_SUB5MIN);
                                 if (gcount < 9000)
                                 {
-                                    Atomhex.ach_type.Achieve(Achieve.ACH_SUB3MIN);
+                                    Atomhex.ach_type.Achieve(ACH_SUB3MIN);
                                     if (gcount < 3000)
                                     {
-                                        Atomhex.ach_type.Achieve(Achieve.ACH_SUB1MIN);
+                                        Atomhex.ach_type.Achieve(ACH_SUB1MIN);
                                     }
                                 }
                             }

@@ -8,7 +8,6 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
-using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 using GarveNo;
 using System.IO;
@@ -33,27 +32,27 @@ namespace AtomHex
 				{
 					if (gemcount == 10)
 					{
-						ach_type.Achieve((int)Achievements.ACH_COLLECTOR);
+						ach_type.Achieve((int)ACH_10HEXESONSCREEN);
 					}
 					if (gemcount == 15)
 					{
-						ach_type.Achieve((int)Achievements.ACH_GETTER);
+						ach_type.Achieve((int)ACH_15HEXESONSCREEN);
 					}
 					if (gemcount == 25)
 					{
-						ach_type.Achieve((int)Achievements.ACH_OBTAINER);
+						ach_type.Achieve((int)ACH_25HEXESONSCREEN);
 					}
 					if (gemcount == 35)
 					{
-						ach_type.Achieve((int)Achievements.ACH_HARVESTER);
+						ach_type.Achieve((int)ACH_35HEXESONSCREEN);
 					}
 					if (gemcount == 50)
 					{
-						ach_type.Achieve((int)Achievements.ACH_MICHELANGELO);
+						ach_type.Achieve((int)ACH_50HEXESONSCREEN);
 					}
 					if (gemcount == 75)
 					{
-						ach_type.Achieve((int)Achievements.ACH_DONATELLO);
+						ach_type.Achieve((int)ACH_75HEXESONSCREEN);
 					}
 				}
 

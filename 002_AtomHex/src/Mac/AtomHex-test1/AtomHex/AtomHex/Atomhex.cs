@@ -16,7 +16,7 @@ namespace AtomHex
 		{
 			public static void UpdateDrawMessages()
 			{
-				GarveNo.Graphics.SetBlend(GarveNo.Graphics.BlendModes.LIGHTBLEND);
+				GarveNo.Graphics.SetBlend(GarveNo.Graphics.BlendModes.Additive);
 				GarveNo.Graphics.SetAlpha(0.75f);
 				GarveNo.Graphics.SetColor((byte)Atomhex.bcol, (byte)Atomhex.rcol, (byte)Atomhex.gcol);
 				LinkedListNode<Message_type> node = Atomhex.message_type_list.First;
@@ -297,7 +297,7 @@ namespace AtomHex
 
 			public static void DrawParticles()
 			{
-				GarveNo.Graphics.SetBlend(GarveNo.Graphics.BlendModes.LIGHTBLEND);
+				GarveNo.Graphics.SetBlend(GarveNo.Graphics.BlendModes.Additive);
 				GarveNo.Graphics.SetTransform(0f, 0.5f, 0.5f);
 				GarveNo.Graphics.SetAlpha(1f);
 				for (int i = 0; i < Atomhex.MAXPARTICLES; i++)
@@ -474,7 +474,7 @@ namespace AtomHex
 
 			public static void DrawTrail()
 			{
-				GarveNo.Graphics.SetBlend(GarveNo.Graphics.BlendModes.LIGHTBLEND);
+				GarveNo.Graphics.SetBlend(GarveNo.Graphics.BlendModes.Additive);
 				GarveNo.Graphics.SetScale(2f, 2f);
 				GarveNo.Graphics.SetAlpha(0.35f);
 				foreach (trail t in Atomhex.trail_list)

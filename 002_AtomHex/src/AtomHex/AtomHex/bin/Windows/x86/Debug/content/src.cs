@@ -134,7 +134,7 @@ public partial class Atomhex : Microsoft.Xna.Framework.Game{
 			Graphics.SetOrigin( 0, 0 );
 			Graphics.SetAlpha(1.0f);
 			Graphics.SetScale(1.0f,1.0f);
-			Graphics.SetBlend(Graphics.BlendModes.Add);
+			Graphics.SetBlend(Graphics.BlendModes.Additive);
 			Graphics.SetRotation( r*16 );
 			Graphics.DrawImage(ref atomic_force_img, virtualCameraPos(x-gxoff,y-gyoff));
 			Graphics.SetRotation( 0.0f );
@@ -324,7 +324,7 @@ public partial class Atomhex : Microsoft.Xna.Framework.Game{
 			{
 				Graphics.SetScale( 1.0f, 1.0f );
 			}
-			Graphics.SetBlend(Graphics.BlendModes.Add);
+			Graphics.SetBlend(Graphics.BlendModes.Additive);
 			Graphics.SetRotation( r*3 );
 			Graphics.DrawImage(ref freeze_crystal_img, virtualCameraPos(x-gxoff,y-gyoff));
 			Graphics.SetRotation( 0.0f );
@@ -519,7 +519,7 @@ public partial class Atomhex : Microsoft.Xna.Framework.Game{
 			Graphics.SetOrigin( 0, 0 );
 			Graphics.SetAlpha(1.0f);
 			Graphics.SetRotation( -r*16 );
-			Graphics.SetBlend(Graphics.BlendModes.Add);
+			Graphics.SetBlend(Graphics.BlendModes.Additive);
 			if( r % 16 > 7 )
 			{
 				Graphics.SetColor( (byte)(250), (byte)(32), (byte)(250) );
@@ -720,7 +720,7 @@ public partial class Atomhex : Microsoft.Xna.Framework.Game{
 			Graphics.SetOrigin( 0, 0 );
 			Graphics.SetAlpha(1.0f);
 			Graphics.SetScale( 1.0f, 1.0f );
-			Graphics.SetBlend(Graphics.BlendModes.Add);
+			Graphics.SetBlend(Graphics.BlendModes.Additive);
 			Graphics.SetRotation( r*4 );
 			Graphics.SetColor( (byte)235, (byte)(135), (byte)0 );
 			Graphics.DrawImage(ref exploderout_img, virtualCameraPos(x-gxoff,y-gyoff));
