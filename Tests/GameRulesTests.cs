@@ -28,6 +28,16 @@ public class GameRulesTests
         Assert.Equal(rank, Atomhex.GetRank(place));
     }
 
+    [Theory]
+    [InlineData(50, "1 sec")]
+    [InlineData(50 * 61, "1 min, 1 sec")]
+    [InlineData(50 * 120, "2 mins")]
+    [InlineData(50 * 3725, "1 hr, 2 mins, 5 secs")]
+    public void PlayTimeCountsFiftyFramesASecond(int frames, string time)
+    {
+        Assert.Equal(time, Atomhex.GetPlayTime(frames));
+    }
+
     [Fact]
     public void ScoreTableKeepsItsOrder()
     {

@@ -1070,7 +1070,7 @@ namespace GarveNo
 			gmPrimitiveCache = gmPrimitive;
 			gmPrimitive = primitive;
 
-			if ( gmPrimitive != gmPrimitiveCache || forceEnqueue )
+			if ( gmPrimitive != gmPrimitiveCache || gmBlendMode != gmBlendModeCache || forceEnqueue )
 			{
 				if ( currentPointObject != null )
 				{
