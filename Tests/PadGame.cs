@@ -36,7 +36,8 @@ public sealed class PadGame : IDisposable
         process.StandardInput.Flush();
     }
 
-    // Waits for the game to reach a state, reading every line on the way.
+    // Waits for the game to reach a state, reading every line on the way; the next input waits
+    // for the screen's 20 frames of button guard.
     public void WaitFor(string state, int seconds = 30)
     {
         DateTime end = DateTime.Now.AddSeconds(seconds);
@@ -47,6 +48,7 @@ public sealed class PadGame : IDisposable
             if (line.StartsWith("state "))
                 State = line.Substring(6);
         }
+        Send("wait 25");
     }
 
     public string Get(string field)

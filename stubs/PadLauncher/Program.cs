@@ -3,6 +3,7 @@
 // from lines on standard input. With a real pad, start the game project itself instead.
 //   press|release|tap <A B X Y Back Start Up Down Left Right LB RB>
 //   stick left|right <x> <y>      (-1..1, y up as on the pad; "stick left 0 0" lets go)
+//   wait <frames>                 (the next line waits that many frames; a tap holds for 5)
 //   get <static field of Atomhex>[.member ...] [index ...] prints "<field> <value>"
 // Each change of Atomhex.GameState is printed as "state <name>".
 using System;
@@ -53,7 +54,7 @@ static class PadLauncher
         {
             if (Atomhex.GameState != shown)
                 Console.WriteLine("state " + (shown = Atomhex.GameState));
-            if (releaseIn >= 0 && releaseIn-- == 0)
+            if (releaseIn >= 0 && releaseIn-- == 0 && releaseButton >= 0)
                 setButton(joystick, releaseButton, 0);
             else if (releaseIn < 0 && commands.TryDequeue(out string line))
                 Run(line.Split(' ', StringSplitOptions.RemoveEmptyEntries));
@@ -70,6 +71,11 @@ static class PadLauncher
                 if (w.Length > 2)
                     value = ((Array)value).GetValue(Array.ConvertAll(w[2..], int.Parse));
                 Console.WriteLine(w[1] + " " + value);
+            }
+            else if (w.Length == 2 && w[0] == "wait")
+            {
+                releaseIn = int.Parse(w[1]);
+                releaseButton = -1;
             }
             else if (w.Length == 4 && w[0] == "stick")
             {

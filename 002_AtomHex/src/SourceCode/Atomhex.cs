@@ -1165,7 +1165,7 @@ namespace AtomHex
         public static Boolean overRideMusic = false;
         public static Boolean mbStartMusic = true;
         public static Boolean mbFirstPlay = true;
-        public static Boolean mbAskForDifficulty = true;
+        public static Boolean mbAskForDifficulty;
         public static Boolean mbRumbleEnabled = true;
         public const String localversion = "1.0";
         // playfield sizes (pairs w,h; entry 0 is the user's size)
