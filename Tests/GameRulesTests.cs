@@ -57,5 +57,9 @@ public class GameRulesTests
         Assert.Equal(top, Atomhex.scores_long[1, 1]);
         Assert.Equal(6, Atomhex.gemsrun[0, 1, 5]);
         Assert.Equal("Nova", Atomhex.names[0, 0]);          // other difficulties untouched
+
+        Assert.Equal(100, Atomhex.score.InTable(Atomhex.scores_long[99, 1]));   // equal to the lowest
+        Assert.Equal(-1, Atomhex.score.InsertScore(0, "Late", 10, "", "", 1, 0, runs, "now"));
+        Assert.Equal("--------", Atomhex.names[99, 1]);
     }
 }

@@ -279,6 +279,7 @@ public partial class Atomhex : Game{
       int i, j, s= 100;
       string t= GetBigString(scl);
       s= InTable(scl);
+      if (s > ACH_3POWERUPS) return -1;   // not in the table
       for(i= ACH_3POWERUPS; i>=s+1; i--) {
         scores_long[i, tb]= scores_long[i-1, tb];
         scores_string[i, tb]= scores_string[i-1, tb];
