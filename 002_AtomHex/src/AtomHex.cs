@@ -257,13 +257,13 @@ namespace AtomHex
             GameState = gameState.showAchievements;
         }
         //================================================================
+        private static bool firstarpressed = false;     // a push of the stick moves ten awards once
         public static bool ShowAchievements(bool showgame)
         {
             int i;
             bool flag = false;
             int count;
             bool flag1 = false;
-            bool firstarpressed = false;
             Graphics.Cls();
             Draw_MenuButtonA(ref ksDone, SCREENW / 2 - ACH_100THOUSAND1LIFE, SCREENH - 100);
 

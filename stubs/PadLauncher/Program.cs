@@ -4,7 +4,7 @@
 //   press|release|tap <A B X Y Back Start Up Down Left Right LB RB>
 //   stick left|right <x> <y>      (-1..1, y up as on the pad; "stick left 0 0" lets go)
 //   wait <frames>                 (the next line waits that many frames; a tap holds for 5)
-//   get <static field of Atomhex>[.member ...] [index ...] prints "<field> <value>"
+//   get [nested class.]<static field of Atomhex>[.member ...] [index ...] prints "<field> <value>"
 // Each change of Atomhex.GameState is printed as "state <name>".
 using System;
 using System.Collections.Concurrent;
@@ -65,7 +65,10 @@ static class PadLauncher
             if (w.Length >= 2 && w[0] == "get")
             {
                 string[] path = w[1].Split('.');
-                object value = typeof(Atomhex).GetField(path[0], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static)?.GetValue(null);
+                Type type = typeof(Atomhex).GetNestedType(path[0]);
+                if (type != null)
+                    path = path[1..];
+                object value = (type ?? typeof(Atomhex)).GetField(path[0], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static)?.GetValue(null);
                 foreach (string member in path[1..])
                     value = value?.GetType().GetField(member)?.GetValue(value) ?? value?.GetType().GetProperty(member)?.GetValue(value);
                 if (w.Length > 2)
