@@ -632,8 +632,8 @@ namespace AtomHex
         public static int pbcol;
         private static Playlist currentPlayList;
         private static PlaylistCollection playListCollection;
-        private static String[] playListNames = { "1", "2", "3", "4" };
-        private static String[] playListMenuNames = { "Cool", "The Surf", "Veezy", "Neptune" };
+        private static String[] playListNames;          // none until the media library has playlists
+        private static String[] playListMenuNames;
 
         private static Boolean mbInTrialModeCache = false;
         // bitmap font (gfx/font: 32x32 frames, one frame per character from ' ' (32) upwards)

@@ -414,7 +414,7 @@ namespace AtomHex
     public static void HandleAudioShortcuts()
     {
       string strTemp;
-      if (playMusic == musicSelection.Playlist)
+      if (playMusic == musicSelection.Playlist && currentPlayList != null)
       {
         if (GarveNo.Joy.Hit(Microsoft.Xna.Framework.Input.Buttons.DPadLeft, currentPlayer()))
         {
