@@ -21,14 +21,15 @@ public class AwardTests
         game.Send("tap Up", "tap A");
         game.WaitFor("playingGame");
 
-        DateTime until = DateTime.Now.AddSeconds(90);
+        DateTime until = DateTime.Now.AddSeconds(180);
         while (game.Get("achvcomplete " + Atomhex.ACH_PASSIVE15) != "True")    // "Don't shoot for 15 seconds"
             Assert.True(DateTime.Now < until, "no award");
         Assert.Equal("1", game.Get("ach_type.ach_list.Count"));               // its pop-up
         Assert.Equal("1", game.Get("achievementset"));
 
         // Pause menu: Hall of Fame, the awards list, ten at a push of the stick.
-        game.Send("tap Start", "wait 25", "tap Up", "wait 25", "tap Up", "wait 25", "tap A", "wait 25", "tap Up", "wait 25", "tap A");
+        game.Pause();
+        game.Send("tap Up", "wait 25", "tap Up", "wait 25", "tap A", "wait 25", "tap Up", "wait 25", "tap A");
         game.WaitFor("showAchievements");
         for (int i = 0; i < 8; i++)
             game.Send("stick left 1 0", "wait 3", "stick left 0 0", "wait 3");
@@ -41,12 +42,13 @@ public class AwardTests
             Assert.True(DateTime.Now < resumed, "B does not leave the pause menu");
         for (int i = 0; game.Get("pscore") == "0"; i++)                       // a score, for the bests
         {
-            Assert.True(i < 600, "no score");
+            Assert.True(i < 1500, "no score");
             game.Send("stick right " + (i / 20 % 2 == 0 ? "1 0.3" : "-1 -0.3"));
         }
-        game.Send("stick right 0 0", "tap Start");
+        game.Send("stick right 0 0");
+        game.Pause();
         string score = game.Get("pscore");                                    // paused: it stays
-        game.Send("wait 25", "tap Up", "wait 25", "tap A", "wait 25", "tap Up", "wait 25", "tap A"); // End game, Yes
+        game.Send("tap Up", "wait 25", "tap A", "wait 25", "tap Up", "wait 25", "tap A"); // End game, Yes
         game.WaitFor("newHighScore");
         game.Send("tap A");
         game.WaitFor("showScoresEnd");

@@ -53,10 +53,9 @@ public class GameTests
         Assert.True(Number(game, "enemy_atom_list.Count") + Number(game, "enemy_hex_list.Count") > 0, "atoms and hexes spawn");
         game.Send("stick right 0 0");
 
-        game.Send("tap Start");
-        Assert.Equal("True", game.Get("mbPaused"));
+        game.Pause();
         Assert.Equal("playingGame", game.State);
-        game.Send("wait 25", "tap Start");
+        game.Send("tap Start");
         until = DateTime.Now.AddSeconds(5);
         while (game.Get("mbPaused") == "True")
             Assert.True(DateTime.Now < until, "the pause menu does not resume");

@@ -73,10 +73,24 @@ public sealed class PadGame : IDisposable
         WaitFor("introLoop");
     }
 
+    // Pauses the game at a moment the ship is in play: Start does nothing while a ship is lost.
+    public void Pause()
+    {
+        DateTime end = DateTime.Now.AddSeconds(60);
+        while (Get("mbPaused") != "True")
+        {
+            Assert.True(DateTime.Now < end, "the game did not pause");
+            if (Get("GameState") == "playingGame" && Get("dying") == "False")
+                Send("tap Start", "wait 25");
+        }
+    }
+
     public bool Exited(int seconds)
     {
         return process.WaitForExit(seconds * 1000);
     }
+
+    public int ExitCode => process.ExitCode;
 
     public void Dispose()
     {

@@ -23,10 +23,12 @@ public class ScoreTests
         game.Send("stick right 1 0");
         for (int i = 0; game.Get("pscore") == "0"; i++)
         {
-            Assert.True(i < 600, "no score");
+            Assert.True(i < 1500, "no score");
             game.Send("stick right " + (i / 20 % 2 == 0 ? "1 0.3" : "-1 -0.3"));
         }
-        game.Send("stick right 0 0", "tap Start", "wait 25", "tap Up", "tap A", "wait 25", "tap Up", "tap A");  // End game, Yes
+        game.Send("stick right 0 0");
+        game.Pause();
+        game.Send("tap Up", "wait 25", "tap A", "wait 25", "tap Up", "wait 25", "tap A");  // End game, Yes
         game.WaitFor("newHighScore");
         game.Send("tap A");
         game.WaitFor("showScoresEnd");

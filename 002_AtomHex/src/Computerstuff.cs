@@ -714,6 +714,7 @@ namespace AtomHex
 			catch (Microsoft.Xna.Framework.GamerServices.GamerPrivilegeException)
 			{
 				GameState = gameState.purchaseError;
+				mbQuitRequest = mbConfirmQuit = false;	// a refused purchase leaves the quit
 				ksPurchaseError2 = "Please ensure the profile on controller " + (int)(purchaser + 1) + " is signed into XBOX Live";
 			}
 		}
