@@ -1,9 +1,6 @@
 using System;
 using System.IO;
-using System.Reflection;
 using AtomHex;
-using Microsoft.Xna.Framework.GamerServices;
-using Microsoft.Xna.Framework.Storage;
 using Xunit;
 
 // Job 6: awards earned in play, the awards list, personal bests, and the players file.
@@ -14,12 +11,7 @@ public class AwardTests
     {
         using PadGame game = new PadGame();
         game.SignIn();
-        game.Send("tap Down", "tap A");
-        game.WaitFor("options");
-        game.Send("tap Up", "tap A", "wait 25", "tap B");          // no tutorial
-        game.WaitFor("introLoop");
-        game.Send("tap Up", "tap A");
-        game.WaitFor("playingGame");
+        game.PlayWithoutTutorial();
 
         DateTime until = DateTime.Now.AddSeconds(180);
         while (game.Get("achvcomplete " + Atomhex.ACH_PASSIVE15) != "True")    // "Don't shoot for 15 seconds"
@@ -71,10 +63,7 @@ public class AwardTests
     [Fact]
     public void AwardsAndBestsSavedWhenPaidLoadAtANewStart()
     {
-        string storage = Directory.CreateTempSubdirectory("atomhex").FullName;
-        Environment.SetEnvironmentVariable("ATOMHEX_STORAGE", storage);
-        typeof(Atomhex).GetField("gmContainer", BindingFlags.NonPublic | BindingFlags.Static)
-            .SetValue(null, new StorageDevice().OpenContainer("AtomHex"));
+        string storage = PadGame.OpenStorage();
         Atomhex.player_type player = Atomhex.player_type.Create(Environment.UserName, "");
         player.scores_long[2] = 4242;
         player.gemsrun[2, 3] = 7;
@@ -82,16 +71,11 @@ public class AwardTests
         Atomhex.achvcomplete[Atomhex.ACH_KARKATA] = true;
         player.numachs = Atomhex.ach_type.CountAchs();
 
-        Guide.IsTrialMode = false;
-        try
+        PadGame.Paid(() =>
         {
             Atomhex.ach_type.SaveAchievements(player.name);
             Atomhex.player_type.SavePlayerIDs();
-        }
-        finally
-        {
-            Guide.IsTrialMode = true;
-        }
+        });
         Assert.True(File.Exists(Path.Combine(storage, "AtomHex", player.id + ".dat")));
 
         using PadGame game = new PadGame(storage);

@@ -10,27 +10,13 @@ public class GameTests
         return float.Parse(game.Get(field), CultureInfo.InvariantCulture);
     }
 
-    // In the settings: the tutorial off and the difficulty at Insane, where enemies come quickest.
-    static void TutorialOffInsane(PadGame game)
-    {
-        game.Send("tap Down", "tap A");
-        game.WaitFor("options");
-        game.Send("tap Up", "tap A", "wait 25", "tap Up", "tap A", "wait 25", "tap A", "wait 25", "tap B");
-        game.WaitFor("introLoop");
-        Assert.Equal("False", game.Get("mbFirstPlay"));
-        Assert.Equal("2", game.Get("startingdifficulty"));
-        game.Send("tap Up");
-    }
-
     [Fact]
     public void PlayFromTheTitleToGameOver()
     {
         using PadGame game = new PadGame();
         game.SignIn();
-        TutorialOffInsane(game);
-        game.Send("tap A");
-        game.WaitFor("getReady1");
-        game.WaitFor("playingGame");
+        game.PlayWithoutTutorial(true);                  // Insane, where enemies come quickest
+        Assert.Equal("2", game.Get("startingdifficulty"));
 
         float x = Number(game, "px");
         game.Send("stick left 1 0");
@@ -96,10 +82,7 @@ public class GameTests
     {
         using PadGame game = new PadGame();
         game.SignIn();
-        game.Send("tap A");
-        game.WaitFor("showController");
-        game.Send("tap A");                 // the screen says "A Continue"
-        game.WaitFor("playingGame");
+        game.PlayFirstGame();
 
         DateTime until = DateTime.Now.AddSeconds(20);
         while (game.Get("tutAtom") == "")

@@ -3,6 +3,9 @@ using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
+using AtomHex;
+using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Storage;
 using Xunit;
 
 // The real game, started as the README starts it: the pad launcher, played through its standard input.
@@ -73,6 +76,29 @@ public sealed class PadGame : IDisposable
         WaitFor("introLoop");
     }
 
+    // From the title, a first game: the controller screen, then play.
+    public void PlayFirstGame()
+    {
+        Send("tap A");
+        WaitFor("showController");
+        Send("tap A");                      // the screen says "A Continue"
+        WaitFor("playingGame");
+    }
+
+    // From the title: the tutorial off in the settings (and the difficulty at Insane), then a game.
+    public void PlayWithoutTutorial(bool insane = false)
+    {
+        Send("tap Down", "tap A");
+        WaitFor("options");
+        Send("tap Up", "tap A", "wait 25");
+        if (insane)
+            Send("tap Up", "tap A", "wait 25", "tap A", "wait 25");
+        Send("tap B");
+        WaitFor("introLoop");
+        Send("tap Up", "tap A");
+        WaitFor("playingGame");
+    }
+
     // Pauses the game at a moment the ship is in play: Start does nothing while a ship is lost.
     public void Pause()
     {
@@ -97,5 +123,29 @@ public sealed class PadGame : IDisposable
         if (!process.HasExited)
             process.Kill();
         process.WaitForExit();
+    }
+
+    // A storage folder of a test's own, open in this process as the game's container.
+    public static string OpenStorage()
+    {
+        string storage = Directory.CreateTempSubdirectory("atomhex").FullName;
+        Environment.SetEnvironmentVariable("ATOMHEX_STORAGE", storage);
+        typeof(Atomhex).GetField("gmContainer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+            .SetValue(null, new StorageDevice().OpenContainer("AtomHex"));
+        return storage;
+    }
+
+    // Runs the game's saving code as a paid game does: only a test's own call switches the trial off.
+    public static void Paid(Action save)
+    {
+        Guide.IsTrialMode = false;
+        try
+        {
+            save();
+        }
+        finally
+        {
+            Guide.IsTrialMode = true;
+        }
     }
 }

@@ -1,9 +1,6 @@
 using System;
 using System.IO;
-using System.Reflection;
 using AtomHex;
-using Microsoft.Xna.Framework.GamerServices;
-using Microsoft.Xna.Framework.Storage;
 using Xunit;
 
 // Job 5: the high score screen and the score table, saved and loaded.
@@ -14,12 +11,7 @@ public class ScoreTests
     {
         using PadGame game = new PadGame();
         game.SignIn();
-        game.Send("tap Down", "tap A");
-        game.WaitFor("options");
-        game.Send("tap Up", "tap A", "wait 25", "tap B");          // no tutorial
-        game.WaitFor("introLoop");
-        game.Send("tap Up", "tap A");
-        game.WaitFor("playingGame");
+        game.PlayWithoutTutorial();
         game.Send("stick right 1 0");
         for (int i = 0; game.Get("pscore") == "0"; i++)
         {
@@ -47,25 +39,14 @@ public class ScoreTests
     [Fact]
     public void TablesSavedWhenPaidLoadAtANewStart()
     {
-        string storage = Directory.CreateTempSubdirectory("atomhex").FullName;
-        Environment.SetEnvironmentVariable("ATOMHEX_STORAGE", storage);
-        typeof(Atomhex).GetField("gmContainer", BindingFlags.NonPublic | BindingFlags.Static)
-            .SetValue(null, new StorageDevice().OpenContainer("AtomHex"));
+        string storage = PadGame.OpenStorage();
         Atomhex.laststartingdifficulty = 1;
         Atomhex.score.SetDefault();
         Atomhex.score.InsertScore(123456789, "Saver", 4000, "1 min", "", 1, 3, new int[6], "today");
 
         Atomhex.score.SaveScores();                              // trial: the game's own check skips it
         Assert.False(File.Exists(Path.Combine(storage, "AtomHex", "hiscores.dat")));
-        Guide.IsTrialMode = false;
-        try
-        {
-            Atomhex.score.SaveScores();
-        }
-        finally
-        {
-            Guide.IsTrialMode = true;
-        }
+        PadGame.Paid(Atomhex.score.SaveScores);
         Assert.Equal(3 * 100 * 200, new FileInfo(Path.Combine(storage, "AtomHex", "hiscores.dat")).Length);
 
         using PadGame game = new PadGame(storage);

@@ -1,9 +1,6 @@
 using System;
 using System.IO;
-using System.Reflection;
 using AtomHex;
-using Microsoft.Xna.Framework.GamerServices;
-using Microsoft.Xna.Framework.Storage;
 using Xunit;
 
 // Jobs 7 and 8: how to play, the settings and audio settings, the music, and the config file.
@@ -86,10 +83,7 @@ public class SettingsTests
     {
         using PadGame game = new PadGame();
         game.SignIn();
-        game.Send("tap A");
-        game.WaitFor("showController");
-        game.Send("tap A");
-        game.WaitFor("playingGame");
+        game.PlayFirstGame();
         Assert.Equal("True", game.Get("musicchannel.Playing"));         // the game's music
         game.Send("tap Up", "wait 5");                                   // D-pad up: louder
         Assert.Equal(0.65, Number(game, "game_music_vol"), 3);
@@ -103,10 +97,7 @@ public class SettingsTests
     [Fact]
     public void ConfigSavedWhenPaidLoadsAtANewStart()
     {
-        string storage = Directory.CreateTempSubdirectory("atomhex").FullName;
-        Environment.SetEnvironmentVariable("ATOMHEX_STORAGE", storage);
-        typeof(Atomhex).GetField("gmContainer", BindingFlags.NonPublic | BindingFlags.Static)
-            .SetValue(null, new StorageDevice().OpenContainer("AtomHex"));
+        string storage = PadGame.OpenStorage();
         Atomhex.sfxvol = 0.45f;
         Atomhex.game_music_vol = 0.3f;
         Atomhex.playMusic = Atomhex.musicSelection.Playlist;
@@ -117,15 +108,7 @@ public class SettingsTests
 
         Atomhex.SaveConfig();                                            // trial: skipped
         Assert.False(File.Exists(Path.Combine(storage, "AtomHex", "config.txt")));
-        Guide.IsTrialMode = false;
-        try
-        {
-            Atomhex.SaveConfig();
-        }
-        finally
-        {
-            Guide.IsTrialMode = true;
-        }
+        PadGame.Paid(Atomhex.SaveConfig);
 
         using PadGame game = new PadGame(storage);
         game.SignIn();

@@ -1,9 +1,6 @@
 using System;
 using System.IO;
-using System.Reflection;
 using AtomHex;
-using Microsoft.Xna.Framework.GamerServices;
-using Microsoft.Xna.Framework.Storage;
 using Xunit;
 
 // Jobs 9 and 10: the trial's buy screens, the refused purchase, and quitting.
@@ -32,10 +29,7 @@ public class TrialTests
     {
         using PadGame game = new PadGame();
         game.SignIn();
-        game.Send("tap A");
-        game.WaitFor("showController");
-        game.Send("tap A");
-        game.WaitFor("playingGame");
+        game.PlayFirstGame();
         game.Send("tap Start", "wait 25", "tap Up", "wait 25", "tap A", "wait 25", "tap Up", "wait 25", "tap A");   // End game, Yes
         game.WaitFor("buyMeContinue");
         game.Send("tap A");
@@ -47,10 +41,7 @@ public class TrialTests
     {
         using PadGame game = new PadGame();
         game.SignIn();
-        game.Send("tap A");
-        game.WaitFor("showController");
-        game.Send("tap A");
-        game.WaitFor("playingGame");
+        game.PlayFirstGame();
         game.Send("tap Start", "wait 25", "tap Up", "wait 25", "tap Up", "wait 25", "tap Up", "wait 25", "tap Up", "wait 25", "tap A", "wait 25", "tap Up", "wait 25", "tap A");  // Quit, Yes
         game.WaitFor("buyMeQuit");
         game.Send("tap X");                                              // buy: refused
@@ -71,23 +62,12 @@ public class TrialTests
     public void QuitWhenPaidSavesTheConfigAndThePlayers()
     {
         Assert.NotNull(GarveNoScreen.Instance);                        // GarveNo started
-        string storage = Directory.CreateTempSubdirectory("atomhex").FullName;
-        Environment.SetEnvironmentVariable("ATOMHEX_STORAGE", storage);
-        typeof(Atomhex).GetField("gmContainer", BindingFlags.NonPublic | BindingFlags.Static)
-            .SetValue(null, new StorageDevice().OpenContainer("AtomHex"));
+        string storage = PadGame.OpenStorage();
         Atomhex.player_type.Create("Quitter", "");
 
         Atomhex.CleanupAndQuit();                                        // trial: nothing saved
         Assert.Empty(Directory.GetFiles(Path.Combine(storage, "AtomHex")));
-        Guide.IsTrialMode = false;
-        try
-        {
-            Atomhex.CleanupAndQuit();
-        }
-        finally
-        {
-            Guide.IsTrialMode = true;
-        }
+        PadGame.Paid(Atomhex.CleanupAndQuit);
         Assert.True(File.Exists(Path.Combine(storage, "AtomHex", "config.txt")));
         Assert.Equal(0, new FileInfo(Path.Combine(storage, "AtomHex", "players.dat")).Length % 600);
     }
