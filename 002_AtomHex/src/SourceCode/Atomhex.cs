@@ -749,7 +749,7 @@ namespace AtomHex
         public static String msProfileCantSave = "No storage device: progress is not saved";
         public static Boolean saveLocationDisplayed = false;
         public static String ksPurchaseError1 = "Purchase failed";
-        public static String ksPurchaseError3 = "Press A to go back to the title screen.";
+        public static String ksPurchaseError3 = "Press A to continue.";
         // title menu: [0] start a game, [1] settings, [2] hall of fame, [3] how to play, [4] quit (back to the splash screen)
         public static String[] saStartMenu = { "Start game", "Settings", "Hall of Fame", "How to play", "Quit" };
         // difficulty choice before a game (sel 0..2 -> startingdifficulty)
@@ -1093,7 +1093,7 @@ namespace AtomHex
         public static String[,] clocktime = new String[100, 3];
         public static Int32[,] gemstot = new Int32[100, 3];
         public static Int32[,,] gemsrun = new Int32[100, 3, 6];
-        public static GarveNo.TBank inbuff = GarveNo.Bank.Create(600);
+        public static TBank inbuff = Bank.Create(600);
         public const String g_v_num = "1.0";
         // settings and controls
         public static Int32 controltype;
@@ -1117,21 +1117,21 @@ namespace AtomHex
         // particles
         public const Int32 MAXPARTICLES = 2000;
         // enemies
-        public static System.Collections.Generic.LinkedList<enemy_atom> enemy_atom_list = new System.Collections.Generic.LinkedList<enemy_atom>();
-        public static System.Collections.Generic.LinkedList<enemy_atomic_force> enemy_atomic_force_list = new System.Collections.Generic.LinkedList<enemy_atomic_force>();
-        public static System.Collections.Generic.LinkedList<enemy_barriermaker> enemy_barriermaker_list = new System.Collections.Generic.LinkedList<enemy_barriermaker>();
-        public static System.Collections.Generic.LinkedList<enemy_bigatom> enemy_bigatom_list = new System.Collections.Generic.LinkedList<enemy_bigatom>();
-        public static System.Collections.Generic.LinkedList<enemy_chaser> enemy_chaser_list = new System.Collections.Generic.LinkedList<enemy_chaser>();
-        public static System.Collections.Generic.LinkedList<enemy_debris> enemy_debris_list = new System.Collections.Generic.LinkedList<enemy_debris>();
-        public static System.Collections.Generic.LinkedList<enemy_divider> enemy_divider_list = new System.Collections.Generic.LinkedList<enemy_divider>();
-        public static System.Collections.Generic.LinkedList<enemy_exploder> enemy_exploder_list = new System.Collections.Generic.LinkedList<enemy_exploder>();
-        public static System.Collections.Generic.LinkedList<enemy_freeze> enemy_freeze_list = new System.Collections.Generic.LinkedList<enemy_freeze>();
-        public static System.Collections.Generic.LinkedList<enemy_hex> enemy_hex_list = new System.Collections.Generic.LinkedList<enemy_hex>();
-        public static System.Collections.Generic.LinkedList<enemy_orbiter> enemy_orbiter_list = new System.Collections.Generic.LinkedList<enemy_orbiter>();
-        public static System.Collections.Generic.LinkedList<enemy_pod> enemy_pod_list = new System.Collections.Generic.LinkedList<enemy_pod>();
-        public static System.Collections.Generic.LinkedList<enemy_quark> enemy_quark_list = new System.Collections.Generic.LinkedList<enemy_quark>();
-        public static System.Collections.Generic.LinkedList<enemy_spinaker> enemy_spinaker_list = new System.Collections.Generic.LinkedList<enemy_spinaker>();
-        public static System.Collections.Generic.LinkedList<gem> gem_list = new System.Collections.Generic.LinkedList<gem>();
+        public static LinkedList<enemy_atom> enemy_atom_list = new LinkedList<enemy_atom>();
+        public static LinkedList<enemy_atomic_force> enemy_atomic_force_list = new LinkedList<enemy_atomic_force>();
+        public static LinkedList<enemy_barriermaker> enemy_barriermaker_list = new LinkedList<enemy_barriermaker>();
+        public static LinkedList<enemy_bigatom> enemy_bigatom_list = new LinkedList<enemy_bigatom>();
+        public static LinkedList<enemy_chaser> enemy_chaser_list = new LinkedList<enemy_chaser>();
+        public static LinkedList<enemy_debris> enemy_debris_list = new LinkedList<enemy_debris>();
+        public static LinkedList<enemy_divider> enemy_divider_list = new LinkedList<enemy_divider>();
+        public static LinkedList<enemy_exploder> enemy_exploder_list = new LinkedList<enemy_exploder>();
+        public static LinkedList<enemy_freeze> enemy_freeze_list = new LinkedList<enemy_freeze>();
+        public static LinkedList<enemy_hex> enemy_hex_list = new LinkedList<enemy_hex>();
+        public static LinkedList<enemy_orbiter> enemy_orbiter_list = new LinkedList<enemy_orbiter>();
+        public static LinkedList<enemy_pod> enemy_pod_list = new LinkedList<enemy_pod>();
+        public static LinkedList<enemy_quark> enemy_quark_list = new LinkedList<enemy_quark>();
+        public static LinkedList<enemy_spinaker> enemy_spinaker_list = new LinkedList<enemy_spinaker>();
+        public static LinkedList<gem> gem_list = new LinkedList<gem>();
         public static Boolean colorchangehex = false;
         public const Single ENEMYMEGAFREEZE_TIMING_PERFADE = 60f;
         public const Int32 FREEZE_CRYSTAL_DURATION = 120;
@@ -1148,8 +1148,6 @@ namespace AtomHex
         public const Int32 EXPLODER_RELEASECOUNTER = 80;
         public const Int32 ORBITER_RELEASECOUNTER = 90;
         public const Int32 SPINAKER_RELEASECOUNTER = 130;
-        // NOTE: these lines need `using System.Collections.Generic;` (LinkedList), `using Microsoft.Xna.Framework.Input;` (Keys)
-        // and `using GarveNo;` (TBank) in the file they go into. SourceCode/Atomhex.cs has the last two, not the first.
         // keyboard / mouse config (SetDefaults, AtomHex/GarveNo/AtomHex/Atomhex.cs:36-51)
         public static Keys k_move_left, k_move_right, k_move_up, k_move_down;
         public static Keys k_fire_right, k_fire_up, k_fire_stop;
@@ -1232,7 +1230,7 @@ namespace AtomHex
         public static Int64 lowesthiscore;
         public static String[,] names = new String[100, 3];
         public static Int32[,] playtimes_int = new Int32[100, 3];
-        public static TBank outbuff = new TBank(600);
+        public static TBank outbuff = Bank.Create(600);
         // object lists
         public static LinkedList<laser> laser_list = new LinkedList<laser>();
         public static LinkedList<le> le_list = new LinkedList<le>();
@@ -1244,8 +1242,8 @@ namespace AtomHex
         // player position, direction and movement
         public static Single px, py;
         public static Int32 pr;
-        public static Microsoft.Xna.Framework.Vector2 velocity;
-        public static Microsoft.Xna.Framework.Vector2 virtualCamera;
+        public static Vector2 velocity;
+        public static Vector2 virtualCamera;
         // player state during a game (reset in ResetGame, Content/Scripts/AtomHex.cs)
         public static Int64 pscore;
         public static Boolean subatomic;
@@ -1275,10 +1273,10 @@ namespace AtomHex
         public static Single speed_le, speed_pod;
         public static Single speed_enemy_atomic_force, speed_enemy_bigatom;
         // object lists
-        public static System.Collections.Generic.LinkedList<powerup> pu_list = new System.Collections.Generic.LinkedList<powerup>();
-        public static System.Collections.Generic.LinkedList<shot> shot_list = new System.Collections.Generic.LinkedList<shot>();
-        public static System.Collections.Generic.LinkedList<trail> trail_list = new System.Collections.Generic.LinkedList<trail>();
-        public static System.Collections.Generic.LinkedList<score> score_list = new System.Collections.Generic.LinkedList<score>();
+        public static LinkedList<powerup> pu_list = new LinkedList<powerup>();
+        public static LinkedList<shot> shot_list = new LinkedList<shot>();
+        public static LinkedList<trail> trail_list = new LinkedList<trail>();
+        public static LinkedList<score> score_list = new LinkedList<score>();
         // score display
         public static Int32 scoredirtyflag;
         public static String scorestring;
