@@ -98,7 +98,7 @@ public class DrawQueueTests
         GarveNo.Graphics.SetAlpha(0.5f);
         GarveNo.Graphics.DrawRect(32, 0, 16, 16);
         GarveNo.Graphics.SetBlend(GarveNo.Graphics.BlendModes.Subtract);
-        GarveNo.Graphics.SetColor(50, 50, 50);
+        GarveNo.Graphics.SetColor(200, 100, 250);
         GarveNo.Graphics.SetAlpha(1);
         GarveNo.Graphics.DrawRect(48, 0, 16, 16);
 
@@ -107,7 +107,7 @@ public class DrawQueueTests
         Assert.Equal(new Color(200, 100, 200), GarveNoScreen.At(pixels, 8, 8));
         Assert.Equal(new Color(100, 0, 100), GarveNoScreen.At(pixels, 24, 8), new ColorNear());
         Assert.Equal(new Color(50, 50, 100), GarveNoScreen.At(pixels, 40, 8), new ColorNear());
-        Assert.Equal(new Color(50, 50, 150), GarveNoScreen.At(pixels, 56, 8), new ColorNear());
+        Assert.Equal(new Color(100, 0, 50), GarveNoScreen.At(pixels, 56, 8), new ColorNear());   // the source less the screen
     }
 
     class ColorNear : System.Collections.Generic.IEqualityComparer<Color>

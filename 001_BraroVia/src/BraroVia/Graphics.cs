@@ -2152,13 +2152,13 @@ namespace GarveNo
 		// The blend of each BlendModes member: Not_Set and Solid keep the sprite batch's alpha blend,
 		// Mask is One/Zero (MonoGame has no alpha test), Alpha SourceAlpha/InverseSourceAlpha,
 		// Additive SourceAlpha/One, Multiply DestinationColor/Zero, Overlay DestinationColor/SourceColor,
-		// Subtract takes SourceAlpha from the destination.
+		// Subtract is XNA's BlendFunction.Subtract: the source (times SourceAlpha) less the destination.
 		static BlendState[] blendStates =
 		{
 			BlendState.NonPremultiplied, BlendState.NonPremultiplied, BlendState.NonPremultiplied, BlendState.Opaque, BlendState.Additive,
 			new BlendState { ColorSourceBlend = Blend.DestinationColor, AlphaSourceBlend = Blend.DestinationColor, ColorDestinationBlend = Blend.Zero, AlphaDestinationBlend = Blend.Zero },
 			new BlendState { ColorSourceBlend = Blend.DestinationColor, AlphaSourceBlend = Blend.DestinationColor, ColorDestinationBlend = Blend.SourceColor, AlphaDestinationBlend = Blend.SourceColor },
-			new BlendState { ColorBlendFunction = BlendFunction.ReverseSubtract, AlphaBlendFunction = BlendFunction.ReverseSubtract, ColorSourceBlend = Blend.SourceAlpha, AlphaSourceBlend = Blend.SourceAlpha, ColorDestinationBlend = Blend.One, AlphaDestinationBlend = Blend.One }
+			new BlendState { ColorBlendFunction = BlendFunction.Subtract, AlphaBlendFunction = BlendFunction.Subtract, ColorSourceBlend = Blend.SourceAlpha, AlphaSourceBlend = Blend.SourceAlpha, ColorDestinationBlend = Blend.One, AlphaDestinationBlend = Blend.One }
 		};
 
 		static int spriteBatchCount = 0;
