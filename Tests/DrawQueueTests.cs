@@ -110,6 +110,68 @@ public class DrawQueueTests
         Assert.Equal(new Color(100, 0, 50), GarveNoScreen.At(pixels, 56, 8), new ColorNear());   // the source less the screen
     }
 
+    [Fact]
+    public void AFrameOfOneShapeIsDrawn()
+    {
+        Reset();
+        GarveNo.Graphics.SetColor(255, 0, 0);
+        GarveNo.Graphics.DrawRect(0, 0, 8, 8);
+
+        Assert.Equal(Color.Red, GarveNoScreen.At(screen.Render(), 4, 4));
+    }
+
+    [Fact]
+    public void PolysAndOvalsDrawWholeTrianglesWhereTheMatrixPutsThem()
+    {
+        Reset();
+        GarveNo.Graphics.DrawMatrix = Matrix.CreateTranslation(32, 0, 0);
+        GarveNo.Graphics.SetColor(255, 0, 0);
+        Vector2[] corner = { new Vector2(0, 0), new Vector2(16, 0), new Vector2(0, 16), new Vector2(9, 9) };
+        GarveNo.Graphics.DrawPoly(ref corner);              // one whole triangle and a leftover vertex
+        GarveNo.Graphics.SetColor(0, 255, 0);
+        GarveNo.Graphics.DrawOval(0, 40, 16, 16);
+        Image dot = GarveNo.Graphics.CreateImage(1, 1);
+        GarveNo.Graphics.DrawImage(ref dot, 63, 63);         // an image after the shapes queues them
+
+        Color[] pixels = screen.Render();
+        GarveNo.Graphics.DrawMatrix = Matrix.Identity;
+
+        Assert.Equal(Color.Red, GarveNoScreen.At(pixels, 36, 4));
+        Assert.Equal(Color.Lime, GarveNoScreen.At(pixels, 40, 48));
+        Assert.Equal(Color.Black, GarveNoScreen.At(pixels, 8, 48));
+    }
+
+    [Fact]
+    public void ScaledImageClippedByTheScreenShowsItsOwnPart()
+    {
+        Reset();
+        Color[] halves = new Color[8 * 8];                  // red left half, green right half
+        for (int i = 0; i < halves.Length; i++)
+            halves[i] = i % 8 < 4 ? Color.Red : Color.Lime;
+        Image image = new Image(8, 8, halves, null, false);
+        GarveNo.Graphics.SetColor(255, 255, 255);
+        GarveNo.Graphics.SetScale(2, 2);
+        GarveNo.Graphics.DrawImage(ref image, -4f, 0f);     // 16 wide, the first 4 off the screen
+
+        Color[] pixels = screen.Render();
+
+        Assert.Equal(Color.Red, GarveNoScreen.At(pixels, 1, 4));
+        Assert.Equal(Color.Lime, GarveNoScreen.At(pixels, 8, 4));
+    }
+
+    [Fact]
+    public void CreateAgainSizesThePrimitivesToTheNewScreen()
+    {
+        Assert.NotNull(screen);
+        GarveNo.Graphics.Create(32, 32);
+        Matrix projection = GarveNo.Graphics.PrimitivesBasicEffect.Projection;
+        int width = GarveNo.Graphics.gmViewPort.Width;
+        GarveNo.Graphics.Create(64, 64);
+
+        Assert.Equal(Matrix.CreateOrthographicOffCenter(0, 32, 32, 0, 0, -1), projection);
+        Assert.Equal(32, width);
+    }
+
     class ColorNear : System.Collections.Generic.IEqualityComparer<Color>
     {
         public bool Equals(Color a, Color b) => Math.Abs(a.R - b.R) <= 1 && Math.Abs(a.G - b.G) <= 1 && Math.Abs(a.B - b.B) <= 1;

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using GarveNo;
 using Microsoft.Xna.Framework;
@@ -104,6 +105,98 @@ public class GarveNoTests
         // frame 1 of a sheet two frames wide lies at x 4..7
         frameCollision frame = new frameCollision(1, ref bits, 4, 4, hull, 2, new Point(8, 4));
 
-        Assert.Equal(new[] { new Point(1, 1), new Point(2, 2) }, frame.hull);
+        Assert.Equal(new[] { new Point(1, 1), new Point(2, 2), new Point(0, 2) }, frame.hull);
+    }
+
+    [Fact]
+    public void IntsAndStringsComeBackAsWritten()
+    {
+        string path = Path.GetTempFileName();
+        TStream stream = BraroVia.WriteFile(path);
+        BraroVia.WriteInt(stream, -70000);
+        BraroVia.WriteString(stream, "AtomHex");
+        BraroVia.CloseFile(stream);
+
+        stream = BraroVia.OpenFile(path);
+        Assert.Equal(-70000, BraroVia.ReadInt(stream));
+        Assert.Equal("AtomHex", BraroVia.ReadString(stream));
+        Assert.True(BraroVia.Eof(stream));
+        BraroVia.CloseFile(stream);
+    }
+
+    [Fact]
+    public void ContentDirRefusesAShortFolderThatIsNotThere()
+    {
+        Assert.NotNull(GarveNoScreen.Instance);
+        Assert.False(BraroVia.ChangeContentDir("abc"));
+    }
+
+    [Fact]
+    public void RumbleLastsFromItsStartToItsLastKey()
+    {
+        Joy.RumbleStyle style = new Joy.RumbleStyle();
+        style.AddKey(Joy.RumbleMotor.Left, 0.5f, TimeSpan.FromMilliseconds(100));
+        style.AddKey(Joy.RumbleMotor.Left, 0f, TimeSpan.FromMilliseconds(300));
+        style.AddKey(Joy.RumbleMotor.Right, 1f, TimeSpan.FromMilliseconds(200));
+        bool active;
+
+        Assert.Equal(0.5f, style.GetValue(Joy.RumbleMotor.Left, TimeSpan.FromMilliseconds(16), out active));
+        Assert.True(active);                                // before the first key
+        Assert.Equal(1f, style.GetValue(Joy.RumbleMotor.Right, TimeSpan.FromMilliseconds(16), out active));
+        Assert.True(active);                                // a single key
+        Assert.Equal(0f, style.GetValue(Joy.RumbleMotor.Left, TimeSpan.FromMilliseconds(400), out active));
+        Assert.False(active);                               // past the last key
+    }
+
+    static Image Opaque(int width, int height, System.Func<int, int, bool> opaque)
+    {
+        Color[] pixels = new Color[width * height];
+        for (int i = 0; i < pixels.Length; i++)
+            pixels[i] = opaque(i % width, i / width) ? Color.White : Color.Transparent;
+        return new Image(width, height, pixels, null, false);
+    }
+
+    [Fact]
+    public void ImagesCollideOnlyWhereBothAreOpaque()
+    {
+        Assert.NotNull(GarveNoScreen.Instance);
+        Image right = Opaque(8, 8, (x, y) => x >= 6);       // opaque in its two right columns
+        Image full = Opaque(8, 8, (x, y) => true);
+
+        Assert.False(GarveNo.Graphics.ImagesCollide(right, 0, 0, full, -4, 0));
+        Assert.True(GarveNo.Graphics.ImagesCollide(right, 0, 0, full, 2, 0));
+    }
+
+    [Fact]
+    public void ImagesKeepTheirFramesWhenMadeCopiedAndFreed()
+    {
+        Assert.NotNull(GarveNoScreen.Instance);
+        Image blank = GarveNo.Graphics.CreateImage(8, 4, 2);
+        Assert.Equal(8, blank.Width);
+
+        Image loaded = GarveNo.Graphics.LoadImage("gfx/gem");
+        Image copy = GarveNo.Graphics.CopyImage(loaded);
+        Assert.Equal(loaded.Width, copy.Width);
+        Assert.True(copy.Collidable);
+        GarveNo.Graphics.AutoMakeCollision = false;
+        Image plain = GarveNo.Graphics.CreateImage(4, 4);
+        GarveNo.Graphics.AutoMakeCollision = true;
+        Assert.Equal(4, GarveNo.Graphics.CopyImage(plain).Height);
+
+        blank.Dispose();
+        Assert.True(blank.lmTexture[1].IsDisposed);
+        plain.Dispose();
+        Assert.True(plain.lmTexture[0].IsDisposed);
+
+        Color[] strip = new Color[6 * 2];                   // three 2x2 frames: red, green, blue
+        for (int i = 0; i < strip.Length; i++)
+            strip[i] = new[] { Color.Red, Color.Lime, Color.Blue }[i % 6 / 2];
+        Image fromSecond = new Image(6, 2, strip, null, false, 2, 2, 1, 2);
+        Color[] pixel = new Color[4];
+        fromSecond.lmTexture[0].GetData(pixel);
+        Assert.Equal(Color.Lime, pixel[0]);
+
+        GarveNo.Graphics.LoadAnimImage("gfx/gem", 32, 32, 0, 2);
+        Assert.False(BraroVia.gmContent.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("gfx/gem").IsDisposed);
     }
 }

@@ -191,6 +191,11 @@ namespace GarveNo
 
 			if ( !gbGraphicsCreated )
 				graphicsInitialize( gmGraphics, BraroVia.gmGame );
+			else
+			{
+				PrimitivesBasicEffect.Projection = Matrix.CreateOrthographicOffCenter( 0, width, height, 0, 0.0f, -1.0f );
+				gmViewPort = defaultViewport = gmGraphics.GraphicsDevice.Viewport;
+			}
 
 			gbGraphicsCreated = true;
 		}
@@ -808,8 +813,9 @@ namespace GarveNo
 			y += height;
 
 			Vector2 thispos = new Vector2();
-			Vector2 lastpos = new Vector2( x + width, y );
+			Vector2 lastpos = Vector2.Transform( new Vector2( x + width, y ), spriteDrawMatrix );
 			Vector2 fixedpos = lastpos;
+			Vector2 centre = Vector2.Transform( new Vector2( x, y ), spriteDrawMatrix );
 
 			LineObject lineObject = null;
 			PolyObject polyObject = null;
@@ -831,10 +837,11 @@ namespace GarveNo
 			{
 				thispos.X = x + (float)( rotation + width * Math.Cos( ( angle ) ) );
 				thispos.Y = y + (float)( orad + height * Math.Sin( ( angle ) ) );
+				thispos = Vector2.Transform( thispos, spriteDrawMatrix );
 
 				if ( solid )
 				{
-					polyObject.Add( lastpos, thispos, new Vector2( x, y ), gmDrawColor );
+					polyObject.Add( lastpos, thispos, centre, gmDrawColor );
 				}
 				else
 				{
@@ -846,7 +853,7 @@ namespace GarveNo
 
 			if ( solid )
 			{
-				polyObject.Add( lastpos, fixedpos, new Vector2( x, y ), gmDrawColor );
+				polyObject.Add( lastpos, fixedpos, centre, gmDrawColor );
 			}
 			else
 			{
@@ -1043,8 +1050,6 @@ namespace GarveNo
 			if ( triangles > 0 )
 			{
 				int remainder = vertexCount % 3;
-
-				triangles = triangles - remainder;
 
 				for ( int i = 0; i < triangles; i++ )
 				{
@@ -1745,18 +1750,12 @@ namespace GarveNo
 				xMax = image1.Width;
 				yMax = image1.Height;
       
-				if ( xOffset < 0 )
-					xOffset = 0;
-
-				if ( yOffset < 0 )
-					yOffset = 0;
-      
 				foreach ( Point p in image2.maFrames[frame2].hull ) 
 				{
 					x = p.X + xOffset;
 					y = p.Y + yOffset;
 
-					if ( ( x < xMax ) && ( y < yMax ) && image1.maFrames[frame1].maskMap[x, y] )
+					if ( ( x >= 0 ) && ( y >= 0 ) && ( x < xMax ) && ( y < yMax ) && image1.maFrames[frame1].maskMap[x, y] )
 						return true;
 				}
 			}
@@ -2128,6 +2127,8 @@ namespace GarveNo
 
 		public static int RenderWorld( GameTime time, float tween )
 		{
+			updateCurrentState( DrawObjectTypes.None, true );
+
 			int objectsDrawed = mDrawQueue.Count;
 
 			Joy.update( (int)time.ElapsedGameTime.TotalMilliseconds );

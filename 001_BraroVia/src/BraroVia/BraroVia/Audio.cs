@@ -175,7 +175,7 @@ namespace GarveNo
             public float Pan
             {
                 get { return pan; }
-                set { pan = value; }
+                set { pan = value; Sound.setPan(cue, pan); }
             }
 
             public float Volume

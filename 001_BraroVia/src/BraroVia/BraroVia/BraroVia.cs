@@ -136,10 +136,11 @@ namespace GarveNo
         {
             int iMilliseconds;
 
-            iMilliseconds = System.DateTime.Now.Millisecond;
-            iMilliseconds += System.DateTime.Now.Second * kiSecondsInMilliseconds;
-            iMilliseconds += System.DateTime.Now.Minute * kiMinutesInMilliseconds;
-            iMilliseconds += System.DateTime.Now.Hour * kiHoursInMilliseconds;
+            System.DateTime now = System.DateTime.Now;
+            iMilliseconds = now.Millisecond;
+            iMilliseconds += now.Second * kiSecondsInMilliseconds;
+            iMilliseconds += now.Minute * kiMinutesInMilliseconds;
+            iMilliseconds += now.Hour * kiHoursInMilliseconds;
             GameTime gTime = new GameTime();
             var iTime = gTime.ElapsedGameTime;
 
@@ -563,7 +564,7 @@ namespace GarveNo
             // Check if we are at a root directory.
             if (Path.IsPathRooted(path))
                 Data = path;
-            else if (path.Length > 3)
+            else if (path != "..\\")
             {   // Check if we are referring to a parent directory.
                 while (path.StartsWith("..\\", StringComparison.Ordinal))
                 {   // We are referring to a parent folder.
@@ -603,7 +604,7 @@ namespace GarveNo
         {
             string parentPath = "";
 
-            string[] parts = currentPath.Split('\\');
+            string[] parts = currentPath.TrimEnd('\\').Split('\\');
 
             for (int i = 0; i < parts.Length - 1; i++)
             {
@@ -618,7 +619,7 @@ namespace GarveNo
         /// <returns>Just as it says.</returns>
         public static string CurrentContentDir()
         {
-            return gmGame.Content.RootDirectory + gsContentPathExtension;
+            return gmContent.RootDirectory + "\\" + gsContentPathExtension;
         }
 
         /// <summary>
@@ -818,7 +819,8 @@ namespace GarveNo
             bytes[1] = (byte)file.fileStream.ReadByte();
             bytes[2] = (byte)file.fileStream.ReadByte();
             bytes[3] = (byte)file.fileStream.ReadByte();
-            bytes = bytes.Reverse().ToArray();
+            if (!BitConverter.IsLittleEndian)
+                bytes = bytes.Reverse().ToArray();
             if (file.fileStream.Position >= file.fileStream.Length)
                 file.eof = true;
             return BitConverter.ToInt32(bytes, 0);
@@ -875,7 +877,8 @@ namespace GarveNo
             bytes[1] = (byte)file.fileStream.ReadByte();
             bytes[2] = (byte)file.fileStream.ReadByte();
             bytes[3] = (byte)file.fileStream.ReadByte();
-            bytes = bytes.Reverse().ToArray();
+            if (!BitConverter.IsLittleEndian)
+                bytes = bytes.Reverse().ToArray();
             int length = BitConverter.ToInt32(bytes, 0);
             string returnString = "";
             for (int i = 0; i < length; i++)
@@ -1224,7 +1227,7 @@ namespace GarveNo
         /// <returns>ASCII character that represents a string at a specified index.</returns>
         public static char StringToChar(ref string @string, int characterIndex)
         {
-            stringBuilder.Insert(0, @string);
+            stringBuilder.Clear().Insert(0, @string);
             return stringBuilder[characterIndex];
         }
 

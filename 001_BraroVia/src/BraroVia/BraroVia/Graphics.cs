@@ -104,13 +104,14 @@ namespace GarveNo
             destRect.Y = positionY;
 
             Rectangle.Intersect(ref viewPort, ref destRect, out destRect);
-            Rectangle.Intersect(ref viewPort, ref positionRectangle, out sourceRect);
+            sourceRect.Width = (int)(destRect.Width / scale.X);
+            sourceRect.Height = (int)(destRect.Height / scale.Y);
             if (positionRectangle.X < viewPort.X)
-                sourceRect.X = viewPort.X - positionRectangle.X;
+                sourceRect.X = (int)((viewPort.X - positionRectangle.X) / scale.X);
             else
                 sourceRect.X = 0;
             if (positionRectangle.Y < viewPort.Y)
-                sourceRect.Y = viewPort.Y - positionRectangle.Y;
+                sourceRect.Y = (int)((viewPort.Y - positionRectangle.Y) / scale.Y);
             else
                 sourceRect.Y = 0;
 

@@ -74,7 +74,7 @@ namespace GarveNo
         }
 
         // Pans by placing the emitter on a unit circle in front of the listener: x is the pan.
-        static void setPan(Cue cue, float pan)
+        internal static void setPan(Cue cue, float pan)
         {
             pan = MathHelper.Clamp(pan, -1f, 1f);
             emitter.Position = new Vector3(pan, 0f, -(float)Math.Sqrt(1f - pan * pan));

@@ -37,7 +37,7 @@ namespace GarveNo
             if (frames < 1)
                 frames = 1;
 
-            int liOverallPixels = width * frames * height;
+            int liOverallPixels = width * height;
             Color[] lcPixels = new Color[liOverallPixels];
 			
             //Initialise pixels to white...
@@ -46,14 +46,15 @@ namespace GarveNo
 
             for (int i = 0; i < frames; i++)
             {
-                lmTexture.Add(new Texture2D(Graphics.gmGraphics.GraphicsDevice, width * frames, height));
+                lmTexture.Add(new Texture2D(Graphics.gmGraphics.GraphicsDevice, width, height));
                 lmTexture[i].SetData<Color>(lcPixels);
             }
 
+            frameCount = frames;
             CentreHandle(handleCentred);
 
             if(frames > 1)
-                createMultipleFrames(frames, null, new Point(lmTexture[0].Width, lmTexture[0].Height));
+                createMultipleFrames(frames, 0, null, new Point(lmTexture[0].Width, lmTexture[0].Height));
             else
                 createSingleFrame(null);
 
@@ -77,6 +78,7 @@ namespace GarveNo
             //Create our list of frames..
             lmTexture.Add(new Texture2D(Graphics.gmGraphics.GraphicsDevice, width, height));
             lmTexture[0].SetData<Color>(pixels);
+            frameCount = 1;
 
             CentreHandle(handleCentred);
 
@@ -88,11 +90,11 @@ namespace GarveNo
             Texture2D lcTexture = new Texture2D(Graphics.gmGraphics.GraphicsDevice, width, height);
             lcTexture.SetData<Color>(pixels);
 
-            pixels = splitTexturePage(lcTexture, frameWidth, frameHeight, count);
+            pixels = splitTexturePage(lcTexture, frameWidth, frameHeight, first, count);
 
             lcTexture.Dispose();
 
-            createAnimated(pixels, frameWidth, frameHeight, count, handleCentred, hull, new Point(width, height));
+            createAnimated(pixels, frameWidth, frameHeight, first, count, handleCentred, hull, new Point(width, height));
         }
 
         public Image(string fileName, bool handleCentred)
@@ -114,13 +116,13 @@ namespace GarveNo
             if (lcTexture.Format != SurfaceFormat.Color)
                 throw new Exception("Animated texture must be of SurfaceFormat.Color");
 
-            Color[] pixels = splitTexturePage(lcTexture, width, height, count);
-            createAnimated(pixels, width, height, count, handleCentred, null, new Point(lcTexture.Width, lcTexture.Height));
+            Color[] pixels = splitTexturePage(lcTexture, width, height, first, count);
+            createAnimated(pixels, width, height, first, count, handleCentred, null, new Point(lcTexture.Width, lcTexture.Height));
 
             name = fileName;
         }
 
-        private Color[] splitTexturePage(Texture2D texturePage, int width, int height, int count)
+        private Color[] splitTexturePage(Texture2D texturePage, int width, int height, int first, int count)
         {
             int f = width * height;
 
@@ -133,17 +135,16 @@ namespace GarveNo
             //Split the original texture in to frames and pull them out of the original texture..
             for (int i = 0; i < count; i++)
             {
-                r.X = (i % cols) * r.Width;
-                r.Y = (i / cols) * r.Height;
+                r.X = ((first + i) % cols) * r.Width;
+                r.Y = ((first + i) / cols) * r.Height;
 
                 texturePage.GetData<Color>(0, r, pixels, i * f, f);
             }
             
-            texturePage.Dispose();
             return pixels;            
         }
 
-        private void createAnimated(Color[] pixels, int width, int height, int count, bool handleCentred, Point[] hull, Point originalSize)
+        private void createAnimated(Color[] pixels, int width, int height, int first, int count, bool handleCentred, Point[] hull, Point originalSize)
         {
             int f = width * height;
 
@@ -161,7 +162,7 @@ namespace GarveNo
             CentreHandle(handleCentred);
 
             // Creates an array of collision data for our frames
-            createMultipleFrames(count, hull, originalSize);
+            createMultipleFrames(count, first, hull, originalSize);
         }
 
         public Image(Image pImage)
@@ -171,7 +172,7 @@ namespace GarveNo
 
             uint[] newPixels = new uint[width * height];
 
-            for (int i = 0; i < pImage.frameCount; i++)
+            for (int i = 0; i < pImage.lmTexture.Count; i++)
             {
                 pImage.lmTexture[i].GetData<uint>(newPixels);
                 this.lmTexture.Add(new Texture2D(Graphics.gmGraphics.GraphicsDevice, width, height));
@@ -181,18 +182,22 @@ namespace GarveNo
             handleX = pImage.handleX;
             handleY = pImage.handleY;
 
-            maFrames = new frameCollision[pImage.maFrames.Length];            
-            int count = 0 ;
-            foreach(frameCollision collisionFrame in pImage.maFrames)
-            {               
-                maFrames[count] = new frameCollision(collisionFrame);
-                count++ ;
+            if (pImage.maFrames != null)
+            {
+                maFrames = new frameCollision[pImage.maFrames.Length];            
+                int count = 0 ;
+                foreach(frameCollision collisionFrame in pImage.maFrames)
+                {               
+                    maFrames[count] = new frameCollision(collisionFrame);
+                    count++ ;
+                }
             }
+            Collidable = pImage.Collidable;
           
             animated = pImage.animated;
-            frameCount = pImage.frameCount;
+            frameCount = lmTexture.Count;
 
-            name = pImage + "_copy";
+            name = pImage.name + "_copy";
         }
 
         #endregion Constructors
@@ -223,7 +228,7 @@ namespace GarveNo
             }  
         }
 
-        private void createMultipleFrames(int frameCount, Point[] hull, Point originalSize)
+        private void createMultipleFrames(int frameCount, int first, Point[] hull, Point originalSize)
         {
             if (hull != null)
             {
@@ -234,7 +239,7 @@ namespace GarveNo
                     int[] bits = new int[lmTexture[i].Width * lmTexture[i].Height];
                     lmTexture[i].GetData(bits);
 
-                    maFrames[i] = new frameCollision(i, ref bits, lmTexture[i].Width, lmTexture[i].Height, hull, frameCountX, originalSize);
+                    maFrames[i] = new frameCollision(first + i, ref bits, lmTexture[i].Width, lmTexture[i].Height, hull, frameCountX, originalSize);
                     Collidable = true;
                 }
 

@@ -40,8 +40,8 @@ namespace GarveNo
 
                 for (int i = 0; i < preMadeHull.Length; i++)
                 {
-                    if (preMadeHull[i].X > frameData.X && preMadeHull[i].X < frameData.X + frameData.Width && //If the hull point we have is inside X boundries of our frame
-                        preMadeHull[i].Y > frameData.Y && preMadeHull[i].Y < frameData.Y + frameData.Height) //If the hull point we have is inside Y boundries of our frame
+                    if (preMadeHull[i].X >= frameData.X && preMadeHull[i].X < frameData.X + frameData.Width && //If the hull point we have is inside X boundries of our frame
+                        preMadeHull[i].Y >= frameData.Y && preMadeHull[i].Y < frameData.Y + frameData.Height) //If the hull point we have is inside Y boundries of our frame
                     {
                         Point p = preMadeHull[i];
                         p.X = p.X - frameData.X;

@@ -415,8 +415,8 @@ namespace GarveNo
 					}
 					else
 					{
-						retval = 0;
-						active = false;
+						active = time <= motors[motorIdx].KeyFrames[motors[motorIdx].KeyFrames.Count - 1].time;
+						retval = active ? motors[motorIdx].KeyFrames[0].value : 0;
 					}
 				}
 				else
