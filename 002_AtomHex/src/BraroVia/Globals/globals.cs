@@ -203,7 +203,7 @@ namespace AtomHex
 
         public static bool PointInTri(float xo, float yo, float x1, float y1, float x2, float y2, float x3, float y3)
         {
-            bool c = true;
+            bool c = false;
             if (((y1 <= yo) && (yo < y2)) || ((y2 <= yo) && (yo < y1)))
             {
                 if ((y2 - y1) != 0)
@@ -214,11 +214,21 @@ namespace AtomHex
                     }
                 }
             }
-            if (((y1 <= yo) && (yo < y3)) || ((y3 <= yo) && (yo < y3)))
+            if (((y1 <= yo) && (yo < y3)) || ((y3 <= yo) && (yo < y1)))
             {
-                if ((y2 - y1) != 0)
+                if ((y3 - y1) != 0)
                 {
                     if ((xo < ((x3 - x1) * (yo - y1) / (y3 - y1) + x1)))
+                    {
+                        c = !c;
+                    }
+                }
+            }
+            if (((y2 <= yo) && (yo < y3)) || ((y3 <= yo) && (yo < y2)))
+            {
+                if ((y3 - y2) != 0)
+                {
+                    if ((xo < ((x3 - x2) * (yo - y2) / (y3 - y2) + x2)))
                     {
                         c = !c;
                     }
