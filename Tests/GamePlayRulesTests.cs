@@ -75,4 +75,36 @@ public class GamePlayRulesTests
         PickUp(0);
         Assert.Equal(ships + 1, Atomhex.numplayers);
     }
+
+    [Fact]
+    public void CloseSpawnOnTheShipIsPushedOut()
+    {
+        float x = 600, y = 400;
+        Assert.True(System.Threading.Tasks.Task.Run(() => Atomhex.SafeXY(ref x, ref y, 600, 400, 40, 1)).Wait(5000));
+        Assert.True(Atomhex.PointToPointDist(x, y, 600, 400) >= 40);
+    }
+
+    [Fact]
+    public void BarrierMakerTakesTheGemItEats()
+    {
+        NewGame();
+        Atomhex.gem.Create(Atomhex.px + 200, Atomhex.py, 1);
+        Atomhex.gem eaten = Atomhex.gem_list.Last.Value;
+        new Atomhex.enemy_barriermaker { x = eaten.x, y = eaten.y, betimer = 32, searching = true, gm = eaten }.Update();
+
+        Assert.True(eaten.gone);
+        Assert.DoesNotContain(eaten, Atomhex.gem_list);
+    }
+
+    [Fact]
+    public void TrailsAreListedOnceWhileTheyLast()
+    {
+        Atomhex.trail_list.Clear();
+        Atomhex.trail.CreateAll();
+        Atomhex.trail.Create(100, 100, 128, 128, 128, 1, 0);
+        Assert.Single(Atomhex.trail_list);
+        for (int frame = 0; frame < 40; frame++)
+            Atomhex.trail.UpdateTrail();
+        Assert.Empty(Atomhex.trail_list);
+    }
 }

@@ -773,8 +773,8 @@ namespace AtomHex
                     num3 = (float)System.Math.Sqrt((double)(num * num + num2 * num2));
                     if (num3 < 0.001f)
                     {
-                        x = (float)(plx + BraroVia.Rand(10, 20)* System.Convert.ToInt32(1 - 2 * BraroVia.Rand(10) > 5));
-                        y = (float)(ply + BraroVia.Rand(10, 20)* System.Convert.ToInt32(1 - 2 * BraroVia.Rand(10) > 5));
+                        x = (float)(plx + BraroVia.Rand(10, 20)* (1 - 2 * System.Convert.ToInt32(BraroVia.Rand(10) > 5)));
+                        y = (float)(ply + BraroVia.Rand(10, 20)* (1 - 2 * System.Convert.ToInt32(BraroVia.Rand(10) > 5)));
                         if (x < 20f)
                         {
                             x = 20f;
@@ -796,6 +796,8 @@ namespace AtomHex
                         num3 = (float)System.Math.Sqrt((double)(num * num + num2 * num2));
                     }
                 }
+                x = System.Math.Clamp(x, 20f, (float)(Atomhex.PLAYFIELDW - 20));
+                y = System.Math.Clamp(y, 20f, (float)(Atomhex.PLAYFIELDH - 20));
                 return;
             }
             float num4 = (float)plx - x;

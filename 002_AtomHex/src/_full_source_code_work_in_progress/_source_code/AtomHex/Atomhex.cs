@@ -371,8 +371,8 @@ namespace AtomHex
 											if (gm.gone == false)
 											{
 												gm.gone = true;
-												gm = null;
 												gem_list.Remove(gm);
+												gm = null;
 												gem.lost++;
 												strength = 4;
 												act = 2;

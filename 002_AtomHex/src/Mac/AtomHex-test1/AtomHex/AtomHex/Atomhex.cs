@@ -432,7 +432,6 @@ namespace AtomHex
 				for (int i = 0; i < 1000; i++)
 				{
 					Atomhex.trailarray[i] = new trail();
-					Atomhex.trail_list.AddLast(Atomhex.trailarray[i]);
 				}
 				Atomhex.trailIndex = 0;
 			}
