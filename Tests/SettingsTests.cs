@@ -95,6 +95,23 @@ public class SettingsTests
     }
 
     [Fact]
+    public void PausedMusicGivesWayToTheNextTrack()
+    {
+        if (GarveNo.Audio.soundBank == null)
+            GarveNo.Audio.Init("Atomhex_audioProject.xgs", "myWaveBank.xwb", "mySoundBank.xsb");
+        Atomhex.playMusic = Atomhex.musicSelection.Internal;
+        Atomhex.musicTracks[1] = GarveNo.Audio.Load("music//Theme1");
+        Atomhex.musicchannel = null;
+        Atomhex.StartMusic(1);
+        GarveNo.Audio.Channel track = Atomhex.musicchannel;
+        Atomhex.PauseMusic();                                            // a ship lost
+        Atomhex.StartMusic(1);                                           // the next one in play
+        Assert.False(track.Playing);
+        Assert.True(Atomhex.musicchannel.Playing);
+        Atomhex.StopMusic();
+    }
+
+    [Fact]
     public void ConfigSavedWhenPaidLoadsAtANewStart()
     {
         string storage = PadGame.OpenStorage();

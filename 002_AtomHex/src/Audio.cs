@@ -157,7 +157,7 @@ namespace AtomHex
                     {
                         if (musicchannel.Paused)
                         {
-                            musicchannel.Resume();
+                            GarveNo.Audio.StopChannel(musicchannel);
                         }
                         else
                         {
@@ -237,7 +237,7 @@ namespace AtomHex
                 }
                 else if (musicchannel != null)
                 {
-                    GarveNo.Audio.SetChannelVolume(musicchannel, game_music_vol);
+                    GarveNo.Audio.SetChannelVolume(musicchannel, vol);
                 }
             }
 		}

@@ -428,7 +428,7 @@ namespace AtomHex
           Atomhex.Message_type.CreateMessage(ref ksSkipping, 100f, 200f, 6, 60, 20, 1f);
           int iTemp;
           iTemp = MediaPlayer.Queue.ActiveSongIndex;
-          strTemp = MediaPlayer.Queue[iTemp + 1].Name;
+          strTemp = MediaPlayer.Queue[iTemp].Name;
           Atomhex.Message_type.CreateMessage(ref strTemp, 100f, 240f, 6, 60, 20, 2f);
         }
       }

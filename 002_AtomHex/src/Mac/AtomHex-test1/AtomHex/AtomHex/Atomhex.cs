@@ -562,7 +562,7 @@ namespace AtomHex
 							if (GarveNo.BraroVia.Instr(ref Atomhex.filefilter, ref ext, 1) != 0)
 							{
 								numsongs++;
-								if (!InPlaylist(name))
+								if (!InPlaylist(Path.GetFullPath(path)))
 								{
 									Create(path, name);
 								}
