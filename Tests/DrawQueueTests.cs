@@ -110,6 +110,22 @@ public class DrawQueueTests
         Assert.Equal(new Color(100, 0, 50), GarveNoScreen.At(pixels, 56, 8), new ColorNear());   // the source less the screen
     }
 
+    [Fact]
+    public void GameTextLeavesTheScaleAtOne()
+    {
+        Reset();
+        string text = "";
+        AtomHex.Atomhex.DrawString(ref text, 0, 0, 8);      // no letters: only the scale is set
+        Image image = GarveNo.Graphics.CreateImage(8, 8);
+        GarveNo.Graphics.SetColor(255, 255, 255);
+        GarveNo.Graphics.DrawImage(ref image, 0, 0);
+
+        Color[] pixels = screen.Render();
+
+        Assert.Equal(Color.White, GarveNoScreen.At(pixels, 4, 4));
+        Assert.Equal(Color.Black, GarveNoScreen.At(pixels, 12, 12));
+    }
+
     class ColorNear : System.Collections.Generic.IEqualityComparer<Color>
     {
         public bool Equals(Color a, Color b) => Math.Abs(a.R - b.R) <= 1 && Math.Abs(a.G - b.G) <= 1 && Math.Abs(a.B - b.B) <= 1;

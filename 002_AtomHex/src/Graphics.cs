@@ -258,6 +258,7 @@ namespace AtomHex
                 Graphics.DrawImage(ref font_imgs, x + j, y, k);
                 j += (int)((charwidths[k] - 2) * sz / 2);
             }
+            Graphics.SetScale(1, 1);
         }
 
         public static void FontTextH(ref string m, float x, float y, int rh, int gh, int bh)
