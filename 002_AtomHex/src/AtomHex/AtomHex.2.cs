@@ -134,7 +134,7 @@ namespace AtomHex {
 					ach_type.Achieve(ACH_10X);
 					if (i > 100) {
 						ach_type.Achieve(ACH_100X);
-						if (i > 200) {
+						if (i > 500) {
 							ach_type.Achieve(ACH_500X);
 							if (i > 1000) {
 								ach_type.Achieve(ACH_1000X);

@@ -235,7 +235,7 @@ namespace AtomHex
             public static void RemovePlayer(player_type dpltemp)
             {
                 string ss = GetPlayerId(dpltemp.name);
-                string filepath = "dat/" + ss + ".dat";
+                string filepath = Path.Combine(gmContainer.Path, ss + ".dat");
                 BraroVia.DeleteFile(filepath);
                 player_type_list.Remove(dpltemp);
             }
@@ -973,6 +973,7 @@ namespace AtomHex
                     }
                     else
                     {
+                        coords = Atomhex.virtualCameraPos(coords);
                         Rectangle rect = new Rectangle((int)(coords.X - 2 + centreOffset / 2), (int)coords.Y - 3, width + 6, boxHeight);
                         Graphics.DrawRect(rect, false);
 

@@ -133,7 +133,7 @@ namespace AtomHex
             for (i = 0; i <= 4; i++)
             {
 
-                if ((int)(count / 2.0f) % 17 == (17 - i))
+                if ((int)(count / 2.0f) % 17 == (16 - i))
                 {
                     Graphics.SetColor(180, 255, 230);
                     Graphics.SetAlpha(1.0f);

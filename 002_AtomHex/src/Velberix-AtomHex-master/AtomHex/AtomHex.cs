@@ -382,6 +382,7 @@ public partial class Atomhex : Game{
             if (ts==1) scores_long[i, ts]= 5000000-i*500000;
             if (ts==2) scores_long[i, ts]= 2500000-i*250000;
             playtimes_int[i, ts]= 30000-(20+ts*2)*60*i-ts*60*50*2;
+            gemstot[i, ts]= 0;
             for(j= 0; j<=5; j++) {
               gemsrun[i, ts, j]= 2+(13-i)+(5-j)*3-ts*3;
               gemstot[i, ts]+= gemsrun[i, ts, j]*2+i-ts*3;

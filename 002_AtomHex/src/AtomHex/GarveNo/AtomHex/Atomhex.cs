@@ -384,8 +384,8 @@ using Bliss = GarveNo;
 			else
 			{
                 Bliss.Graphics.SetColor(100, 100, 100);
-                FontText(ref saDifficulty[startingdifficulty], SCREENW / 2 - 280, SCREENH / 2 + soff*2);
-                FontText(ref saFirstPlay[System.Convert.ToInt32(mbFirstPlay)], SCREENW / 2 - 280, SCREENH / 2+ soff);
+                FontText(ref saDifficulty[startingdifficulty], SCREENW / 2 - 280, SCREENH / 2 + soff);
+                FontText(ref saFirstPlay[System.Convert.ToInt32(mbFirstPlay)], SCREENW / 2 - 280, SCREENH / 2+ soff*2);
 			}
             MenuItem(SCREENW/2-280, SCREENH/2 + soff*3, ref ksDone, sel==4);
 				
@@ -469,10 +469,10 @@ using Bliss = GarveNo;
         }
 
 
+		static int opt;
 		public static void AudioSettings(bool showgame)
 		{
 			int selc = 0;
-			int opt = 0;
 			int soff = 40;
 			string ss = musicplaylist;
            if (mbPlayingGame) { DrawAllStatic(0.8f); } else { DrawHexBackground(); }
