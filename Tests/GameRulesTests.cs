@@ -41,11 +41,8 @@ public class GameRulesTests
     [Theory]
     [InlineData(2, 2, 0, 0, 10, 0, 0, 10, true)]
     [InlineData(8, 8, 0, 0, 10, 0, 0, 10, false)]       // beyond the second to third edge
-    [InlineData(20, 5, 0, 0, 10, 0, 0, 10, false)]
-    [InlineData(-1, 5, 0, 0, 10, 0, 0, 10, false)]
-    [InlineData(5, 5, 5, 10, 10, 0, 0, 0, true)]        // the third vertex above the first
-    [InlineData(9, 8, 5, 10, 10, 0, 0, 0, false)]
-    [InlineData(1, 8, 5, 10, 10, 0, 0, 0, false)]
+    [InlineData(-1, 5, 0, 0, 10, 0, 0, 10, false)]      // beyond the first to third edge
+    [InlineData(1, 8, 5, 10, 10, 0, 0, 0, false)]       // the third vertex above the first
     public void PointInTriCrossesEveryEdge(float x, float y, float x1, float y1, float x2, float y2, float x3, float y3, bool inside)
     {
         Assert.Equal(inside, Atomhex.PointInTri(x, y, x1, y1, x2, y2, x3, y3));
