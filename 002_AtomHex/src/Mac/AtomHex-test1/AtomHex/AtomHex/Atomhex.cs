@@ -432,7 +432,6 @@ namespace AtomHex
 				for (int i = 0; i < 1000; i++)
 				{
 					Atomhex.trailarray[i] = new trail();
-					Atomhex.trail_list.AddLast(Atomhex.trailarray[i]);
 				}
 				Atomhex.trailIndex = 0;
 			}
@@ -563,7 +562,7 @@ namespace AtomHex
 							if (GarveNo.BraroVia.Instr(ref Atomhex.filefilter, ref ext, 1) != 0)
 							{
 								numsongs++;
-								if (!InPlaylist(name))
+								if (!InPlaylist(Path.GetFullPath(path)))
 								{
 									Create(path, name);
 								}
