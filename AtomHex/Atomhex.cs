@@ -645,11 +645,11 @@ namespace AtomHex
         public static GarveNo.Image logo_imgs;
         public static GarveNo.Image escapistLogo_img, escapistMan_img;
         public static Int32 logolooper = 0;
-        // images loaded in LoadContent (AtomHex_XBL/Atomhex.cs)
+        // images loaded in LoadContent
         public static GarveNo.Image awardPopUp1_img, awardPopUp2_img, awardPopUpBG_img, awardPopUpCap_img;
         public static GarveNo.Image splashScreen_img;
         public static GarveNo.Image buyMe_img;
-        // images loaded in LoadImages (Graphics.cs): menus, awards, hud
+        // images loaded in LoadImages: menus, awards, hud
         public static GarveNo.Image icon_img;
         public static GarveNo.Image arrows_imgs;
         public static GarveNo.Image powerups_imgs;
@@ -658,7 +658,7 @@ namespace AtomHex
         public static GarveNo.Image blob_img;
         public static GarveNo.Image particle_img;
         public static GarveNo.Image shipTrail_img;
-        // images loaded in LoadImages (Graphics.cs): player, shots, pickups
+        // images loaded in LoadImages: player, shots, pickups
         public static GarveNo.Image player_img;
         public static GarveNo.Image pshield_img;
         public static GarveNo.Image shooter_img;
@@ -667,7 +667,7 @@ namespace AtomHex
         public static GarveNo.Image gem_halo_img;
         public static GarveNo.Image bonus_ring_img;
         public static GarveNo.Image hexshield_img;
-        // images loaded in LoadImages (Graphics.cs): enemies
+        // images loaded in LoadImages: enemies
         public static GarveNo.Image trispin_imgs;
         public static GarveNo.Image freeze_crystal_img;
         public static GarveNo.Image spinakercenter_img, spinakerout_img;
@@ -686,7 +686,7 @@ namespace AtomHex
         public static GarveNo.Audio.Channel musicchannel;
         // sound channels (what PlaySound2 returns)
         public static GarveNo.Audio.Channel freeze_chn;
-        // sound effects loaded in LoadSounds (Audio.cs): enemies
+        // sound effects loaded in LoadSounds: enemies
         public static GarveNo.Sound atom_attach_snd, atom_born_snd, atom_hit_snd;
         public static GarveNo.Sound atomic_force_born_snd;
         public static GarveNo.Sound frying_snd;
@@ -709,7 +709,7 @@ namespace AtomHex
         public static GarveNo.Sound subatomic_snd;
         public static GarveNo.Sound pulledin_snd;
         public static GarveNo.Sound tricatch_snd;
-        // sound effects loaded in LoadSounds (Audio.cs): player, pickups
+        // sound effects loaded in LoadSounds: player, pickups
         public static GarveNo.Sound bonus_born_snd;
         public static GarveNo.Sound bump_snd;
         public static GarveNo.Sound extra_life_snd, extraplayerborn_snd;
@@ -722,7 +722,7 @@ namespace AtomHex
         public static GarveNo.Sound shot_born_snd, shot_hit_wall_snd;
         public static GarveNo.Sound rainbow_snd;
         public static GarveNo.Sound shooter_split_snd, shooter_trip_snd, shooter_fast_snd;
-        // sound effects loaded in LoadSounds (Audio.cs): game flow, menus, awards
+        // sound effects loaded in LoadSounds: game flow, menus, awards
         public static GarveNo.Sound game_over_snd, get_ready_snd, high_score_snd;
         public static GarveNo.Sound menu_change_snd, menu_click_snd;
         public static GarveNo.Sound message_snd;
@@ -1030,7 +1030,7 @@ namespace AtomHex
             "Thanks to ^everyone^ who played",
             "Thanks for playing ^AtomHex^!"
         };
-        // PC edition registration error strings: filled (and cleared) by SetStrings/UnSetStrings (Objects/Chaser.cs:508-533)
+        // PC edition registration error strings: filled (and cleared) by SetStrings/UnSetStrings
         public static String es_invalidmac, es_notreg, es_regpending, es_reg, es_macmismatch, es_invalidemail;
         // screen and playfield
         public const Int32 SCREENW = 1280;
@@ -1148,7 +1148,7 @@ namespace AtomHex
         public const Int32 EXPLODER_RELEASECOUNTER = 80;
         public const Int32 ORBITER_RELEASECOUNTER = 90;
         public const Int32 SPINAKER_RELEASECOUNTER = 130;
-        // keyboard / mouse config (SetDefaults, AtomHex/GarveNo/AtomHex/Atomhex.cs:36-51)
+        // keyboard / mouse config (SetDefaults)
         public static Keys k_move_left, k_move_right, k_move_up, k_move_down;
         public static Keys k_fire_right, k_fire_up, k_fire_stop;
         public static Single m_sensitivity;
@@ -1244,7 +1244,7 @@ namespace AtomHex
         public static Int32 pr;
         public static Vector2 velocity;
         public static Vector2 virtualCamera;
-        // player state during a game (reset in ResetGame, Content/Scripts/AtomHex.cs)
+        // player state during a game (reset in ResetGame)
         public static Int64 pscore;
         public static Boolean subatomic;
         public static Int32 subatomiccount;
@@ -1266,7 +1266,7 @@ namespace AtomHex
         public static Boolean valid;
         public static Boolean showdebug;
         public const Int32 POD_RELEASECOUNTER_Tutorial = 300;
-        // enemy speeds (set in SetSpeeds, Content/Scripts/AtomHex.cs)
+        // enemy speeds (set in SetSpeeds)
         public static Single speed_enemy_freeze, speed_enemy_spinaker, speed_enemy_exploder, speed_enemy_orbiter;
         public static Single speed_enemy_atom, speed_enemy_hex, speed_enemy_barriermaker, speed_enemy_quark;
         public static Single speed_enemy_chaser, speed_enemy_divider, speed_enemy_debris;
@@ -1280,18 +1280,18 @@ namespace AtomHex
         // score display
         public static Int32 scoredirtyflag;
         public static String scorestring;
-        // high score table of class score: [entry 0..ACH_3POWERUPS (99), difficulty 0..2]
+        // high score table of class score: [entry 0..99, difficulty 0..2]
         public static Int64[,] scores_long = new Int64[100, 3];
         public static String[,] scores_string = new String[100, 3];
         public static String[,] playtimes_string = new String[100, 3];
         public static String[,] scoresetting = new String[100, 3];
-        // colour cycling (CycleColours, AtomHex.cs) and title colours
+        // colour cycling (CycleColours) and title colours
         public static Int32 rcol = 128;
         public static Single rcoldelta = 3.0f;
         public static Int32[] titleColr = new Int32[10];
         public static Int32[] titleColg = new Int32[10];
         public static Int32[] titleColb = new Int32[10];
-        // plasma background (Objects/Chaser.cs)
+        // plasma background
         public static Int32[] sinus = new Int32[1024];
         public static Single[,] rgb_r = new Single[32, 32];
         public static Single[,] rgb_g = new Single[32, 32];
@@ -1301,7 +1301,7 @@ namespace AtomHex
         public static Int32 pressYCount = 0;
         public static Boolean waitForPlayerSignIn = false;
         public static Int32 windoffset = 0;
-        // settings (SetDefaults/SaveConfig in AtomHex/GarveNo/AtomHex/Atomhex.cs, LoadConfig in Misc.cs)
+        // settings (SetDefaults, SaveConfig, LoadConfig)
         public static Single sfxvol = 1.0f;
         public static Int32 startingdifficulty = 0;
         public static Boolean shuffle_mp3s = false;
