@@ -585,7 +585,7 @@ namespace AtomHex
         private static GarveNo.Joy.RumbleStyle rumbleStyle_die;
         private static GarveNo.Joy.RumbleStyle rumbleStyle_collectPowerup;
         private static GarveNo.Joy.RumbleStyle rumbleStyle_lightningBomb;
-        private static GarveNo.Joy.RumbleStyle rumbleStyle_tarkarnaSteal;
+        private static GarveNo.Joy.RumbleStyle rumbleStyle_karkataSteal;
         private static GarveNo.Joy.RumbleStyle rumbleStyle_collectHex;
         private static GarveNo.Image buttonA, buttonB, buttonX, buttonY, buttonStart, buttonLStick, buttonRStick, controller;
         private static GarveNo.Image gamerPic;
@@ -622,7 +622,7 @@ namespace AtomHex
         private static int miLastScore = 0;
         private static GamerProfile gmProfile;
         private static StorageContainer gmContainer;
-        private static String AchievementsAch;
+        private static String AchievementsTitle;
         private static int AchTwidth, AchCounter;
         private static String bestsAch;
         private static int bestCnt;

@@ -21,7 +21,7 @@ public partial class Atomhex : Microsoft.Xna.Framework.Game{
 		public int move;
 		public enemy_bigatom dest;
 		public enemy_bigatom src;
-		public static int @out;
+		public static int inFlight;
 		public int frozen;
 
 		public static enemy_atomic_force Create( float x, float y, int freeze, enemy_bigatom baf, enemy_bigatom bat )
@@ -32,7 +32,7 @@ public partial class Atomhex : Microsoft.Xna.Framework.Game{
 		public static enemy_atomic_force Create( float x, float y, int freeze, int close, enemy_bigatom baf, enemy_bigatom bat )
 		{
 			float pan; float vol;
-			if( @out == 0 )
+			if( inFlight == 0 )
 			{
 				pan = ( x - px ) / PLAYFIELDW;
 				vol = ( 1.0f - Math.Abs( pan ) / 10.0f ) * ( 1.0f - Math.Abs( y - py ) / PLAYFIELDH / 10.0f ); PlaySound2( atomic_force_born_snd, 1.0f, pan, vol );
@@ -47,7 +47,7 @@ public partial class Atomhex : Microsoft.Xna.Framework.Game{
 			res.dx = 0;
 			res.dy = 0;
 			res.move = freeze;
-			@out++;
+			inFlight++;
 
 			enemy_atomic_force_list.AddLast( res );
 
@@ -97,8 +97,8 @@ public partial class Atomhex : Microsoft.Xna.Framework.Game{
 			if( killing == 1 )
 			{
 				enemy_atomic_force_list.Remove( this );
-				@out--;
-				if( @out == 0 )
+				inFlight--;
+				if( inFlight == 0 )
 				{
 					if( dest.strength > 0 )
 					{

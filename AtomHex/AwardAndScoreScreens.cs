@@ -222,24 +222,24 @@ namespace AtomHex
         public static void SetupAchievements(bool showgame)
         {
             if (current_player != null)
-                AchievementsAch = current_player.name + "'s Awards ";
+                AchievementsTitle = current_player.name + "'s Awards ";
             else
-                AchievementsAch = "Awards ";
+                AchievementsTitle = "Awards ";
             if (showgame)
             {
                 int pcent = 0;
                 for (int j = 0; j <= ACH_3POWERUPS; j++)
                     if (achvcomplete[j] || achvrecent[j]) pcent++;
-                AchievementsAch += pcent.ToString() + "%"; 
+                AchievementsTitle += pcent.ToString() + "%"; 
             }
             else
             {
                 int pcent = 0;
                 for (int j = 0; j <= ACH_3POWERUPS; j++)
                     if (achvcomplete[j]) pcent++;
-                AchievementsAch += pcent.ToString() + "%"; 
+                AchievementsTitle += pcent.ToString() + "%"; 
             }
-            AchTwidth = FontTextWidth(ref AchievementsAch) / 2;
+            AchTwidth = FontTextWidth(ref AchievementsTitle) / 2;
 
             for (int i = 11; i >=0 ; i--)
             {
@@ -282,7 +282,7 @@ namespace AtomHex
                 }
 
             Graphics.SetColor(gcDeepBlue);
-            FontText(ref AchievementsAch, (float)(SCREENW / 2 - AchTwidth), (float)(SCREENH / 2 - 280));
+            FontText(ref AchievementsTitle, (float)(SCREENW / 2 - AchTwidth), (float)(SCREENH / 2 - 280));
 
             float fsc = 0.65f;
             for (i = 0; i <= 9; i++)

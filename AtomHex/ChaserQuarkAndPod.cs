@@ -249,7 +249,7 @@ namespace AtomHex
                                 
                                 if (mbRumbleEnabled)
                                 {
-                                    Joy.Rumble(rumbleStyle_tarkarnaSteal, currentPlayer());
+                                    Joy.Rumble(rumbleStyle_karkataSteal, currentPlayer());
                                 }
 
                                 act = 3;

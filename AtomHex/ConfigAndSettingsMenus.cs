@@ -7,7 +7,6 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using GarveNo;
-using Bliss = GarveNo;
    using System;
    using System.IO;
 	public partial class Atomhex : Microsoft.Xna.Framework.Game {
@@ -330,8 +329,8 @@ using Bliss = GarveNo;
             Draw_MenuButtonA(ref msSelectA, SCREENW / 2 - 64, SCREENH - 100);
             Draw_MenuButtonB(ref msSelectB, SCREENW / 2 + 50, SCREENH - 100);
 
-			Bliss.Graphics.SetBlend(Graphics.BlendModes.Additive);
-			Bliss.Graphics.SetColor(255, 255, 0);
+			Graphics.SetBlend(Graphics.BlendModes.Additive);
+			Graphics.SetColor(255, 255, 0);
 		    FontText(ref st, SCREENW/2-280, SCREENH/2-soff*2+yOffset);
 		   
 		   	bool selected=DoMenuJoy(2, playerIndex);
@@ -341,7 +340,7 @@ using Bliss = GarveNo;
 		   	opt++;
 		   	titleCounter2=0;
 		      
-            if (Bliss.Joy.Hit(Buttons.B, playerIndex)) { sel = 1; selected = true; }
+            if (Joy.Hit(Buttons.B, playerIndex)) { sel = 1; selected = true; }
 
 
 
@@ -363,11 +362,11 @@ using Bliss = GarveNo;
 			int opt = 0;
 			int soff = 40;
             if (mbPlayingGame) { DrawAllStatic(0.8f); } else { DrawHexBackground(); }
-			Bliss.Graphics.SetBlend(Graphics.BlendModes.Additive);
+			Graphics.SetBlend(Graphics.BlendModes.Additive);
             Draw_MenuButtonA(ref msSelectA, SCREENW / 2 - 64, SCREENH - 100);
             Draw_MenuButtonB(ref msSelectB, SCREENW / 2 + 50, SCREENH - 100);
 
-            Bliss.Graphics.SetColor(255, 255, 0);
+            Graphics.SetColor(255, 255, 0);
 			
             FontTextU(ref saSettingsMenu[0], SCREENW / 2 - 280, SCREENH / 2-soff*3);
 
@@ -383,7 +382,7 @@ using Bliss = GarveNo;
 			}
 			else
 			{
-                Bliss.Graphics.SetColor(100, 100, 100);
+                Graphics.SetColor(100, 100, 100);
                 FontText(ref saDifficulty[startingdifficulty], SCREENW / 2 - 280, SCREENH / 2 + soff);
                 FontText(ref saFirstPlay[System.Convert.ToInt32(mbFirstPlay)], SCREENW / 2 - 280, SCREENH / 2+ soff*2);
 			}
@@ -434,7 +433,7 @@ using Bliss = GarveNo;
 				case 4: selc=1; break;
 				}
 			}
-			if ((selc == 1) || (Bliss.Joy.Hit(Buttons.B, currentPlayer())))
+			if ((selc == 1) || (Joy.Hit(Buttons.B, currentPlayer())))
 			{
 				if (mbPlayingGame==true) 
                 { GameState = gameState.playingGame; }
@@ -478,8 +477,8 @@ using Bliss = GarveNo;
            if (mbPlayingGame) { DrawAllStatic(0.8f); } else { DrawHexBackground(); }
             Draw_MenuButtonA(ref msSelectA, SCREENW / 2 - 64, SCREENH - 100);
             Draw_MenuButtonB(ref msSelectB, SCREENW / 2 + 50, SCREENH - 100);
-            Bliss.Graphics.SetBlend(Graphics.BlendModes.Additive);
-			Bliss.Graphics.SetColor(255, 255, 0);
+            Graphics.SetBlend(Graphics.BlendModes.Additive);
+			Graphics.SetColor(255, 255, 0);
 			
             FontTextU(ref maAudioSettings[0], SCREENW / 2 - 280, SCREENH / 2 - soff * 4);
 
@@ -487,17 +486,17 @@ using Bliss = GarveNo;
 			int cur = (int)(System.Math.Abs(BraroVia.Sin(opt*4))*255);
 			if (sel == 0)
 			{
-				Bliss.Graphics.SetColor(180,0,0);
-				Bliss.Graphics.DrawRect((SCREENW/2)+1+100, (SCREENH/2)-(soff*2)+1+8, sfxvol*200.0f,18.0f,true);
-                Bliss.Graphics.SetColor(255, (byte)cur, (byte)cur);
-                Bliss.Graphics.DrawRect((SCREENW / 2) + 100, (SCREENH / 2) - (soff * 2) + 8, 202.0f, shipSize, false);
+				Graphics.SetColor(180,0,0);
+				Graphics.DrawRect((SCREENW/2)+1+100, (SCREENH/2)-(soff*2)+1+8, sfxvol*200.0f,18.0f,true);
+                Graphics.SetColor(255, (byte)cur, (byte)cur);
+                Graphics.DrawRect((SCREENW / 2) + 100, (SCREENH / 2) - (soff * 2) + 8, 202.0f, shipSize, false);
 			}
 			else
 			{
-				Bliss.Graphics.SetColor(100,0,0);
-				Bliss.Graphics.DrawRect((SCREENW/2)+1+100, (SCREENH/2)-(soff*2)+1+8, sfxvol*200.0f,18.0f,true);
-				Bliss.Graphics.SetColor(GFX_HEIGHT,0,0);
-				Bliss.Graphics.DrawRect((SCREENW/2)+100, (SCREENH/2)-(soff*2)+8, 202.0f,shipSize, false);
+				Graphics.SetColor(100,0,0);
+				Graphics.DrawRect((SCREENW/2)+1+100, (SCREENH/2)-(soff*2)+1+8, sfxvol*200.0f,18.0f,true);
+				Graphics.SetColor(GFX_HEIGHT,0,0);
+				Graphics.DrawRect((SCREENW/2)+100, (SCREENH/2)-(soff*2)+8, 202.0f,shipSize, false);
 			}
             MenuItem(SCREENW / 2 - 280, SCREENH/2-soff*2, ref maAudioSettings[1], sel==0);
 			
@@ -505,17 +504,17 @@ using Bliss = GarveNo;
 			{
 				if (sel == 1)
 				{
-					Bliss.Graphics.SetColor(180,0,0);
-					Bliss.Graphics.DrawRect((SCREENW/2)+1+100, (SCREENH/2)-(soff)+1+8, game_music_vol*200.0f,18.0f,true);
-					Bliss.Graphics.SetColor(255,(byte)cur,(byte)cur);
-					Bliss.Graphics.DrawRect((SCREENW/2)+100, (SCREENH/2)-(soff)+8, 202.0f,shipSize, false);
+					Graphics.SetColor(180,0,0);
+					Graphics.DrawRect((SCREENW/2)+1+100, (SCREENH/2)-(soff)+1+8, game_music_vol*200.0f,18.0f,true);
+					Graphics.SetColor(255,(byte)cur,(byte)cur);
+					Graphics.DrawRect((SCREENW/2)+100, (SCREENH/2)-(soff)+8, 202.0f,shipSize, false);
 				}
 				else
 				{
-					Bliss.Graphics.SetColor(100,0,0);
-					Bliss.Graphics.DrawRect((SCREENW/2)+1+100, (SCREENH/2)-(soff)+1+8, game_music_vol*200.0f,18.0f,true);
-					Bliss.Graphics.SetColor(GFX_HEIGHT,0,0);
-					Bliss.Graphics.DrawRect((SCREENW/2)+100, (SCREENH/2)-(soff)+8, 202.0f,shipSize, false);
+					Graphics.SetColor(100,0,0);
+					Graphics.DrawRect((SCREENW/2)+1+100, (SCREENH/2)-(soff)+1+8, game_music_vol*200.0f,18.0f,true);
+					Graphics.SetColor(GFX_HEIGHT,0,0);
+					Graphics.DrawRect((SCREENW/2)+100, (SCREENH/2)-(soff)+8, 202.0f,shipSize, false);
 				}
 				MenuItem(SCREENW/2-280, SCREENH/2 - (soff), ref maAudioSettings[2], sel==1);
 
@@ -531,18 +530,18 @@ using Bliss = GarveNo;
             }
             else
             {
-               Bliss.Graphics.SetColor(100, 100, 100);
+               Graphics.SetColor(100, 100, 100);
                FontText(ref maSuffleSongs[System.Convert.ToInt32(shuffle_mp3s)],SCREENW/2-280, SCREENH/2 + soff * 1);
                FontText(ref ksNoPlaylist,SCREENW/2-280, SCREENH/2 + soff * 2);
             }
-               Bliss.Graphics.SetColor(Color.White);
+               Graphics.SetColor(Color.White);
                FontText(ref ksDpadControls,SCREENW/2-240, SCREENH - 64, 0.5f);
          }
 
 			}
 			else
 			{
-            Bliss.Graphics.SetColor(100, 100, 100);
+            Graphics.SetColor(100, 100, 100);
             FontText(ref msExternalMusicPlaying,SCREENW/2-280, SCREENH/2);
 			}
 			MenuItem(SCREENW/2-280, SCREENH/2 + soff*3, ref ksDone, sel==5);
@@ -562,10 +561,10 @@ using Bliss = GarveNo;
                     { sel = 5; }
 				}
 			}
-			jdmx = (Bliss.Joy.Pitch(currentPlayer())+Bliss.Joy.X(currentPlayer()));
-			if (Bliss.Joy.Down(Buttons.DPadRight,currentPlayer())==true) 
+			jdmx = (Joy.Pitch(currentPlayer())+Joy.X(currentPlayer()));
+			if (Joy.Down(Buttons.DPadRight,currentPlayer())==true) 
                 { jdmx = 1; }
-			if (Bliss.Joy.Down(Buttons.DPadLeft,currentPlayer())==true) 
+			if (Joy.Down(Buttons.DPadLeft,currentPlayer())==true) 
                 { jdmx = -1; }
 			bool exiting = false;
 			switch (sel)
@@ -696,7 +695,7 @@ using Bliss = GarveNo;
                     }
 					break;
 			}
-			if ((exiting==true)||(Bliss.Joy.Hit(Buttons.B, currentPlayer())))
+			if ((exiting==true)||(Joy.Hit(Buttons.B, currentPlayer())))
 			{
 			    sel = 0;
                 oldsel = 0;

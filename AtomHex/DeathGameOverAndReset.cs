@@ -334,7 +334,7 @@ namespace AtomHex
 
 		public static void RemoveAll(bool all)
 		{
-			enemy_atomic_force.@out = 0; enemy_atomic_force_list.Clear(); 
+			enemy_atomic_force.inFlight = 0; enemy_atomic_force_list.Clear(); 
 
 			{
 				LinkedListNode<Atomhex.laser> l = laser_list.First;
@@ -573,7 +573,7 @@ namespace AtomHex
 			lebond_list.Clear(); enemy_freeze_list.Clear(); gem_list.Clear();
 			for (var repp = 0; repp <= 5; repp++) gem.samecount[repp] = 0;
 			enemy_hex.wehave6 = 0;
-			enemy_atomic_force.@out = 0; enemy_atomic_force_list.Clear(); 
+			enemy_atomic_force.inFlight = 0; enemy_atomic_force_list.Clear(); 
 			laser_list.Clear(); lightning_list.Clear();
 
 			foreach (var p in enemy_pod_list) p.Kill(false, 0, 0);

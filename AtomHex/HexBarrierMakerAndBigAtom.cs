@@ -812,7 +812,7 @@ namespace AtomHex
 
 				if ((numatoms > 1) && (hasforce == true) && (aura >= 1))
 				{
-					if (enemy_atomic_force.@out == 0)
+					if (enemy_atomic_force.inFlight == 0)
 					{
 						int strike = BraroVia.Rand(1, numatoms);
 						foreach (enemy_bigatom to in enemy_bigatom_list)

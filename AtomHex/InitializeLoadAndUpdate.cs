@@ -46,11 +46,11 @@ namespace AtomHex
             rumbleStyle_lightningBomb = new Joy.RumbleStyle();
             rumbleStyle_lightningBomb.AddKey(Joy.RumbleMotor.Left, 0.8f, TimeSpan.Zero);
             rumbleStyle_lightningBomb.AddKey(Joy.RumbleMotor.Left, 0f, TimeSpan.FromSeconds(0.30000001192092896));
-            rumbleStyle_tarkarnaSteal = new Joy.RumbleStyle();
-            rumbleStyle_tarkarnaSteal.AddKey(Joy.RumbleMotor.Left, 0.3f, TimeSpan.Zero);
-            rumbleStyle_tarkarnaSteal.AddKey(Joy.RumbleMotor.Left, 0f, TimeSpan.FromSeconds(0.20000000298023224));
-            rumbleStyle_tarkarnaSteal.AddKey(Joy.RumbleMotor.Right, 1f, TimeSpan.Zero);
-            rumbleStyle_tarkarnaSteal.AddKey(Joy.RumbleMotor.Right, 0f, TimeSpan.FromSeconds(0.30000001192092896));
+            rumbleStyle_karkataSteal = new Joy.RumbleStyle();
+            rumbleStyle_karkataSteal.AddKey(Joy.RumbleMotor.Left, 0.3f, TimeSpan.Zero);
+            rumbleStyle_karkataSteal.AddKey(Joy.RumbleMotor.Left, 0f, TimeSpan.FromSeconds(0.20000000298023224));
+            rumbleStyle_karkataSteal.AddKey(Joy.RumbleMotor.Right, 1f, TimeSpan.Zero);
+            rumbleStyle_karkataSteal.AddKey(Joy.RumbleMotor.Right, 0f, TimeSpan.FromSeconds(0.30000001192092896));
             rumbleStyle_collectHex = new Joy.RumbleStyle();
             rumbleStyle_collectHex.AddKey(Joy.RumbleMotor.Right, 0.5f, TimeSpan.Zero);
             rumbleStyle_collectHex.AddKey(Joy.RumbleMotor.Right, 0f, TimeSpan.FromSeconds(0.30000001192092896));
