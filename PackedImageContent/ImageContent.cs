@@ -16,13 +16,9 @@ namespace PackedImageContent
         public ImageBlock ToImageBlock()
         {
             ImageBlock imageBlock = new ImageBlock();
-            Color[] pixels;
-            ImageData imageData;
             foreach (ImageDataContent idc in imageDataContent)
             {
-                pixels = idc.ConvertToColor();
-                imageData = new ImageData(idc.width, idc.height, pixels, idc.hull);
-                imageBlock.Add(idc.name, imageData);
+                imageBlock.Add(idc.name, new ImageData(idc.width, idc.height, idc.ConvertToColor(), idc.hull));
             }
             return imageBlock;
         }
@@ -124,18 +120,18 @@ namespace PackedImageContent
                 bool hasHull = input.ReadBoolean();
                 if (hasHull)
                 {
-                    int count1 = input.ReadInt32();
-                    hull = new Point[count1];
+                    int hullPointCount = input.ReadInt32();
+                    hull = new Point[hullPointCount];
                     byte xIsByte = input.ReadByte();
                     byte yIsByte = input.ReadByte();
-                    for (int j = 0; j < count1; j++)
+                    for (int j = 0; j < hullPointCount; j++)
                     {
                         Point point = new Point();
-                        if (xIsByte == (byte)1)
+                        if (xIsByte == 1)
                             point.X = input.ReadByte();
                         else
                             point.X = input.ReadUInt16();
-                        if (yIsByte == (byte)1)
+                        if (yIsByte == 1)
                             point.Y = input.ReadByte();
                         else
                             point.Y = input.ReadUInt16();
@@ -151,17 +147,14 @@ namespace PackedImageContent
                 byte[] blueChannel = readChannel(pixelCount, input);
                 byte[] alphaChannel = readChannel(pixelCount, input);
 
-                ImageDataContent texture = new ImageDataContent(name, width, height, redChannel, greenChannel, blueChannel, alphaChannel, hull);
-                imageBlock.Add(texture);
+                imageBlock.Add(new ImageDataContent(name, width, height, redChannel, greenChannel, blueChannel, alphaChannel, hull));
             }
             return imageBlock;
 
         }
         private byte[] readChannel(int pixelCount, ContentReader input)
         {
-            byte[] result = new byte[pixelCount];
-            result = input.ReadBytes(pixelCount);
-            return result;
+            return input.ReadBytes(pixelCount);
         }
     }
 }
