@@ -91,10 +91,10 @@ namespace GarveNo
         {
             float totalTime = 0.0f;
             int barStart = 100;
-            int Y = kiMaximumTimeResetMax;
+            int Y = 200;
             int barY = 0;
-            int barHeight = maxTimers;
-            int multiplyFactor = maxTimers;
+            int barHeight = 10;
+            int multiplyFactor = 10;
 
             //Draw timebars
             Graphics.SetScale(1, 1);
