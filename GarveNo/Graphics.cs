@@ -801,7 +801,7 @@ namespace GarveNo
 		/// <param name="sides">the number of sides to draw into</param>
 		public static void DrawOval( float x, float y, float width, float height, bool solid, float angle_offset, int sides )
 		{
-			float max_angle = MathHelper.Pi * 2;
+			float max_angle = MathHelper.TwoPi;
 			float step_angle = max_angle / sides;
 			const float rotation = 0.0f;
 			const float orad = 0.0f;

@@ -157,23 +157,23 @@ namespace GarveNo
 			joyDataArray[2] = new JoyData(Microsoft.Xna.Framework.PlayerIndex.Three);
 			joyDataArray[3] = new JoyData(Microsoft.Xna.Framework.PlayerIndex.Four);
 
-			buttonConverter.Add(0x00001000, 1);
-			buttonConverter.Add(0x00002000, 2);
-			buttonConverter.Add(0x00004000, 3);
-			buttonConverter.Add(0x00008000, 4);
-			buttonConverter.Add(0x00000100, 5);
-			buttonConverter.Add(0x00000200, 6);
-			buttonConverter.Add(0x00000020, 7);
-			buttonConverter.Add(0x00000010, 8);
-			buttonConverter.Add(0x00000040, 9);
-			buttonConverter.Add(0x00000080, 10);
-			buttonConverter.Add(0x00000001, 11);
-			buttonConverter.Add(0x00000008, 12);
-			buttonConverter.Add(0x00000002, 13);
-			buttonConverter.Add(0x00000004, 14);
+			buttonConverter.Add((int)Microsoft.Xna.Framework.Input.Buttons.A, 1);
+			buttonConverter.Add((int)Microsoft.Xna.Framework.Input.Buttons.B, 2);
+			buttonConverter.Add((int)Microsoft.Xna.Framework.Input.Buttons.X, 3);
+			buttonConverter.Add((int)Microsoft.Xna.Framework.Input.Buttons.Y, 4);
+			buttonConverter.Add((int)Microsoft.Xna.Framework.Input.Buttons.LeftShoulder, 5);
+			buttonConverter.Add((int)Microsoft.Xna.Framework.Input.Buttons.RightShoulder, 6);
+			buttonConverter.Add((int)Microsoft.Xna.Framework.Input.Buttons.Back, 7);
+			buttonConverter.Add((int)Microsoft.Xna.Framework.Input.Buttons.Start, 8);
+			buttonConverter.Add((int)Microsoft.Xna.Framework.Input.Buttons.LeftStick, 9);
+			buttonConverter.Add((int)Microsoft.Xna.Framework.Input.Buttons.RightStick, 10);
+			buttonConverter.Add((int)Microsoft.Xna.Framework.Input.Buttons.DPadUp, 11);
+			buttonConverter.Add((int)Microsoft.Xna.Framework.Input.Buttons.DPadRight, 12);
+			buttonConverter.Add((int)Microsoft.Xna.Framework.Input.Buttons.DPadDown, 13);
+			buttonConverter.Add((int)Microsoft.Xna.Framework.Input.Buttons.DPadLeft, 14);
 			buttonConverter.Add((int)Microsoft.Xna.Framework.Input.Buttons.LeftTrigger, 15);
 			buttonConverter.Add((int)Microsoft.Xna.Framework.Input.Buttons.RightTrigger, 16);
-			buttonConverter.Add(0x00000800, 17);
+			buttonConverter.Add((int)Microsoft.Xna.Framework.Input.Buttons.BigButton, 17);
 
 			giPreviousMillisecs = BraroVia.MilliSecs();
 		}
@@ -434,7 +434,7 @@ namespace GarveNo
 			public Microsoft.Xna.Framework.PlayerIndex index;
 			public Microsoft.Xna.Framework.Input.GamePadState currentState;
 			public Microsoft.Xna.Framework.Input.GamePadState previousState;
-			private static RumbleEvent[] rumbleEventBuffer = new RumbleEvent[10];
+			private static RumbleEvent[] rumbleEventBuffer = new RumbleEvent[maxRumbleEvents];
 			public bool[] ButtonHit;
 
 			public JoyData(Microsoft.Xna.Framework.PlayerIndex index)
@@ -442,8 +442,8 @@ namespace GarveNo
 				this.index = index;
 				currentState = Microsoft.Xna.Framework.Input.GamePad.GetState(index);
 				this.previousState = currentState;
-				ButtonHit = new bool[17];
-				for (int i = 0; i < 10; ++i)
+				ButtonHit = new bool[kiJoyPadButtonCount];
+				for (int i = 0; i < maxRumbleEvents; ++i)
 				{
 					rumbleEventBuffer[i] = new RumbleEvent();
 				}
@@ -477,7 +477,7 @@ namespace GarveNo
 					int leftCount = 0;
 					int rightCount = 0;
 
-					for (int i = 0; i < 10; ++i)
+					for (int i = 0; i < maxRumbleEvents; ++i)
 					{
 						var rumbleEvent = rumbleEventBuffer[i];
 						if (rumbleEvent.Active && (this.index == rumbleEvent.Index))
