@@ -449,18 +449,18 @@ namespace GarveNo
         /// <param name="font"></param>
         private static void assignFontID(font font)
         {
-            int ImageIndex;
+            int fontIndex;
             if (freeFonts.Count > 0)
             {
-                ImageIndex = (int)freeFonts.Pop();
-                maFontList[ImageIndex] = font;
+                fontIndex = (int)freeFonts.Pop();
+                maFontList[fontIndex] = font;
             }
             else
             {
                 maFontList.Add(font);
-                ImageIndex = maFontList.Count;
+                fontIndex = maFontList.Count;
             }
-            font.index = ImageIndex;
+            font.index = fontIndex;
         }
 
         /// <summary>
@@ -470,12 +470,12 @@ namespace GarveNo
         /// <returns>The specified single font.</returns>
         private static font getFontFromIndex(int index)
         {
-            font lmImage = null;
+            font lmFont = null;
             if (index > 0 && index <= maFontList.Count)
             {
-                lmImage = (font)maFontList[index - 1];
+                lmFont = (font)maFontList[index - 1];
             }
-            return lmImage;
+            return lmFont;
         }
 
         /// <summary>
@@ -509,27 +509,27 @@ namespace GarveNo
 
             path = path.Replace("/", "\\");
 
-            string Data;
+            string newPath;
             if (Path.IsPathRooted(path)) // This is why this function doesn't function like the Blitz function
             {
-                Data = path;
+                newPath = path;
             }
             else
             {
-                Data = gsCurrentDir;
+                newPath = gsCurrentDir;
                 while (path.StartsWith("..\\", StringComparison.Ordinal))
                 {
-                    Data = parentFolder(Data);
+                    newPath = parentFolder(newPath);
                     path = path.Substring(3);
                 }
 
-                Data = Path.Combine(Data, path);
+                newPath = Path.Combine(newPath, path);
             }
 
-            if (Directory.Exists(Data))
+            if (Directory.Exists(newPath))
             {
-                gsCurrentDir = Data;
-                Directory.SetCurrentDirectory(Data);
+                gsCurrentDir = newPath;
+                Directory.SetCurrentDirectory(newPath);
             }
             else
             {
@@ -560,29 +560,29 @@ namespace GarveNo
             // Convert Unix directory characters to Windows directory characters.
             path = path.Replace("/", "\\");
             // Copy the string, because we may need to jump through a few hoops to maket his work identically to the original.
-            string Data = gsContentPathExtension;
+            string contentPath = gsContentPathExtension;
             // Check if we are at a root directory.
             if (Path.IsPathRooted(path))
-                Data = path;
+                contentPath = path;
             else if (path != "..\\")
             {   // Check if we are referring to a parent directory.
                 while (path.StartsWith("..\\", StringComparison.Ordinal))
                 {   // We are referring to a parent folder.
-                    Data = parentFolder(Data);
+                    contentPath = parentFolder(contentPath);
                     path = path.Substring(3);
                 }
                 // Put the current folder with what is left of the specified path.
-                Data = Path.Combine(Data, path);
+                contentPath = Path.Combine(contentPath, path);
             }
             else if (path == "..\\")
                 // This is unique to the content folder to replicate the same functionality in the original.
-                Data = "";
+                contentPath = "";
 
-            if (Data != "")
+            if (contentPath != "")
             {   // Check if this folder exists in the content folder. This is the main problem with emulating this function.
-                if (Directory.Exists(gmContent.RootDirectory + "\\" + Data))
+                if (Directory.Exists(gmContent.RootDirectory + "\\" + contentPath))
                 {   // Yes, the folder exists, change the current directory.
-                    gsContentPathExtension = Data;
+                    gsContentPathExtension = contentPath;
                 }
                 else
                 {   // No, the folder doesn't exist. Don't change the current directory and return false.
@@ -590,7 +590,7 @@ namespace GarveNo
                 }
             }
             else
-                gsContentPathExtension = Data;
+                gsContentPathExtension = contentPath;
 
             return result;
         }
@@ -768,10 +768,10 @@ namespace GarveNo
         /// <returns>A string containing the text till the return character.</returns>
         public static string ReadLine(TStream file)
         {
-            string Data = file.sr.ReadLine();
-            if (Data == null)
+            string line = file.sr.ReadLine();
+            if (line == null)
                 file.eof = true;
-            return Data;
+            return line;
         }
 
         /// <summary>

@@ -79,7 +79,7 @@ namespace GarveNo
 
 		private static Vector2 gmOrigin = Vector2.Zero;
 
-		private static int gbRenderMode = 0;
+		private static int giRenderMode = 0;
 
 		private static Vector2 gvPrintPos = Vector2.Zero;
 
@@ -373,7 +373,7 @@ namespace GarveNo
 		/// <param name="mode">0=render to frontbuffer (default), 1=render to frontbuffer</param>
 		public static void RenderMode( int mode )
 		{
-			gbRenderMode = mode;
+			giRenderMode = mode;
 		}
 		#endregion
 
@@ -803,8 +803,8 @@ namespace GarveNo
 		{
 			float max_angle = MathHelper.TwoPi;
 			float step_angle = max_angle / sides;
-			const float rotation = 0.0f;
-			const float orad = 0.0f;
+			const float xOffset = 0.0f;
+			const float yOffset = 0.0f;
 
 			width *= gmScale.X * 0.5f;
 			height *= gmScale.Y * 0.5f;
@@ -835,8 +835,8 @@ namespace GarveNo
 
 			for ( float angle = step_angle; angle < max_angle; angle += step_angle )
 			{
-				thispos.X = x + (float)( rotation + width * Math.Cos( ( angle ) ) );
-				thispos.Y = y + (float)( orad + height * Math.Sin( ( angle ) ) );
+				thispos.X = x + (float)( xOffset + width * Math.Cos( ( angle ) ) );
+				thispos.Y = y + (float)( yOffset + height * Math.Sin( ( angle ) ) );
 				thispos = Vector2.Transform( thispos, spriteDrawMatrix );
 
 				if ( solid )
@@ -970,7 +970,7 @@ namespace GarveNo
 				Vector2 arc3_centre = new Vector2( pos.X + roundedRadius, pos.Y + height - roundedRadius );
 				Vector2 arc4_centre = new Vector2( pos.X + width - roundedRadius, pos.Y + height - roundedRadius );
 
-				bool sentinel = true;
+				bool firstStep = true;
 
 				Vector2 arc1, arc2, arc3, arc4;
 				Vector2 anchor1 = Vector2.Zero, anchor2 = Vector2.Zero, anchor3 = Vector2.Zero, anchor4 = Vector2.Zero;
@@ -992,8 +992,8 @@ namespace GarveNo
 
 					arc4 = arc4_centre + norm;
 
-					if ( sentinel )
-						sentinel = false;
+					if ( firstStep )
+						firstStep = false;
 					else
 					{
 						//Upper left
@@ -1070,7 +1070,7 @@ namespace GarveNo
 
 		private static void updateCurrentState( Graphics.DrawObjectTypes primitive, bool forceEnqueue )
 		{
-			int DOI = DrawObject.CurrentIndex;
+			int index = DrawObject.CurrentIndex;
 
 			gmPrimitiveCache = gmPrimitive;
 			gmPrimitive = primitive;
@@ -1079,24 +1079,24 @@ namespace GarveNo
 			{
 				if ( currentPointObject != null )
 				{
-					maDrawObjectBuffer[DOI].Add( ref currentPointObject );
-					mDrawQueue.Enqueue( maDrawObjectBuffer[DOI] );
+					maDrawObjectBuffer[index].Add( ref currentPointObject );
+					mDrawQueue.Enqueue( maDrawObjectBuffer[index] );
 
 					currentPointObject = null;
 				}
 
 				if ( currentPolyObject != null )
 				{
-					maDrawObjectBuffer[DOI].Add( ref currentPolyObject );
-					mDrawQueue.Enqueue( maDrawObjectBuffer[DOI] );
+					maDrawObjectBuffer[index].Add( ref currentPolyObject );
+					mDrawQueue.Enqueue( maDrawObjectBuffer[index] );
 
 					currentPolyObject = null;
 				}
 
 				if ( currentLineObject != null )
 				{
-					maDrawObjectBuffer[DOI].Add( ref currentLineObject );
-					mDrawQueue.Enqueue( maDrawObjectBuffer[DOI] );
+					maDrawObjectBuffer[index].Add( ref currentLineObject );
+					mDrawQueue.Enqueue( maDrawObjectBuffer[index] );
 
 					currentLineObject = null;
 				}
@@ -1108,7 +1108,7 @@ namespace GarveNo
 
 		private static PointObject getCurrentPointObject()
 		{
-			int DOI = DrawObject.CurrentIndex;
+			int index = DrawObject.CurrentIndex;
 
 			bool blendModeChanged = gmBlendMode != gmBlendModeCache;
 
@@ -1119,8 +1119,8 @@ namespace GarveNo
 				//state change check
 				if ( currentPointObject != null )
 				{
-					maDrawObjectBuffer[DOI].Add( ref currentPointObject );
-					mDrawQueue.Enqueue( maDrawObjectBuffer[DOI] );
+					maDrawObjectBuffer[index].Add( ref currentPointObject );
+					mDrawQueue.Enqueue( maDrawObjectBuffer[index] );
 
 					currentPointObject = null;
 				}
@@ -1135,7 +1135,7 @@ namespace GarveNo
 
 		private static LineObject getCurrentLineObject()
 		{
-			int DOI = DrawObject.CurrentIndex;
+			int index = DrawObject.CurrentIndex;
 
 			bool blendModeChanged = gmBlendMode != gmBlendModeCache;
 
@@ -1146,8 +1146,8 @@ namespace GarveNo
 				//state change check
 				if ( currentLineObject != null )
 				{
-					maDrawObjectBuffer[DOI].Add( ref currentLineObject );
-					mDrawQueue.Enqueue( maDrawObjectBuffer[DOI] );
+					maDrawObjectBuffer[index].Add( ref currentLineObject );
+					mDrawQueue.Enqueue( maDrawObjectBuffer[index] );
 
 					currentLineObject = null;
 				}
@@ -1162,7 +1162,7 @@ namespace GarveNo
 
 		private static PolyObject getCurrentPolyObject()
 		{
-			int DOI = DrawObject.CurrentIndex;
+			int index = DrawObject.CurrentIndex;
 
 			bool blendModeChanged = gmBlendMode != gmBlendModeCache;
 
@@ -1174,8 +1174,8 @@ namespace GarveNo
 				//state change check
 				if ( currentPolyObject != null )
 				{
-					maDrawObjectBuffer[DOI].Add( ref currentPolyObject );
-					mDrawQueue.Enqueue( maDrawObjectBuffer[DOI] );
+					maDrawObjectBuffer[index].Add( ref currentPolyObject );
+					mDrawQueue.Enqueue( maDrawObjectBuffer[index] );
 
 					currentPolyObject = null;
 				}
@@ -1272,11 +1272,11 @@ namespace GarveNo
 		/// <summary>
 		/// Returns a copy of the specified image
 		/// </summary>
-		/// <param name="Image">image to copy</param>
+		/// <param name="source">image to copy</param>
 		/// <returns>the copied image to return</returns>
-		public static Image CopyImage( Image Image )
+		public static Image CopyImage( Image source )
 		{
-			Image image = new Image( Image );
+			Image image = new Image( source );
 			return image;
 		}
 
@@ -2085,26 +2085,26 @@ namespace GarveNo
 		{
 			updateCurrentState( DrawObjectTypes.Text, false );
 
-			int DOI = DrawObject.CurrentIndex;
+			int index = DrawObject.CurrentIndex;
 
 			Vector2 size = BraroVia.gmFont.MeasureString( txt );
-			Vector2 tPos = Vector2.Zero;
+			Vector2 centreOffset = Vector2.Zero;
 
 			if ( centerX )
-				tPos.X = size.X / 2f;
+				centreOffset.X = size.X / 2f;
 
 			if ( centerY )
-				tPos.Y = size.Y / 2f;
+				centreOffset.Y = size.Y / 2f;
 
-			pos -= tPos;
+			pos -= centreOffset;
 			pos.X = (int)pos.X;
 			pos.Y = (int)pos.Y;
 
 			text2D t = new text2D( BraroVia.gmFont, txt, pos, gmDrawColor, gmBlendMode, gmViewPort );
 
-			maDrawObjectBuffer[DOI].Add( ref t );
+			maDrawObjectBuffer[index].Add( ref t );
 
-			mDrawQueue.Enqueue( maDrawObjectBuffer[DOI] );
+			mDrawQueue.Enqueue( maDrawObjectBuffer[index] );
 		}
 		#endregion
 
@@ -2167,7 +2167,7 @@ namespace GarveNo
 
 		private static void draw2DGraphics()
 		{
-			DrawObject @do;
+			DrawObject drawObject;
 			DrawObjectTypes type;
 
 			imageObject io = null;
@@ -2194,8 +2194,8 @@ namespace GarveNo
 
 			while ( mDrawQueue.Count > 0 )
 			{
-				@do = mDrawQueue.Dequeue();
-				type = @do.DrawObjectType;
+				drawObject = mDrawQueue.Dequeue();
+				type = drawObject.DrawObjectType;
 
 				doEndSprite = false;
 
@@ -2219,12 +2219,12 @@ namespace GarveNo
 				{
 					if ( type == Graphics.DrawObjectTypes.Image )
 					{
-						io = @do.Image;
+						io = drawObject.Image;
 						currentBlendMode = io.BlendMode;
 					}
 					else
 					{
-						text2D? tt = @do.Text;
+						text2D? tt = drawObject.Text;
 						text = tt.Value;
 						currentBlendMode = text.blendMode;
 					}
@@ -2252,7 +2252,7 @@ namespace GarveNo
 					}
 					else
 					{
-						text = @do.Text.Value;
+						text = drawObject.Text.Value;
 						gmSpriteBatch.DrawString( text.font, text.txt, text.pos, text.color );
 					}
 				}
@@ -2261,17 +2261,17 @@ namespace GarveNo
 					switch ( type )
 					{
 						case Graphics.DrawObjectTypes.Point:
-							po = @do.Point;
+							po = drawObject.Point;
 							setBlendMode( po.BlendMode, ref currentBlendModeCache, false );
 							po.Draw();
 							break;
 						case Graphics.DrawObjectTypes.Line:
-							lo = @do.Line;
+							lo = drawObject.Line;
 							setBlendMode( lo.BlendMode, ref currentBlendModeCache, false );
 							lo.Draw();
 							break;
 						case Graphics.DrawObjectTypes.Poly:
-							pgo = @do.Poly;
+							pgo = drawObject.Poly;
 							setBlendMode( pgo.BlendMode, ref currentBlendModeCache, false );
 							pgo.Draw();
 							break;

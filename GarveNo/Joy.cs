@@ -406,9 +406,9 @@ namespace GarveNo
 					{
 						var start = motors[motorIdx].KeyFrames[i - 1].value;
 						var end = motors[motorIdx].KeyFrames[i].value;
-						var TimeBetween = motors[motorIdx].KeyFrames[i - 1].time.TotalMilliseconds;
-						var totalTime = motors[motorIdx].KeyFrames[i].time.TotalMilliseconds - TimeBetween;
-						var timeInterval = time.TotalMilliseconds - TimeBetween;
+						var segmentStart = motors[motorIdx].KeyFrames[i - 1].time.TotalMilliseconds;
+						var totalTime = motors[motorIdx].KeyFrames[i].time.TotalMilliseconds - segmentStart;
+						var timeInterval = time.TotalMilliseconds - segmentStart;
 						timeInterval /= totalTime;
 						retval = Microsoft.Xna.Framework.MathHelper.Lerp(start, end, (float)timeInterval);
 						active = true;
@@ -459,10 +459,10 @@ namespace GarveNo
 					{
 						var buttonDown = button.Key;
 						var buttonEvent = (Microsoft.Xna.Framework.Input.Buttons)buttonDown;
-						var state = currentState.IsButtonDown(buttonEvent);
-						var prevState = (previousState.IsButtonUp(buttonEvent));
-						if (state &&
-							prevState)
+						var isDown = currentState.IsButtonDown(buttonEvent);
+						var wasUp = (previousState.IsButtonUp(buttonEvent));
+						if (isDown &&
+							wasUp)
 						{
 							ButtonHit[button.Value - 1] = true;
 						}
