@@ -294,9 +294,7 @@ namespace GarveNo
 					break;
 			}
 
-			DisplayModeCollection dm = GraphicsAdapter.DefaultAdapter.SupportedDisplayModes;
-
-			foreach ( DisplayMode vm in dm )
+			foreach ( DisplayMode vm in GraphicsAdapter.DefaultAdapter.SupportedDisplayModes )
 			{
 				if ( surfaceFormat == null || surfaceFormat != null && vm.Format == surfaceFormat )
 				{
@@ -1029,7 +1027,7 @@ namespace GarveNo
 		/// <param name="vertices">a Vector2 array of vertices to draw a polygon from</param>
 		public static void DrawPoly( ref Vector2[] vertices )
 		{
-			DrawPoly( ref vertices, vertices.Count<Vector2>() );
+			DrawPoly( ref vertices, vertices.Length );
 		}
 
 
@@ -1049,8 +1047,6 @@ namespace GarveNo
 
 			if ( triangles > 0 )
 			{
-				int remainder = vertexCount % 3;
-
 				for ( int i = 0; i < triangles; i++ )
 				{
 					polyVerts[start] = Vector2.Transform( vertices[start], spriteDrawMatrix );
@@ -1199,8 +1195,7 @@ namespace GarveNo
 		/// <returns>a referance to the image</returns>
 		public static Image CreateImage( Texture2D texture )
 		{
-			Image image = new Image( texture, autoCentreHandles );
-			return image;
+			return new Image( texture, autoCentreHandles );
 		}
 
 
@@ -1225,8 +1220,7 @@ namespace GarveNo
 		/// <returns>a referance to the image</returns>
 		public static Image CreateImage( int width, int height, int frames )
 		{
-			Image image = new Image( width, height, autoCentreHandles, frames );
-			return image;
+			return new Image( width, height, autoCentreHandles, frames );
 		}
 
 
@@ -1276,8 +1270,7 @@ namespace GarveNo
 		/// <returns>the copied image to return</returns>
 		public static Image CopyImage( Image source )
 		{
-			Image image = new Image( source );
-			return image;
+			return new Image( source );
 		}
 
 
@@ -1300,9 +1293,7 @@ namespace GarveNo
 
 		public static Image RetrievePackedImage( string filename )
 		{
-			Image image = retrievePackedImage( filename, autoCentreHandles );
-
-			return image;
+			return retrievePackedImage( filename, autoCentreHandles );
 		}
 
 
@@ -1456,7 +1447,7 @@ namespace GarveNo
 		{
 			updateCurrentState( DrawObjectTypes.Image, false );
 
-			if ( imageObject.CurrentIndex == maImageObjectBuffer.Count() )
+			if ( imageObject.CurrentIndex == maImageObjectBuffer.Length )
 				imageObject.ResetIndex();
 
 			//find a unused imageObject
@@ -1470,7 +1461,7 @@ namespace GarveNo
 			//find a unused drawObject
 			int index = DrawObject.CurrentIndex;
 
-			if ( index == maDrawObjectBuffer.Count() )
+			if ( index == maDrawObjectBuffer.Length )
 			{
 				DrawObject.ResetIndex();
 				index = 0;
@@ -1533,7 +1524,7 @@ namespace GarveNo
 		{
 			updateCurrentState( DrawObjectTypes.Image, false );
 
-			if ( imageObject.CurrentIndex == maImageObjectBuffer.Count() )
+			if ( imageObject.CurrentIndex == maImageObjectBuffer.Length )
 				imageObject.ResetIndex();
 
 			//find a unused imageObject
@@ -1544,7 +1535,7 @@ namespace GarveNo
 			//find a unused drawObject
 			int index = DrawObject.CurrentIndex;
 
-			if ( index == maDrawObjectBuffer.Count() )
+			if ( index == maDrawObjectBuffer.Length )
 			{
 				DrawObject.ResetIndex();
 				index = 0;
@@ -2176,7 +2167,6 @@ namespace GarveNo
 			PolyObject pgo;
 			text2D text;
 			
-			int count = 0;
 			stateChangeCount = 0;
 			spriteBatchCount = 0;
 
@@ -2224,8 +2214,7 @@ namespace GarveNo
 					}
 					else
 					{
-						text2D? tt = drawObject.Text;
-						text = tt.Value;
+						text = drawObject.Text.Value;
 						currentBlendMode = text.blendMode;
 					}
 
@@ -2284,7 +2273,6 @@ namespace GarveNo
 				}
 
 				primType = type;
-				count++;
 			}
 
 			gmBlendMode = Graphics.BlendModes.Not_Set;
