@@ -141,8 +141,6 @@ namespace GarveNo
             iMilliseconds += now.Second * kiSecondsInMilliseconds;
             iMilliseconds += now.Minute * kiMinutesInMilliseconds;
             iMilliseconds += now.Hour * kiHoursInMilliseconds;
-            GameTime gTime = new GameTime();
-            var iTime = gTime.ElapsedGameTime;
 
             return iMilliseconds;
         }
@@ -192,8 +190,7 @@ namespace GarveNo
         /// <returns>Font height</returns>
         public static int FontHeight()
         {
-            int iHeight = gmFont.LineSpacing;
-            return iHeight;
+            return gmFont.LineSpacing;
         }
 
         /// <summary>
@@ -232,9 +229,7 @@ namespace GarveNo
         /// <returns>Always 0.</returns>
         public int WaitKey()
         {
-            int iKey = 0;
-
-            return iKey;
+            return 0;
         }
 
         /// <summary>
@@ -297,7 +292,7 @@ namespace GarveNo
         /// <returns>Random number</returns>
         public static int Rand(int low_value, int high_value)
         {
-            return (int)BraroVia.Rnd((float)low_value, (float)(high_value + 1));
+            return (int)BraroVia.Rnd(low_value, high_value + 1);
         }
 
         /// <summary>
@@ -735,8 +730,7 @@ namespace GarveNo
         /// <returns></returns>
         private static TStream openFileGeneric(string filename, FileMode mode, FileAccess access, bool fromContentFolder)
         {
-            TStream returnFile = new TStream(filename, mode, access);
-            return returnFile;
+            return new TStream(filename, mode, access);
         }
 
         /// <summary>
@@ -1238,7 +1232,7 @@ namespace GarveNo
         /// <returns>ASCII integer that represents the given character.</returns>
         public static int Asc(ref string @string)
         {
-            return (@string != "") ? (int)BraroVia.StringToChar(ref @string, 0) : -1;
+            return (@string != "") ? BraroVia.StringToChar(ref @string, 0) : -1;
         }
 
         /// <summary>
@@ -1248,7 +1242,7 @@ namespace GarveNo
         /// <returns>ASCII integer that represents the character.</returns>
         public static int Asc(char @char)
         {
-            return (int)@char;
+            return @char;
         }
 
         /// <summary>
@@ -1290,8 +1284,7 @@ namespace GarveNo
         /// <returns>Date: dd MMM yyyy</returns>
         public static string CurrentDate()
         {
-            DateTime now = DateTime.Today;
-            return (now.Date.ToString("dd MMM yyyy"));
+            return DateTime.Today.ToString("dd MMM yyyy");
         }
 
         //-----------------------------Bliss Util-----------------------------//
@@ -1302,8 +1295,7 @@ namespace GarveNo
         /// <param name="message"></param>
         public static void DebugLog(string message)
         {
-            string temp = string.Format("{0:G}: {1}.", System.DateTime.Now, message);
-            DebugLogMessages.Add(temp);
+            DebugLogMessages.Add(string.Format("{0:G}: {1}.", System.DateTime.Now, message));
         }
 
         private static void debugLogDelete()
@@ -1327,9 +1319,7 @@ namespace GarveNo
         /// <returns>Path of temporary file folder</returns>
         private static string getTempPath()
         {
-            string temp = "";
-
-            return temp;
+            return "";
         }
 
         //-----------------Application Functions
