@@ -20,15 +20,13 @@ namespace GarveNo
 
 		public static float Yaw(int port)
 		{
-			return Yaw((Microsoft.Xna.Framework.PlayerIndex)(int)port);
+			return Yaw((Microsoft.Xna.Framework.PlayerIndex)port);
 		}
 
 
 		public static float Yaw(Microsoft.Xna.Framework.PlayerIndex index)
 		{
-			float fReturn = 0;
-			fReturn = Microsoft.Xna.Framework.Input.GamePad.GetState(index).ThumbSticks.Right.Y * -180;
-			return fReturn;
+			return Microsoft.Xna.Framework.Input.GamePad.GetState(index).ThumbSticks.Right.Y * -180;
 		}
 
 
@@ -40,15 +38,13 @@ namespace GarveNo
 
 		public static float Pitch(int port)
 		{
-			return Pitch((Microsoft.Xna.Framework.PlayerIndex)(int)port);
+			return Pitch((Microsoft.Xna.Framework.PlayerIndex)port);
 		}
 
 
 		public static float Pitch(Microsoft.Xna.Framework.PlayerIndex index)
 		{
-			float fReturn = 0;
-			fReturn = Microsoft.Xna.Framework.Input.GamePad.GetState(index).ThumbSticks.Right.X * 180;
-			return fReturn;
+			return Microsoft.Xna.Framework.Input.GamePad.GetState(index).ThumbSticks.Right.X * 180;
 		}
 
 
@@ -60,15 +56,13 @@ namespace GarveNo
 
 		public static float X(int port)
 		{
-			return X((Microsoft.Xna.Framework.PlayerIndex)(int)port);
+			return X((Microsoft.Xna.Framework.PlayerIndex)port);
 		}
 
 
 		public static float X(Microsoft.Xna.Framework.PlayerIndex index)
 		{
-			float x = 0;
-			x = Microsoft.Xna.Framework.Input.GamePad.GetState(index).ThumbSticks.Left.X;
-			return x;
+			return Microsoft.Xna.Framework.Input.GamePad.GetState(index).ThumbSticks.Left.X;
 		}
 
 
@@ -80,7 +74,7 @@ namespace GarveNo
 
 		public static float Y(int port)
 		{
-			return Y((Microsoft.Xna.Framework.PlayerIndex)(int)port);
+			return Y((Microsoft.Xna.Framework.PlayerIndex)port);
 		}
 
 
@@ -98,15 +92,13 @@ namespace GarveNo
 
 		public static float Z(int port)
 		{
-			return Z((Microsoft.Xna.Framework.PlayerIndex)(int)port);
+			return Z((Microsoft.Xna.Framework.PlayerIndex)port);
 		}
 
 
 		public static float Z(Microsoft.Xna.Framework.PlayerIndex index)
 		{
-			float fReturn = 0;
-			fReturn = (Microsoft.Xna.Framework.Input.GamePad.GetState(index).Triggers.Left - Microsoft.Xna.Framework.Input.GamePad.GetState(index).Triggers.Right);
-			return fReturn;
+			return Microsoft.Xna.Framework.Input.GamePad.GetState(index).Triggers.Left - Microsoft.Xna.Framework.Input.GamePad.GetState(index).Triggers.Right;
 		}
 		#endregion
 
@@ -119,15 +111,13 @@ namespace GarveNo
 
 		public static int XDir(int port)
 		{
-			return XDir((Microsoft.Xna.Framework.PlayerIndex)(int)port);
+			return XDir((Microsoft.Xna.Framework.PlayerIndex)port);
 		}
 
 
 		public static int XDir(Microsoft.Xna.Framework.PlayerIndex index)
 		{
-			int iReturn = 0;
-			iReturn = (int)Math.Sign(Microsoft.Xna.Framework.Input.GamePad.GetState(index).ThumbSticks.Left.X);
-			return iReturn;
+			return Math.Sign(Microsoft.Xna.Framework.Input.GamePad.GetState(index).ThumbSticks.Left.X);
 		}
 
 
@@ -139,15 +129,13 @@ namespace GarveNo
 
 		public static int YDir(int port)
 		{
-			return YDir((Microsoft.Xna.Framework.PlayerIndex)(int)port);
+			return YDir((Microsoft.Xna.Framework.PlayerIndex)port);
 		}
 
 
 		public static int YDir(Microsoft.Xna.Framework.PlayerIndex index)
 		{
-			int iReturn = 0;
-			iReturn = -(int)Math.Sign(Microsoft.Xna.Framework.Input.GamePad.GetState(index).ThumbSticks.Left.Y);
-			return iReturn;
+			return -Math.Sign(Microsoft.Xna.Framework.Input.GamePad.GetState(index).ThumbSticks.Left.Y);
 		}
 
 		internal static void Init()
@@ -186,7 +174,7 @@ namespace GarveNo
 
 		public static int Type(int port)
 		{
-			return Type((Microsoft.Xna.Framework.PlayerIndex)(int)port);
+			return Type((Microsoft.Xna.Framework.PlayerIndex)port);
 		}
 
 
@@ -297,8 +285,7 @@ namespace GarveNo
 		}
 		public static bool Hit(int button, Microsoft.Xna.Framework.PlayerIndex index)
 		{
-			int idx = (int)index;
-			return joyDataArray[idx].ButtonHit[button - 1];
+			return joyDataArray[(int)index].ButtonHit[button - 1];
 		}
 
 
@@ -310,8 +297,7 @@ namespace GarveNo
 
 		public static int Hat(Microsoft.Xna.Framework.PlayerIndex index)
 		{
-			int iReturn = 0;
-			return iReturn;
+			return 0;
 		}
 		public enum RumbleMotor
 		{
@@ -362,8 +348,7 @@ namespace GarveNo
 
 			public float Rumble(Joy.RumbleMotor motor, out bool active)
 			{
-				var value = rumbleStyle.GetValue(motor, elapsedTime, out active);
-				return value;
+				return rumbleStyle.GetValue(motor, elapsedTime, out active);
 			}
 
 			public Microsoft.Xna.Framework.PlayerIndex Index { get { return playerIndex; } }
@@ -457,10 +442,9 @@ namespace GarveNo
 				{
 					foreach (var button in buttonConverter)
 					{
-						var buttonDown = button.Key;
-						var buttonEvent = (Microsoft.Xna.Framework.Input.Buttons)buttonDown;
+						var buttonEvent = (Microsoft.Xna.Framework.Input.Buttons)button.Key;
 						var isDown = currentState.IsButtonDown(buttonEvent);
-						var wasUp = (previousState.IsButtonUp(buttonEvent));
+						var wasUp = previousState.IsButtonUp(buttonEvent);
 						if (isDown &&
 							wasUp)
 						{
