@@ -31,9 +31,7 @@ namespace GarveNo
 
         public static void Init(string audioEngineName, string waveBankName, string soundBankName)
         {
-            string path = "Content//" + audioEngineName;
-
-            audioEngine = new AudioEngine(path);
+            audioEngine = new AudioEngine("Content//" + audioEngineName);
             waveBank = new WaveBank(audioEngine, "Content//" + waveBankName);
             soundBank = new SoundBank(audioEngine, "Content//" + soundBankName);
         }

@@ -15,8 +15,7 @@ namespace GarveNo
         /// <returns></returns>
         public static TBank Create(int size)
         {
-            TBank tb = new TBank(size);
-            return tb;
+            return new TBank(size);
         }
 
         /// <summary>

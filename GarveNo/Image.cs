@@ -303,8 +303,8 @@ namespace GarveNo
         {
             if (enable)
             {
-                this.handleX = (int)((double)lmTexture[0].Width / 2d);
-                this.handleY = (int)((double)lmTexture[0].Height / 2d);
+                this.handleX = (int)(lmTexture[0].Width / 2d);
+                this.handleY = (int)(lmTexture[0].Height / 2d);
             }
             else
             {

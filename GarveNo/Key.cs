@@ -38,32 +38,27 @@ namespace GarveNo
 
 		public static bool Hit(int scanCode)
 		{
-			bool fReturn = false;
-			return fReturn;
+			return false;
 		}
 
 		public static bool Hit(Keys key)
 		{
-			bool fReturn = false;
-			return fReturn;
+			return false;
 		}
 
 		public static bool Release(Keys key)
 		{
-			bool fReturn = false;
-			return fReturn;
+			return false;
 		}
 
 		public static bool Down(int scanCode)
 		{
-			bool fReturn = false;
-			return fReturn;
+			return false;
 		}
 
 		public static bool Down(Keys key)
 		{
-			bool fReturn = false;
-			return fReturn;
+			return false;
 		}
 
 		public static void Flush()

@@ -36,16 +36,16 @@ namespace GarveNo
             {
                 gbMouseStartFrame = false;
 
-                gvMousePositionCache.X = (float)mouseState.X;
-                gvMousePositionCache.Y = (float)mouseState.Y;
+                gvMousePositionCache.X = mouseState.X;
+                gvMousePositionCache.Y = mouseState.Y;
             }
             else
             {
                 gvMousePositionCache = gvMousePosition;
             }
 
-            gvMousePosition.X = (float)mouseState.X;
-            gvMousePosition.Y = (float)mouseState.Y;
+            gvMousePosition.X = mouseState.X;
+            gvMousePosition.Y = mouseState.Y;
             gvMousePosition.Z = mouseState.ScrollWheelValue;
         }
 
@@ -66,8 +66,7 @@ namespace GarveNo
 
 		public static int X(bool global)
 		{
-			int liX = 0;
-			return liX;
+			return 0;
 		}
 
 		public static int Y()
@@ -77,32 +76,27 @@ namespace GarveNo
 
 		public static int Y(bool global)
 		{
-			int liY = 0;
-			return liY;
+			return 0;
 		}
 
 		public static int Z()
 		{
-			int liZ = 0;
-			return liZ;
+			return 0;
 		}
 
 		public static int XSpeed()
 		{
-			int liXSpeed = 0;
-			return liXSpeed;
+			return 0;
 		}
 
 		public static int YSpeed()
 		{
-			int liYSpeed = 0;
-			return liYSpeed;
+			return 0;
 		}
 
 		public static int ZSpeed()
 		{
-			int liZSpeed = 0;
-			return liZSpeed;
+			return 0;
 		}
 
         public static void Move(int x, int y)

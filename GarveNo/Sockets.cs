@@ -7,8 +7,7 @@ namespace GarveNo
     {
         public static TSocket CreateTCP()
         {
-            TSocket mySocket = new TSocket();
-            return mySocket;
+            return new TSocket();
         }
 
         public static void Connect()

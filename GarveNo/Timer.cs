@@ -73,7 +73,7 @@ namespace GarveNo
             for (int i = 0; i < maxForAverageCalc; ++i)
                 averageTotal += thisTimer.timeHistory[i];
 
-            thisTimer.averageTime = (float)((averageTotal * 1.0f) / (1.0f * maxForAverageCalc));
+            thisTimer.averageTime = (averageTotal * 1.0f) / (1.0f * maxForAverageCalc);
             if (thisTimer.averageTime > thisTimer.maximumAverageTime)
                 thisTimer.maximumAverageTime = thisTimer.averageTime;
 
