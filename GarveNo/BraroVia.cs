@@ -24,7 +24,8 @@ namespace GarveNo
         }
     }
     /// <summary>
-    /// This is the main type for your game
+    /// Blitz-style core commands: start-up, random numbers, trigonometry in degrees, fonts, directories,
+    /// file streams, string functions, time and a debug log.
     /// </summary>
     /// Notes:
     ///      - As this is essentially a code port, not everything will necessarily act identical.
@@ -88,10 +89,10 @@ namespace GarveNo
 
         public static ArrayList DebugLogMessages = new ArrayList();
 
-        //-----------------------------Bliss Graphics-----------------------------//
+        //-----------------------------GarveNo Graphics-----------------------------//
 
         /// <summary>
-        /// Initialises this BliX instance. Must be done before any method should be called.
+        /// Initialises this BraroVia instance. Must be done before any method should be called.
         /// </summary>
         /// <param name="thisGame">The game instance being initialised. This is required for other methods that create graphical compnents.</param>
         public void InitBraroVia(Game thisGame, string contentFolder)
@@ -436,7 +437,7 @@ namespace GarveNo
             gmGame.Exit();
         }
 
-        //-----------------------------Bliss Graphics-----------------------------//
+        //-----------------------------GarveNo Graphics-----------------------------//
 
         /// <summary>
         /// Manages the free indices in the font list. Assigns a free index to this specified font.
@@ -491,7 +492,7 @@ namespace GarveNo
             return txt;
         }
 
-        //-----------------------------Bliss File System-----------------------------//
+        //-----------------------------GarveNo File System-----------------------------//
 
         /// <summary>
         /// Set the current directory
@@ -1074,7 +1075,7 @@ namespace GarveNo
             /* Not Available */
         }
 
-        //-----------------------------Bliss String Functions-----------------------------//
+        //-----------------------------GarveNo String Functions-----------------------------//
 
         /// <summary>
         /// Get a set number of characters from the left of a string.
@@ -1267,7 +1268,7 @@ namespace GarveNo
             return @string.PadLeft(length);
         }
 
-        //-----------------------------Bliss Time-----------------------------//
+        //-----------------------------GarveNo Time-----------------------------//
 
         /// <summary>
         ///Returns the current time as a string formatted as "HH:mm:ss"
@@ -1287,7 +1288,7 @@ namespace GarveNo
             return DateTime.Today.ToString("dd MMM yyyy");
         }
 
-        //-----------------------------Bliss Util-----------------------------//
+        //-----------------------------GarveNo Util-----------------------------//
 
         /// <summary>
         /// Write a message to the debug log.

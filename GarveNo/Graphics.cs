@@ -638,7 +638,7 @@ namespace GarveNo
 
 
 		/// <summary>
-		/// Sets the colour of the clear screen command OpenGlGraphics.Cls()
+		/// Sets the colour of the clear screen command Graphics.Cls()
 		/// </summary>
 		/// <param name="red">amount of red in the set color (0-255)</param>
 		/// <param name="green">amount of green in the set color (0-255)</param>
@@ -650,7 +650,7 @@ namespace GarveNo
 
 
 		/// <summary>
-		/// Sets the colour of the clear screen command OpenGlGraphics.Cls()
+		/// Sets the colour of the clear screen command Graphics.Cls()
 		/// </summary>
 		/// <param name="color">color to clear the screen to</param>
 		public static void ClsColor( Color color )
@@ -1275,7 +1275,7 @@ namespace GarveNo
 
 
 		/// <summary>
-		/// Sets auto-image flags - used with OpenGlGraphics.LoadImage only - see bmax reference for example
+		/// Sets auto-image flags - used with Graphics.LoadImage only - see bmax reference for example
 		/// </summary>
 		/// <param name="flags">auto image flags to use</param>
 		public static void AutoImageFlags( int flags )

@@ -6,7 +6,7 @@ namespace GarveNo
 {
     /// <summary>
     /// Stores all the required data for an image to be drawn to screen. Draw calls add images
-    /// to a list which is then drawn in one bundle using the imageMesh. This minimises state changes.
+    /// to a list which is then drawn in one bundle using the SpriteBatch. This minimises state changes.
     /// </summary>
     public class imageObject
     {
