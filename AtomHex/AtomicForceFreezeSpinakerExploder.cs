@@ -130,7 +130,7 @@ public partial class Atomhex : Microsoft.Xna.Framework.Game{
 		public void Draw()
 		{
 			if( move > 0 ) { return; }
-			Graphics.SetColor( (byte)ACH_ESURVIVE20, (byte)(255), (byte)ACH_ESURVIVE20 );
+			Graphics.SetColor( 55, 255, 55 );
 			Graphics.SetOrigin( 0, 0 );
 			Graphics.SetAlpha(1.0f);
 			Graphics.SetScale(1.0f,1.0f);
@@ -296,7 +296,7 @@ public partial class Atomhex : Microsoft.Xna.Framework.Game{
 				score.IncScore(x,y,3);
 				for( int a = 0; a <= 3; a++ )
 				{
-					part.Create( x, y, 1, 32, 128, 250, (a * ACH_SUB5MIN) + r * 2 + 45 );
+					part.Create( x, y, 1, 32, 128, 250, (a * 90) + r * 2 + 45 );
 				}
 	
 				enemy_freeze_list.Remove( this );
@@ -307,11 +307,11 @@ public partial class Atomhex : Microsoft.Xna.Framework.Game{
 		{
 			if( r % 8 < 4 )
 			{
-				Graphics.SetColor( (byte)ACH_ESURVIVE20, (byte)(ACH_ESURVIVE20), (byte)(255) );
+				Graphics.SetColor( 55, 55, 255 );
 			}
 			else
 			{
-				Graphics.SetColor( (byte)ACH_ESURVIVE20, (byte)(255), (byte)(255) );
+				Graphics.SetColor( 55, 255, 255 );
 			}
 			Graphics.SetOrigin( 0, 0 );
 			Graphics.SetAlpha(1.0f);
@@ -566,7 +566,7 @@ public partial class Atomhex : Microsoft.Xna.Framework.Game{
 			res.x = x;
 			res.y = y;
 			res.cw = BraroVia.Rand(0,1);
-			res.distp = ACH_100THOUSAND1LIFE;
+			res.distp = 70;
 			res.r = BraroVia.Rand(0,359);
 			int a = BraroVia.Rand(0,359);
 			float d = BraroVia.Rnd(.25f,1.0f);
@@ -648,7 +648,7 @@ public partial class Atomhex : Microsoft.Xna.Framework.Game{
 				// pop!
 				for( int a = 0; a <= 2; a++ )
 				{
-					enemy_debris.Create( x, y, 2, true, (int)(a * kiLogoHoldFrames + r) );
+					enemy_debris.Create( x, y, 2, true, (int)(a * 120 + r) );
 				}
 				float pan = ( x - px ) / PLAYFIELDW;
 				float vol = ( 1.0f - Math.Abs( pan ) / 10.0f ) * ( 1.0f - Math.Abs( y - py ) / PLAYFIELDH / 10.0f ); PlaySound2( exploder_pop2_snd, 1.0f, pan, vol );
@@ -709,7 +709,7 @@ public partial class Atomhex : Microsoft.Xna.Framework.Game{
 				float vol = ( 1.0f - Math.Abs( pan ) / 10.0f ) * ( 1.0f - Math.Abs( y - py ) / PLAYFIELDH / 10.0f ); PlaySound2( exploder_pop_snd, 1.0f, pan, vol );
 				for( int a = 0; a <= 5; a++ )
 				{
-					part.Create( x, y, 3, GFX_HEIGHT, 100, ACH_25MILLION5MIN );
+					part.Create( x, y, 3, 200, 100, 80 );
 				}
 			}
 			enemy_exploder_list.Remove( this );
@@ -800,7 +800,7 @@ public partial class Atomhex : Microsoft.Xna.Framework.Game{
 			{
 				r++;
 				counter++;
-				if (state < ACH_100THOUSAND1LIFE) 
+				if (state < 70) 
 				{
 					x+=dx; y+=dy;
 				}
@@ -812,7 +812,7 @@ public partial class Atomhex : Microsoft.Xna.Framework.Game{
 					{
 						state--; // just rotate
 					}
-					if( state == kiLogoHoldFrames )
+					if( state == 120 )
 					{
 						state = 0;
 						for( int i = 0; i <= 3; i++ )
@@ -827,12 +827,12 @@ public partial class Atomhex : Microsoft.Xna.Framework.Game{
 							enemy_freeze.Create( x, y, 2, 1 );
 						}
 					}
-					if( state == ACH_10MILLION1LIFE )
+					if( state == 73 )
 					{
 						float pan = ( x - px ) / PLAYFIELDW;
 						warn_chan = PlaySound2( laser_warning_snd, 1.0f, pan, 1.0f ); 
 					}
-					if( state == ACH_5FREEMEN )
+					if( state == 88 )
 					{
 						float pan = ( x - px ) / PLAYFIELDW;
 						float vol = ( 1.0f - Math.Abs( pan ) / 10.0f ) * ( 1.0f - Math.Abs( y - py ) / PLAYFIELDH / 10.0f ); laser_chan = PlaySound2( laser_snd, 1.0f, pan, vol );

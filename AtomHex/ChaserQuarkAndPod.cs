@@ -72,7 +72,7 @@ namespace AtomHex
                 aec.r = BraroVia.Rand(0, 359);
                 aec.web = null;
                 aec.act = 0;
-                aec.acttime = kiLogoHoldFrames;
+                aec.acttime = 120;
                 aec.rot = (int)aec.r;
                 aec.hit = 0;
                 // do a quick rotation 
@@ -256,8 +256,8 @@ namespace AtomHex
                                 acttime = 75 - CHASER_WEB_TIME / 4;
 
                                 if (acttime < 5) { acttime = 5; }
-                                tx = 100 + BraroVia.Rand(0, 1) * (PLAYFIELDW - (int)GFX_HEIGHT);
-                                ty = 100 + BraroVia.Rand(0, 1) * (PLAYFIELDH - (int)GFX_HEIGHT);
+                                tx = 100 + BraroVia.Rand(0, 1) * (PLAYFIELDW - 200);
+                                ty = 100 + BraroVia.Rand(0, 1) * (PLAYFIELDH - 200);
                                 shooterfrozen = CHASER_FREEZE_TIME;
                                 Message_type.CreateMessage(ref ksGotcha, x, (y - 8), 1, 60, 0, 5.0f);
                                 screenflashcol = 8;
@@ -543,7 +543,7 @@ namespace AtomHex
                 }
 
                 //bounce off the walls
-                if (x < shipSize)
+                if (x < 20f)
                 {
                     dx = Math.Abs(dx);
                     if (dx == 0) { dx = 0.5f; }
@@ -555,7 +555,7 @@ namespace AtomHex
                     if (dx == 0) { dx = -0.5f; }
                     x += dx;
                 }
-                if (y < shipSize)
+                if (y < 20f)
                 {
                     dy = Math.Abs(dy);
                     if (dy == 0) { dy = 0.5f; }

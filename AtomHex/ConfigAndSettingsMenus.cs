@@ -489,14 +489,14 @@ using GarveNo;
 				Graphics.SetColor(180,0,0);
 				Graphics.DrawRect((SCREENW/2)+1+100, (SCREENH/2)-(soff*2)+1+8, sfxvol*200.0f,18.0f,true);
                 Graphics.SetColor(255, (byte)cur, (byte)cur);
-                Graphics.DrawRect((SCREENW / 2) + 100, (SCREENH / 2) - (soff * 2) + 8, 202.0f, shipSize, false);
+                Graphics.DrawRect((SCREENW / 2) + 100, (SCREENH / 2) - (soff * 2) + 8, 202.0f, 20f, false);
 			}
 			else
 			{
 				Graphics.SetColor(100,0,0);
 				Graphics.DrawRect((SCREENW/2)+1+100, (SCREENH/2)-(soff*2)+1+8, sfxvol*200.0f,18.0f,true);
-				Graphics.SetColor(GFX_HEIGHT,0,0);
-				Graphics.DrawRect((SCREENW/2)+100, (SCREENH/2)-(soff*2)+8, 202.0f,shipSize, false);
+				Graphics.SetColor(200,0,0);
+				Graphics.DrawRect((SCREENW/2)+100, (SCREENH/2)-(soff*2)+8, 202.0f,20f, false);
 			}
             MenuItem(SCREENW / 2 - 280, SCREENH/2-soff*2, ref maAudioSettings[1], sel==0);
 			
@@ -507,14 +507,14 @@ using GarveNo;
 					Graphics.SetColor(180,0,0);
 					Graphics.DrawRect((SCREENW/2)+1+100, (SCREENH/2)-(soff)+1+8, game_music_vol*200.0f,18.0f,true);
 					Graphics.SetColor(255,(byte)cur,(byte)cur);
-					Graphics.DrawRect((SCREENW/2)+100, (SCREENH/2)-(soff)+8, 202.0f,shipSize, false);
+					Graphics.DrawRect((SCREENW/2)+100, (SCREENH/2)-(soff)+8, 202.0f,20f, false);
 				}
 				else
 				{
 					Graphics.SetColor(100,0,0);
 					Graphics.DrawRect((SCREENW/2)+1+100, (SCREENH/2)-(soff)+1+8, game_music_vol*200.0f,18.0f,true);
-					Graphics.SetColor(GFX_HEIGHT,0,0);
-					Graphics.DrawRect((SCREENW/2)+100, (SCREENH/2)-(soff)+8, 202.0f,shipSize, false);
+					Graphics.SetColor(200,0,0);
+					Graphics.DrawRect((SCREENW/2)+100, (SCREENH/2)-(soff)+8, 202.0f,20f, false);
 				}
 				MenuItem(SCREENW/2-280, SCREENH/2 - (soff), ref maAudioSettings[2], sel==1);
 

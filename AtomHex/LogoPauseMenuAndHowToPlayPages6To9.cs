@@ -23,7 +23,7 @@ namespace AtomHex
             Graphics.SetColor(255, 255, 255);
             FontTextH(ref ksHowToPlay7[1], x, SCREENH / 2 - 250, 0.75f, rcol, gcol, bcol);
             FontTextH(ref ksHowToPlay7[2], x, SCREENH / 2 - 225, 0.75f, rcol, gcol, bcol);
-            FontTextH(ref ksHowToPlay7[3], x, SCREENH / 2 - GFX_HEIGHT, 0.75f, rcol, gcol, bcol);
+            FontTextH(ref ksHowToPlay7[3], x, SCREENH / 2 - 200, 0.75f, rcol, gcol, bcol);
             FontTextH(ref ksHowToPlay7[4], x, SCREENH / 2 - 175, 0.75f, rcol, gcol, bcol);
             FontTextH(ref ksHowToPlay7[5], x, SCREENH / 2 - 150, 0.75f, rcol, gcol, bcol);
             FontTextH(ref ksHowToPlay7[6], x, SCREENH / 2 - 125, 0.75f, rcol, gcol, bcol);
@@ -54,13 +54,13 @@ namespace AtomHex
 
             for (int i = 0; i <= 2; i++)
             {
-                Graphics.SetRotation(ccount * 4 + i * ACH_SUB5MIN);
+                Graphics.SetRotation(ccount * 4 + i * 90);
                 Graphics.DrawImage(ref quark_img, x + 485 + BraroVia.Cos(ccount + i * 120) * 32, SCREENH / 2 - 160 + BraroVia.Sin(ccount + i * 120) * 32);
             }
             Graphics.SetTransform(0, 1, 1);
 
             Graphics.SetColor((byte)gcol, (byte)bcol, (byte)rcol);
-            FontText(ref ksAtom, x + 465, SCREENH / 2 - ACH_SUB5MIN, cameraScale_distantBG);
+            FontText(ref ksAtom, x + 465, SCREENH / 2 - 90, 0.4f);
 
             Graphics.SetColor(60, 60, 60);
             Graphics.SetAlpha(.5f);
@@ -69,7 +69,7 @@ namespace AtomHex
             // quarks
 
             Graphics.SetRotation(ccount * 2);
-            Graphics.SetColor(ACH_25MILLION5MIN, ACH_25MILLION5MIN, ACH_25MILLION5MIN);
+            Graphics.SetColor(80, 80, 80);
             Graphics.DrawImage(ref grayquark_img, x + 50, SCREENH / 2 - 30);
 
             Graphics.SetAlpha(1);
@@ -83,7 +83,7 @@ namespace AtomHex
             Graphics.SetTransform(0, 1, 1);
 
             Graphics.SetColor((byte)gcol, (byte)bcol, (byte)rcol);
-            FontText(ref ksQuark, x + 25, SCREENH / 2 + 15, cameraScale_distantBG);
+            FontText(ref ksQuark, x + 25, SCREENH / 2 + 15, 0.4f);
 
             SetToCol(ccount / 60 % 6);
 
@@ -93,7 +93,7 @@ namespace AtomHex
 
             Graphics.SetTransform(0, 1, 1);
             Graphics.SetColor((byte)gcol, (byte)bcol, (byte)rcol);
-            FontText(ref ksHexHub, x + 405, SCREENH / 2 + 105, cameraScale_distantBG);
+            FontText(ref ksHexHub, x + 405, SCREENH / 2 + 105, 0.4f);
 
             Graphics.SetColor(255, 255, 255);
             Graphics.SetRotation(ccount * 6);
@@ -101,7 +101,7 @@ namespace AtomHex
 
             Graphics.SetTransform(0, 1, 1);
             Graphics.SetColor((byte)gcol, (byte)bcol, (byte)rcol);
-            FontText(ref ksGluons, x + 15, SCREENH / 2 + 165, cameraScale_distantBG);
+            FontText(ref ksGluons, x + 15, SCREENH / 2 + 165, 0.4f);
         }
         // The game's HOWTO Look and feel
         public static void DrawPage7(int count)
@@ -118,13 +118,13 @@ namespace AtomHex
             Graphics.SetColor(255, 255, 255);
             FontText(ref ksHowToPlay8[1], x + 100, SCREENH / 2 - 230, 0.75f);
             FontText(ref ksHowToPlay8[2], x + 100, SCREENH / 2 - 105, 0.75f);
-            FontText(ref ksHowToPlay8[3], x + 100, SCREENH / 2 - kiLogoHoldStartFrames, 0.75f);
+            FontText(ref ksHowToPlay8[3], x + 100, SCREENH / 2 - 170, 0.75f);
             FontText(ref ksHowToPlay8[4], x + 100, SCREENH / 2 - 40, 0.75f);
 
             FontText(ref ksHowToPlay8[5], SCREENW / 2 + 100, SCREENH / 2 - 230, 0.75f);
             FontText(ref ksHowToPlay8[6], SCREENW / 2 + 100, SCREENH / 2 - 105, 0.75f);
             FontText(ref ksHowToPlay8[7], SCREENW / 2 + 100, SCREENH / 2 - 40, 0.75f);
-            FontText(ref ksHowToPlay8[8], SCREENW / 2 + 100, SCREENH / 2 - kiLogoHoldStartFrames, 0.75f);
+            FontText(ref ksHowToPlay8[8], SCREENW / 2 + 100, SCREENH / 2 - 170, 0.75f);
 
             Graphics.SetColor(255, 255, 0);
             FontText(ref ksHowToPlay8[9], x, SCREENH / 2 + 50, 1);
@@ -194,9 +194,9 @@ namespace AtomHex
             Graphics.DrawImage(ref powerups_imgs, SCREENW / 2 + 40, SCREENH / 2 - 225, 4);
             Graphics.DrawImage(ref powerups_imgs, SCREENW / 2 + 40, SCREENH / 2 - 160, 7);
 
-            Graphics.DrawImage(ref powerups_imgs, SCREENW / 2 - 340, SCREENH / 2 - ACH_SUB20SECS, 3);
+            Graphics.DrawImage(ref powerups_imgs, SCREENW / 2 - 340, SCREENH / 2 - 95, 3);
             Graphics.DrawImage(ref powerups_imgs, SCREENW / 2 - 340, SCREENH / 2 - 30, 2);
-            Graphics.DrawImage(ref powerups_imgs, SCREENW / 2 + 40, SCREENH / 2 - ACH_SUB20SECS, 1);
+            Graphics.DrawImage(ref powerups_imgs, SCREENW / 2 + 40, SCREENH / 2 - 95, 1);
             Graphics.DrawImage(ref powerups_imgs, SCREENW / 2 + 40, SCREENH / 2 - 30, 6);
             Graphics.DrawImage(ref powerups_imgs, SCREENW / 2 + 150, SCREENH / 2 + 80, 8 + (cnt / 16 % 8));
 
@@ -211,7 +211,7 @@ namespace AtomHex
             Graphics.DrawImage(ref bonus_ring_img, SCREENW / 2 - 340, SCREENH / 2 - 160, 0);
 
             Graphics.SetColor((byte)colr[2], (byte)colg[2], (byte)colb[2]);
-            Graphics.DrawImage(ref bonus_ring_img, SCREENW / 2 - 340, SCREENH / 2 - ACH_SUB20SECS, 0);
+            Graphics.DrawImage(ref bonus_ring_img, SCREENW / 2 - 340, SCREENH / 2 - 95, 0);
 
             Graphics.SetColor((byte)colr[3], (byte)colg[3], (byte)colb[3]);
             Graphics.DrawImage(ref bonus_ring_img, SCREENW / 2 - 340, SCREENH / 2 - 30, 0);
@@ -223,7 +223,7 @@ namespace AtomHex
             Graphics.DrawImage(ref bonus_ring_img, SCREENW / 2 + 40, SCREENH / 2 - 160, 0);
 
             Graphics.SetColor((byte)colr[6], (byte)colg[6], (byte)colb[6]);
-            Graphics.DrawImage(ref bonus_ring_img, SCREENW / 2 + 40, SCREENH / 2 - ACH_SUB20SECS, 0);
+            Graphics.DrawImage(ref bonus_ring_img, SCREENW / 2 + 40, SCREENH / 2 - 95, 0);
 
             Graphics.SetColor((byte)colr[7], (byte)colg[7], (byte)colb[7]);
             Graphics.DrawImage(ref bonus_ring_img, SCREENW / 2 + 40, SCREENH / 2 - 30, 0);
@@ -248,7 +248,7 @@ namespace AtomHex
             Graphics.SetColor(255, 255, 255);
             FontTextH(ref ksCredits[1], (SCREENW / 2) - 380, SCREENH / 2 - 250, 0.75f, bcol, rcol, gcol);
             FontTextH(ref ksCredits[2], (SCREENW / 2) - 380, SCREENH / 2 - 225, 0.75f, rcol, gcol, bcol);
-            FontTextH(ref ksCredits[3], (SCREENW / 2) - 380, SCREENH / 2 - GFX_HEIGHT, 0.75f, rcol, gcol, bcol);
+            FontTextH(ref ksCredits[3], (SCREENW / 2) - 380, SCREENH / 2 - 200, 0.75f, rcol, gcol, bcol);
             FontTextH(ref ksCredits[4], (SCREENW / 2) - 380, SCREENH / 2 - 175, 0.75f, rcol, gcol, bcol);
             FontTextH(ref ksCredits[5], (SCREENW / 2) - 380, SCREENH / 2 - 125, 0.75f, rcol, gcol, bcol);
             FontTextH(ref ksCredits[6], (SCREENW / 2) - 380, SCREENH / 2 - 75, 0.75f, rcol, gcol, bcol);
@@ -386,7 +386,7 @@ namespace AtomHex
                     Graphics.DrawImage(ref logo_imgs, SCREENW / 2, SCREENH / 2, 0);
 
                     logolooper++;
-                    if (logolooper >= ACH_SUB5MIN || gotOne)
+                    if (logolooper >= 90 || gotOne)
                     {
                         logolooper = 24;
                         LogoState = logoState.rotate;
@@ -394,7 +394,7 @@ namespace AtomHex
                     break;
 
                 case logoState.rotate:
-                    if ((logolooper % ACH_5MILLIONEASY == 0) && logolooper > 24)
+                    if ((logolooper % 36 == 0) && logolooper > 24)
                     {
                         PlaySound2(menu_change_snd, 1, 0, 1);
                     }
@@ -409,7 +409,7 @@ namespace AtomHex
                     Graphics.DrawImage(ref logo_imgs, SCREENW / 2, SCREENH / 2, 0);
 
                     logolooper++;
-                    if (logolooper >= GFX_HEIGHT || gotOne)
+                    if (logolooper >= 200 || gotOne)
                     {
                         logolooper = 0;
                         LogoState = logoState.toWhite;
@@ -455,7 +455,7 @@ namespace AtomHex
                     Graphics.DrawImage(ref logo_imgs, SCREENW / 2, SCREENH / 2, 0);
 
                     logolooper++;
-                    if (logolooper >= GFX_HEIGHT || gotOne)
+                    if (logolooper >= 200 || gotOne)
                     {
                         logolooper = 0;
                         LogoState = logoState.toBlack;

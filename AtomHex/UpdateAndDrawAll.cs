@@ -526,7 +526,7 @@ namespace AtomHex
             if (!mbFirstPlay)
             {
                 GarveNo.Graphics.SetScale(1f, 1f);
-                if (Atomhex.py < Atomhex.GFX_HEIGHT)
+                if (Atomhex.py < 200)
                 {
                     GarveNo.Graphics.SetAlpha(0.5f + (float)Atomhex.py / 800f);
                 }
@@ -538,14 +538,14 @@ namespace AtomHex
                 {
                     GarveNo.Graphics.SetColor(255, 255, 255);
                     GarveNo.Graphics.DrawImage(ref Atomhex.icon_img, Atomhex.SCREENW / 2 - 10, 54);
-                    GarveNo.Graphics.SetColor(32, Atomhex.GFX_HEIGHT, 32);
+                    GarveNo.Graphics.SetColor(32, 200, 32);
                     if (Atomhex.numplayers > 2)
                     {
                         Atomhex.FontText(Atomhex.numplayers - 1, (float)(Atomhex.SCREENW / 2 + 6), 38f, 0.75f);
                     }
                 }
                 Atomhex.score.DrawScore();
-                if (Atomhex.py > Atomhex.SCREENH - Atomhex.GFX_HEIGHT)
+                if (Atomhex.py > Atomhex.SCREENH - 200)
                 {
                     GarveNo.Graphics.SetAlpha(0.5f + (float)(Atomhex.SCREENH - Atomhex.py) / 800f);
                 }
