@@ -89,7 +89,7 @@ public partial class Atomhex : Microsoft.Xna.Framework.Game{
 			if( dist < 1280 ) // hits the player
 			{
 				killing = 1;
-				Message_type.CreateMessage( ref ksTriCatch, x, y - 8, 1, 60, 0, 5.0f );
+				Message_type.CreateMessage( ref ksTriCatch, x, y - 8, MESSAGE_FONT_SITUATION, 60, 0, 5.0f );
 				float pan = ( x - px ) / PLAYFIELDW;
 				float vol = ( 1.0f - Math.Abs( pan ) / 10.0f ) * ( 1.0f - Math.Abs( y - py ) / PLAYFIELDH / 10.0f ); PlaySound2( tricatch_snd, 1.0f, pan, vol );
 				gwbonus += 3;
@@ -293,10 +293,10 @@ public partial class Atomhex : Microsoft.Xna.Framework.Game{
 			}
 			if( block )
 			{
-				score.IncScore(x,y,3);
+				score.IncScore(x,y,POINTS_FREEZE);
 				for( int a = 0; a <= 3; a++ )
 				{
-					part.Create( x, y, 1, 32, 128, 250, (a * 90) + r * 2 + 45 );
+					part.Create( x, y, FREEZESPARK, 32, 128, 250, (a * 90) + r * 2 + 45 );
 				}
 	
 				enemy_freeze_list.Remove( this );
@@ -426,11 +426,11 @@ public partial class Atomhex : Microsoft.Xna.Framework.Game{
 							// blocking flash, if two are close
 							if( r % 30 > 15 )
 							{
-								part.Create( x+tx/2, y+ty/2, 5, 250, 32, 250, r );
+								part.Create( x+tx/2, y+ty/2, SPINSPARK, 250, 32, 250, r );
 							}
 							else
 							{
-								part.Create( x+tx/2, y+ty/2, 5, 250, 250, 32, r );
+								part.Create( x+tx/2, y+ty/2, SPINSPARK, 250, 250, 32, r );
 							}
 						}
 					}
@@ -474,11 +474,11 @@ public partial class Atomhex : Microsoft.Xna.Framework.Game{
 			{
 				if( sz == 1 )
 				{
-					score.IncScore(x,y,5);
+					score.IncScore(x,y,POINTS_SPINAKER_SMALL);
 				}
 				else 
 				{
-					score.IncScore(x,y,50);
+					score.IncScore(x,y,POINTS_SPINAKER_BIG);
 				}
 				float pan = ( x - px ) / PLAYFIELDW;
 				float vol = ( 1.0f - Math.Abs( pan ) / 10.0f ) * ( 1.0f - Math.Abs( y - py ) / PLAYFIELDH / 10.0f ); PlaySound2( spinaker_hit_snd, 1.0f, pan, vol );
@@ -487,14 +487,14 @@ public partial class Atomhex : Microsoft.Xna.Framework.Game{
 			{
 				for( int a = 0; a <= 15; a++ )
 				{
-					part.Create( x, y, 5, 250, 32, 250, r );
+					part.Create( x, y, SPINSPARK, 250, 32, 250, r );
 				}
 			}
 			else
 			{
 				for( int a = 0; a <= 15; a++ )
 				{
-					part.Create( x, y, 5, 250, 250, 32, r );
+					part.Create( x, y, SPINSPARK, 250, 250, 32, r );
 				}
 			}
 
@@ -704,12 +704,12 @@ public partial class Atomhex : Microsoft.Xna.Framework.Game{
 		{
 			if( points )
 			{
-				score.IncScore(x,y,30);
+				score.IncScore(x,y,POINTS_EXPLODER);
 				float pan = ( x - px ) / PLAYFIELDW;
 				float vol = ( 1.0f - Math.Abs( pan ) / 10.0f ) * ( 1.0f - Math.Abs( y - py ) / PLAYFIELDH / 10.0f ); PlaySound2( exploder_pop_snd, 1.0f, pan, vol );
 				for( int a = 0; a <= 5; a++ )
 				{
-					part.Create( x, y, 3, 200, 100, 80 );
+					part.Create( x, y, EXPSPARK, 200, 100, 80 );
 				}
 			}
 			enemy_exploder_list.Remove( this );

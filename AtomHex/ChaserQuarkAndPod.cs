@@ -259,7 +259,7 @@ namespace AtomHex
                                 tx = 100 + BraroVia.Rand(0, 1) * (PLAYFIELDW - 200);
                                 ty = 100 + BraroVia.Rand(0, 1) * (PLAYFIELDH - 200);
                                 shooterfrozen = CHASER_FREEZE_TIME;
-                                Message_type.CreateMessage(ref ksGotcha, x, (y - 8), 1, 60, 0, 5.0f);
+                                Message_type.CreateMessage(ref ksGotcha, x, (y - 8), MESSAGE_FONT_SITUATION, 60, 0, 5.0f);
                                 screenflashcol = 8;
                                 screenflash = 4;
                                 tx = 64 + BraroVia.Rand(0, 1) * (PLAYFIELDW - 128);
@@ -380,14 +380,14 @@ namespace AtomHex
                             }
                         }
                         web = null;
-                        score.IncScore(x, y, 75);
+                        score.IncScore(x, y, POINTS_CHASER);
                         float pan = (x - px) / PLAYFIELDW;
                         float v = (1.0f - Math.Abs(pan) / 10) * (1.0f - Math.Abs(y - py) / PLAYFIELDH / 10); // attenuate
                         PlaySound2(chaser_killed_snd, 1.0f, pan, v);
 
                         for (i = 0; i <= 15; i++)
                         {
-                            part.Create(x, y, 6, 100, 250, 64, rot);
+                            part.Create(x, y, CHASERSPARK, 100, 250, 64, rot);
                         }
                         enemy_chaser_list.Remove(this);
                     }
@@ -400,7 +400,7 @@ namespace AtomHex
 
                         for (i = 0; i <= 7; i++)
                         {
-                            part.Create(x, y, 6, 250, 64, 250, rot);
+                            part.Create(x, y, CHASERSPARK, 250, 64, 250, rot);
                         }
                     }
                 }
@@ -655,7 +655,7 @@ namespace AtomHex
                             totcolhit++;
                             if (totcolhit == 6)
                             {
-                                score.IncScore(x, y, 7 + survival_bonus * 7);
+                                score.IncScore(x, y, POINTS_QUARK_ALL + survival_bonus * 7);
 
                                 float pan = (x - px) / PLAYFIELDW;
                                 float v = (1.0f - Math.Abs(pan) / 10) * (1.0f - Math.Abs(y - py) / PLAYFIELDH / 10); // attenuate
@@ -663,13 +663,13 @@ namespace AtomHex
 
                                 for (i = 0; i <= 15; i++)
                                 {
-                                    part.Create(x, y, 6, 255, 255, 255);
+                                    part.Create(x, y, QUARKSPARK, 255, 255, 255);
                                 }
                                 enemy_quark_list.Remove(this);
                             }
                             else if (totcolhit < 6)
                             {
-                                score.IncScore(x, y, 3 + survival_bonus * 5);
+                                score.IncScore(x, y, POINTS_QUARK_PETAL + survival_bonus * 5);
 
                                 float pan = (x - px) / PLAYFIELDW;
                                 float v = (1.0f - Math.Abs(pan) / 10) * (1.0f - Math.Abs(y - py) / PLAYFIELDH / 10); // attenuate
@@ -693,7 +693,7 @@ namespace AtomHex
 
                             for (int j = 0; j <= 7; j++)
                             {
-                                part.Create(x, y, 6, 100, 100, 100);
+                                part.Create(x, y, QUARKSPARK, 100, 100, 100);
                             }
                         }
                     }
@@ -710,7 +710,7 @@ namespace AtomHex
                 SetRGB(scol, out gr, out gg, out gb);
                 for (int i = 0; i <= 15; i++)
                 {
-                    part.Create(x, y, 6, gr, gg, gb);
+                    part.Create(x, y, QUARKSPARK, gr, gg, gb);
                 }
 
             }
@@ -908,7 +908,7 @@ namespace AtomHex
                 {
                     if (points)
                     {
-                        score.IncScore(x, y, 40);
+                        score.IncScore(x, y, POINTS_POD);
                     }
                     float pan = (x - px) / PLAYFIELDW;
                     float v = (1.0f - Math.Abs(pan) / 10) * (1.0f - Math.Abs(y - py) / PLAYFIELDH / 10); // attenuate
@@ -916,7 +916,7 @@ namespace AtomHex
 
                     for (int i = 0; i <= 31; i++)
                     {
-                        part.Create(x, y, 3, rcol, gcol, bcol, r);
+                        part.Create(x, y, PODSPARK, rcol, gcol, bcol, r);
                     }
 
                     enemy_pod_list.Remove(this);
@@ -936,7 +936,7 @@ namespace AtomHex
                     dy -= vy / 16;
                     for (int i = 0; i <= 2; i++)
                     {
-                        part.Create(x, y, 3, prcol, pgcol, pbcol, r);
+                        part.Create(x, y, PODSPARK, prcol, pgcol, pbcol, r);
                     }
                 }
             }

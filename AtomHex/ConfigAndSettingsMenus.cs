@@ -157,43 +157,43 @@ using GarveNo;
       public static void SetAchievementStrings()
       {
 
-         achvdesc[0]="Collect 100 HEXES";
-         achvdesc[1]="Collect 200 HEXES";
-         achvdesc[2]="Collect 300 HEXES";
-         achvdesc[3]="Collect 400 HEXES";
-         achvdesc[4]="Collect 500 HEXES";
-         achvdesc[11]="Collect a 3 HEX run for each colour";
-         achvdesc[12]="Collect a 6 HEX run for each colour";
+         achvdesc[ACH_100HEXES]="Collect 100 HEXES";
+         achvdesc[ACH_200HEXES]="Collect 200 HEXES";
+         achvdesc[ACH_300HEXES]="Collect 300 HEXES";
+         achvdesc[ACH_400HEXES]="Collect 400 HEXES";
+         achvdesc[ACH_500HEXES]="Collect 500 HEXES";
+         achvdesc[ACH_3RUNALLHEXES]="Collect a 3 HEX run for each colour";
+         achvdesc[ACH_6RUNALLHEXES]="Collect a 6 HEX run for each colour";
 
-         achvdesc[13]="Collect a 9 HEX run for each colour";
-         achvdesc[14]="Collect a 12 HEX run for each colour";
-         achvdesc[15]="Collect a 15 HEX run for each colour";
+         achvdesc[ACH_9RUNALLHEXES]="Collect a 9 HEX run for each colour";
+         achvdesc[ACH_12RUNALLHEXES]="Collect a 12 HEX run for each colour";
+         achvdesc[ACH_15RUNALLHEXES]="Collect a 15 HEX run for each colour";
 
-         achvdesc[5]="Collect a single run of 10 HEXES";
-         achvdesc[6]="Collect a single run of 15 HEXES";
-         achvdesc[7]="Collect a single run of 25 HEXES";
-         achvdesc[8]="Collect a single run of 35 HEXES";
-         achvdesc[9]="Collect a single run of 50 HEXES";
-         achvdesc[10]="Collect a single run of 75 HEXES";
-         achvdesc[16]="Collect 10 HEXES with no colour runs";
-         achvdesc[17]="Collect 15 HEXES with no colour runs";
-         achvdesc[18]="Collect 25 HEXES with no colour runs";
-         achvdesc[19]="Collect 35 HEXES with no colour runs";
-         achvdesc[20]="Collect 50 HEXES with no colour runs";
-         achvdesc[21]="Collect 75 HEXES with no colour runs";
-         achvdesc[22]="10 Unshielded HEXES on screen";
-         achvdesc[23]="15 Unshielded HEXES on screen";
-         achvdesc[24]="25 Unshielded HEXES on screen";
-         achvdesc[25]="35 Unshielded HEXES on screen";
-         achvdesc[26]="50 Unshielded HEXES on screen";
-         achvdesc[27]="75 Unshielded HEXES on screen";
+         achvdesc[ACH_10RUNHEXES]="Collect a single run of 10 HEXES";
+         achvdesc[ACH_15RUNHEXES]="Collect a single run of 15 HEXES";
+         achvdesc[ACH_25RUNHEXES]="Collect a single run of 25 HEXES";
+         achvdesc[ACH_35RUNHEXES]="Collect a single run of 35 HEXES";
+         achvdesc[ACH_50RUNHEXES]="Collect a single run of 50 HEXES";
+         achvdesc[ACH_75RUNHEXES]="Collect a single run of 75 HEXES";
+         achvdesc[ACH_10DIFFHEXES]="Collect 10 HEXES with no colour runs";
+         achvdesc[ACH_15DIFFHEXES]="Collect 15 HEXES with no colour runs";
+         achvdesc[ACH_25DIFFHEXES]="Collect 25 HEXES with no colour runs";
+         achvdesc[ACH_35DIFFHEXES]="Collect 35 HEXES with no colour runs";
+         achvdesc[ACH_50DIFFHEXES]="Collect 50 HEXES with no colour runs";
+         achvdesc[ACH_75DIFFHEXES]="Collect 75 HEXES with no colour runs";
+         achvdesc[ACH_10HEXESONSCREEN]="10 Unshielded HEXES on screen";
+         achvdesc[ACH_15HEXESONSCREEN]="15 Unshielded HEXES on screen";
+         achvdesc[ACH_25HEXESONSCREEN]="25 Unshielded HEXES on screen";
+         achvdesc[ACH_35HEXESONSCREEN]="35 Unshielded HEXES on screen";
+         achvdesc[ACH_50HEXESONSCREEN]="50 Unshielded HEXES on screen";
+         achvdesc[ACH_75HEXESONSCREEN]="75 Unshielded HEXES on screen";
 
          achvdesc[ACH_10X]="Get Multiplier over 10X";
-         achvdesc[29]="Get Multiplier over 100X";
-         achvdesc[30]="Get Multiplier over 500X";
-         achvdesc[31]="Get Multiplier over 1000X";
-         achvdesc[32]="Get Multiplier over 5000X";
-         achvdesc[33]="Get Multiplier to 10000X";
+         achvdesc[ACH_100X]="Get Multiplier over 100X";
+         achvdesc[ACH_500X]="Get Multiplier over 500X";
+         achvdesc[ACH_1000X]="Get Multiplier over 1000X";
+         achvdesc[ACH_5000X]="Get Multiplier over 5000X";
+         achvdesc[ACH_10000X]="Get Multiplier to 10000X";
 
          //achieve time survive
          //Easy
@@ -206,13 +206,13 @@ using GarveNo;
          //Normal
          achvdesc[ACH_NSURVIVE5]="Survive for 5 minutes HARD";
          achvdesc[ACH_NSURVIVE10]="Survive for 10 minutes HARD";
-         achvdesc[60]="Survive for 15 minutes HARD";
+         achvdesc[ACH_NSURVIVE15]="Survive for 15 minutes HARD";
          achvdesc[ACH_NSURVIVE20]="Survive for 20 minutes HARD";
          achvdesc[ACH_NSURVIVE25]="Survive for 25 minutes HARD";
          achvdesc[ACH_NSURVIVE30]="Survive for 30 minutes HARD";
         
          //Hard
-         achvdesc[64]="Survive for 5 minutes INSANE";
+         achvdesc[ACH_HSURVIVE5]="Survive for 5 minutes INSANE";
          achvdesc[ACH_HSURVIVE10]="Survive for 10 minutes INSANE";
          achvdesc[ACH_HSURVIVE15]="Survive for 15 minutes INSANE";
          achvdesc[ACH_HSURVIVE20]="Survive for 20 minutes INSANE";
@@ -220,17 +220,17 @@ using GarveNo;
          achvdesc[ACH_HSURVIVE30]="Survive for 30 minutes INSANE";
 
          //Score
-         achvdesc[34]="Score 100,000 on NORMAL";
-         achvdesc[35]="Score 1,000,000 on NORMAL";
+         achvdesc[ACH_100THOUSANDEASY]="Score 100,000 on NORMAL";
+         achvdesc[ACH_1MILLIONEASY]="Score 1,000,000 on NORMAL";
          achvdesc[ACH_5MILLIONEASY]="Score 5,000,000 on NORMAL";
-         achvdesc[37]="Score 10,000,000 on NORMAL";
-         achvdesc[38]="Score 50,000,000 on NORMAL";
-         achvdesc[39]="Score 100,000,000 on NORMAL";
+         achvdesc[ACH_10MILLIONEASY]="Score 10,000,000 on NORMAL";
+         achvdesc[ACH_50MILLIONEASY]="Score 50,000,000 on NORMAL";
+         achvdesc[ACH_100MILLIONEASY]="Score 100,000,000 on NORMAL";
 
 
-         achvdesc[40]="Score 100,000 on HARD";
-         achvdesc[41]="Score 1,000,000 on HARD";
-         achvdesc[42]="Score 5,000,000 on HARD";
+         achvdesc[ACH_100THOUSANDNORMAL]="Score 100,000 on HARD";
+         achvdesc[ACH_1MILLIONNORMAL]="Score 1,000,000 on HARD";
+         achvdesc[ACH_5MILLIONNORMAL]="Score 5,000,000 on HARD";
          achvdesc[ACH_10MILLIONNORMAL]="Score 10,000,000 on HARD";
          achvdesc[ACH_50MILLIONNORMAL]="Score 50,000,000 on HARD";
          achvdesc[ACH_100MILLIONNORMAL]="Score 100,000,000 on HARD";
@@ -239,17 +239,17 @@ using GarveNo;
          achvdesc[ACH_1MILLIONHARD]="Score 1,000,000 on INSANE";
          achvdesc[ACH_5MILLIONHARD]="Score 5,000,000 on INSANE";
          achvdesc[ACH_10MILLIONHARD]="Score 10,000,000 on INSANE";
-         achvdesc[50]="Score 50,000,000 on INSANE";
+         achvdesc[ACH_50MILLIONHARD]="Score 50,000,000 on INSANE";
          achvdesc[ACH_100MILLIONHARD]="Score 100,000,000 on INSANE";
 
          
         
          achvdesc[ACH_100THOUSAND1LIFE]="Score 100,000 on first life";
          achvdesc[ACH_1MILLION1LIFE]="Score 1,000,000 on first life";
-         achvdesc[72]="Score 5,000,000 on first life";
+         achvdesc[ACH_5MILLION1LIFE]="Score 5,000,000 on first life";
          achvdesc[ACH_10MILLION1LIFE]="Score 10,000,000 on first life";
          achvdesc[ACH_50MILLION1LIFE]="Score 50,000,000 on first life";
-         achvdesc[75]="Score 100,000,000 on first life";
+         achvdesc[ACH_100MILLION1LIFE]="Score 100,000,000 on first life";
 
          achvdesc[ACH_100THOUSAND5MIN]="Score 100,000 in less than 5 minutes";
          achvdesc[ACH_1MILLION5MIN]="Score 1,000,000 in less than 5 minutes";

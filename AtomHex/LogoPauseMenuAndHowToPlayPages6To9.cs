@@ -309,7 +309,7 @@ namespace AtomHex
                     break;
 
                 case logoState.escapistAppear:
-                    float fEscapAlpha = BraroVia.MathRemap(logolooper, 0, 40, 0, 1);
+                    float fEscapAlpha = BraroVia.MathRemap(logolooper, 0, kiLogoAppearFrames, 0, 1);
 
                     Graphics.SetColor(Color.White);
                     Graphics.SetAlpha(fEscapAlpha);
@@ -318,7 +318,7 @@ namespace AtomHex
 
                     Graphics.DrawImage(ref escapistMan_img, SCREENW / 2, SCREENH / 2, 0);
 
-                    if (logolooper == 40)
+                    if (logolooper == kiLogoAppearFrames)
                     {
                         LogoState = logoState.escapistHold;
                         logolooper = 0;
@@ -353,7 +353,7 @@ namespace AtomHex
 
                     Graphics.DrawImage(ref escapistLogo_img, SCREENW / 2, SCREENH / 2, 0);
 
-                    if (logolooper == 60)
+                    if (logolooper == kiLogoFadeFrames)
                     {
                         LogoState = logoState.appear;
                         logolooper = 0;

@@ -365,12 +365,12 @@ namespace AtomHex
                                 hub.creatinggems = 0;
                                 if (gwbonus > 0)
                                 {
-                                    Atomhex.Message_type.CreateMessage(ref ksGridWars, Atomhex.SCREENW / 2 - 210, Atomhex.SCREENH / 2 - 150, 0, 90, 0, 7f);
-                                    Atomhex.Message_type.CreateMessage(ref ksGluons, Atomhex.SCREENW / 2 - 200, Atomhex.SCREENH / 2 + 50 - 100, 0, 90, 10, 7f);
-                                    Atomhex.Message_type.CreateMessage(ref ksMultishot, Atomhex.SCREENW / 2 - 190, Atomhex.SCREENH / 2 + 150 - 100, 0, 90, 20, 7f);
-                                    Atomhex.Message_type.CreateMessage(ref ksGridWars, Atomhex.SCREENW / 2, Atomhex.SCREENH / 2 -  75, 2, 60, 35, 4f);
-                                    Atomhex.Message_type.CreateMessage(ref ksGluons, Atomhex.SCREENW / 2, Atomhex.SCREENH / 2 + 25, 2, 60, 50, 4f);
-                                    Atomhex.Message_type.CreateMessage(ref ksMultishot, Atomhex.SCREENW / 2, Atomhex.SCREENH / 2 + 125, 2, 60, 70, 4f);
+                                    Atomhex.Message_type.CreateMessage(ref ksGridWars, Atomhex.SCREENW / 2 - 210, Atomhex.SCREENH / 2 - 150, MESSAGE_FONT_STATE, 90, 0, 7f);
+                                    Atomhex.Message_type.CreateMessage(ref ksGluons, Atomhex.SCREENW / 2 - 200, Atomhex.SCREENH / 2 + 50 - 100, MESSAGE_FONT_STATE, 90, 10, 7f);
+                                    Atomhex.Message_type.CreateMessage(ref ksMultishot, Atomhex.SCREENW / 2 - 190, Atomhex.SCREENH / 2 + 150 - 100, MESSAGE_FONT_STATE, 90, 20, 7f);
+                                    Atomhex.Message_type.CreateMessage(ref ksGridWars, Atomhex.SCREENW / 2, Atomhex.SCREENH / 2 -  75, MESSAGE_FONT_BIG, 60, 35, 4f);
+                                    Atomhex.Message_type.CreateMessage(ref ksGluons, Atomhex.SCREENW / 2, Atomhex.SCREENH / 2 + 25, MESSAGE_FONT_BIG, 60, 50, 4f);
+                                    Atomhex.Message_type.CreateMessage(ref ksMultishot, Atomhex.SCREENW / 2, Atomhex.SCREENH / 2 + 125, MESSAGE_FONT_BIG, 60, 70, 4f);
                                     shot_back += 60*gwbonus;
                                     shot_side += 60*gwbonus;
                                     gwbonus = 0;
@@ -944,7 +944,7 @@ namespace AtomHex
                 Atomhex.AppendErrorFile("Can not set graphics mode: Windowed - " + Atomhex.SCREENW + "X" + Atomhex.SCREENH);
                 result = false;
             }
-            GarveNo.Graphics.SetViewport(-100, -100, 1280 + 200, 720 + 200);
+            GarveNo.Graphics.SetViewport(-100, -100, Atomhex.SCREENW + 200, Atomhex.SCREENH + 200);
             if (result)
             {
                 Atomhex.LoadImages();
