@@ -24,12 +24,12 @@ public partial class Atomhex : Microsoft.Xna.Framework.Game{
 		public static int inFlight;
 		public int frozen;
 
-		public static enemy_atomic_force Create( float x, float y, int freeze, enemy_bigatom baf, enemy_bigatom bat )
+		public static enemy_atomic_force Create( float x, float y, int freeze, enemy_bigatom fromAtom, enemy_bigatom toAtom )
 		{
-			return Create( x, y, freeze, 0, baf, bat );
+			return Create( x, y, freeze, 0, fromAtom, toAtom );
 		}
 
-		public static enemy_atomic_force Create( float x, float y, int freeze, int close, enemy_bigatom baf, enemy_bigatom bat )
+		public static enemy_atomic_force Create( float x, float y, int freeze, int close, enemy_bigatom fromAtom, enemy_bigatom toAtom )
 		{
 			float pan; float vol;
 			if( inFlight == 0 )
@@ -42,8 +42,8 @@ public partial class Atomhex : Microsoft.Xna.Framework.Game{
 			res.x = x;
 			res.y = y;
 			res.r = BraroVia.Rand(0,359);
-			res.dest = bat;
-			res.src = baf;
+			res.dest = toAtom;
+			res.src = fromAtom;
 			res.dx = 0;
 			res.dy = 0;
 			res.move = freeze;
@@ -883,16 +883,16 @@ public partial class Atomhex : Microsoft.Xna.Framework.Game{
 				{
 					if( petal[i] == 1 )
 					{
-						float res1 = 0; float res2 = 0;
+						float petalDx = 0; float petalDy = 0;
 						switch( i )
 						{
-							case 0: res2 = 16; break;
-							case 1: res1 = -16; break;
-							case 2: res2 = -16; break;
-							case 3: res1 = 16; break;
+							case 0: petalDy = 16; break;
+							case 1: petalDx = -16; break;
+							case 2: petalDy = -16; break;
+							case 3: petalDx = 16; break;
 						}
-						tx = px+res1-x;
-						ty = py+res2-y;
+						tx = px+petalDx-x;
+						ty = py+petalDy-y;
 						dist = tx*tx+ty*ty;
 						if( dist < (16*16) ) // hits the player
 						{

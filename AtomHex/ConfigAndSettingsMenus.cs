@@ -75,8 +75,8 @@ using GarveNo;
 
 
          string s = @"dat";
-         int R = BraroVia.ReadDir(s);
-         if (R==0)
+         int dir = BraroVia.ReadDir(s);
+         if (dir==0)
          {
             AppendErrorFile("'dat' folder is missing - creating a new one.");
             bool rtn2 =  BraroVia.CreateDir(s);
@@ -468,7 +468,7 @@ using GarveNo;
         }
 
 
-		static int opt;
+		static int sliderPulse;
 		public static void AudioSettings(bool showgame)
 		{
 			int selc = 0;
@@ -483,7 +483,7 @@ using GarveNo;
             FontTextU(ref maAudioSettings[0], SCREENW / 2 - 280, SCREENH / 2 - soff * 4);
 
 
-			int cur = (int)(System.Math.Abs(BraroVia.Sin(opt*4))*255);
+			int cur = (int)(System.Math.Abs(BraroVia.Sin(sliderPulse*4))*255);
 			if (sel == 0)
 			{
 				Graphics.SetColor(180,0,0);
@@ -546,7 +546,7 @@ using GarveNo;
 			}
 			MenuItem(SCREENW/2-280, SCREENH/2 + soff*3, ref ksDone, sel==5);
 
-			opt++; 
+			sliderPulse++; 
 			
 		
 		
@@ -701,7 +701,7 @@ using GarveNo;
                 oldsel = 0;
                 GameState = gameState.options;
 			}
-			opt += 8;
+			sliderPulse += 8;
 
 
 		}

@@ -32,31 +32,31 @@ namespace AtomHex
                 if (Atomhex.screenflash > 0)
                 {
                     Atomhex.screenflash--;
-                    int num = 32;
+                    int flash = 32;
                     switch (Atomhex.screenflashcol)
                     {
                         case 0:
-                            Atomhex.MakePlasmaFull((int)((float)num * 1f), 0, 0);
+                            Atomhex.MakePlasmaFull((int)((float)flash * 1f), 0, 0);
                             break;
                         case 1:
-                            Atomhex.MakePlasmaFull((int)((float)num * 1f), (int)((float)num * 1f), 0);
+                            Atomhex.MakePlasmaFull((int)((float)flash * 1f), (int)((float)flash * 1f), 0);
                             break;
                         case 2:
-                            Atomhex.MakePlasmaFull(0, (int)((float)num * 1f), 0);
+                            Atomhex.MakePlasmaFull(0, (int)((float)flash * 1f), 0);
                             break;
                         case 3:
-                            Atomhex.MakePlasmaFull(0, (int)((float)num * 1f), (int)((float)num * 1f));
+                            Atomhex.MakePlasmaFull(0, (int)((float)flash * 1f), (int)((float)flash * 1f));
                             break;
                         case 4:
-                            Atomhex.MakePlasmaFull(0, 0, (int)((float)num * 1f));
+                            Atomhex.MakePlasmaFull(0, 0, (int)((float)flash * 1f));
                             break;
                         case 5:
-                            Atomhex.MakePlasmaFull((int)((float)num * 1f), 0, (int)((float)num * 1f));
+                            Atomhex.MakePlasmaFull((int)((float)flash * 1f), 0, (int)((float)flash * 1f));
                             break;
                         case 7:
                             if (Atomhex.screenflash % 60 > 40)
                             {
-                                Atomhex.MakePlasmaFull((int)((float)num / 4f), (int)((float)num / 4f), (int)((float)num / 4f));
+                                Atomhex.MakePlasmaFull((int)((float)flash / 4f), (int)((float)flash / 4f), (int)((float)flash / 4f));
                             }
                             break;
                         case 8:
@@ -606,40 +606,40 @@ namespace AtomHex
         public static void DrawTime()
         {	
         	
-            int num = Atomhex.gcount - Atomhex.oldgcount;
-            if (num > 49)
+            int elapsed = Atomhex.gcount - Atomhex.oldgcount;
+            if (elapsed > 49)
             {
                 System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
                 Atomhex.timer = "";
                 Atomhex.oldgcount = Atomhex.gcount;
-                int num2 = Atomhex.gcount / 50;
-                int num3 = num2 % 60;
-                int num4 = num2 / 60;
-                int num5 = num4 % 60;
-                int num6 = num4 / 60;
-                if (num6 > 0)
+                int totalSeconds = Atomhex.gcount / 50;
+                int seconds = totalSeconds % 60;
+                int totalMinutes = totalSeconds / 60;
+                int minutes = totalMinutes % 60;
+                int hours = totalMinutes / 60;
+                if (hours > 0)
                 {
-                    stringBuilder.Append((num6).ToString() + ":");
+                    stringBuilder.Append((hours).ToString() + ":");
                 }
-                if (num4 > 0 && num5 > 0)
+                if (totalMinutes > 0 && minutes > 0)
                 {
-                    if (num6 > 0)
+                    if (hours > 0)
                     {
-                        if (num5 < 10)
+                        if (minutes < 10)
                         {
-                            stringBuilder.Append("0" + (num5).ToString() + ":");
+                            stringBuilder.Append("0" + (minutes).ToString() + ":");
                         }
                         else
                         {
-                            stringBuilder.Append((num5).ToString() + ":");
+                            stringBuilder.Append((minutes).ToString() + ":");
                         }
                     }
                     else
                     {
-                        stringBuilder.Append((num5).ToString() + ":");
+                        stringBuilder.Append((minutes).ToString() + ":");
                     }
                 }
-                else if (num6 > 0)
+                else if (hours > 0)
                 {
                     stringBuilder.Append("00:");
                 }
@@ -647,15 +647,15 @@ namespace AtomHex
                 {
                     stringBuilder.Append("0:");
                 }
-                if (num2 > 0 && num3 > 0)
+                if (totalSeconds > 0 && seconds > 0)
                 {
-                    if (num3 < 10)
+                    if (seconds < 10)
                     {
-                        stringBuilder.Append("0" + (num3).ToString());
+                        stringBuilder.Append("0" + (seconds).ToString());
                     }
                     else
                     {
-                        stringBuilder.Append((num3).ToString());
+                        stringBuilder.Append((seconds).ToString());
                     }
                 }
                 else
@@ -690,12 +690,12 @@ namespace AtomHex
             if (Atomhex.player_shield > 60 || Atomhex.player_shield % 15 > 7)
             {
                 GarveNo.Graphics.SetAlpha(0.7f);
-                float num = 0.9f + (float)Atomhex.player_shield / 300f;
-                if (num > 1.75f)
+                float shieldScale = 0.9f + (float)Atomhex.player_shield / 300f;
+                if (shieldScale > 1.75f)
                 {
-                    num = 1.75f;
+                    shieldScale = 1.75f;
                 }
-                GarveNo.Graphics.SetScale(num, num);
+                GarveNo.Graphics.SetScale(shieldScale, shieldScale);
                 GarveNo.Graphics.SetColor((byte)Atomhex.rcol, (byte)Atomhex.gcol, (byte)Atomhex.bcol);
                 GarveNo.Graphics.DrawImage(ref Atomhex.pshield_img, Atomhex.virtualCameraPos(x - (float)Atomhex.gxoff + jiggle_x, y - (float)Atomhex.gyoff + jiggle_y));
             }
@@ -761,17 +761,17 @@ namespace AtomHex
             }
             if (close == 1)
             {
-                float num = (float)plx - x;
-                float num2 = (float)ply - y;
-                float num3 = (float)System.Math.Sqrt((double)(num * num + num2 * num2)) + 0.001f;
-                while ((float)((int)num3) < (float)range)
+                float dx = (float)plx - x;
+                float dy = (float)ply - y;
+                float dist = (float)System.Math.Sqrt((double)(dx * dx + dy * dy)) + 0.001f;
+                while ((float)((int)dist) < (float)range)
                 {
-                    x -= num / num3 * 10f;
-                    y -= num2 / num3 * 10f;
-                    num = (float)plx - x;
-                    num2 = (float)ply - y;
-                    num3 = (float)System.Math.Sqrt((double)(num * num + num2 * num2));
-                    if (num3 < 0.001f)
+                    x -= dx / dist * 10f;
+                    y -= dy / dist * 10f;
+                    dx = (float)plx - x;
+                    dy = (float)ply - y;
+                    dist = (float)System.Math.Sqrt((double)(dx * dx + dy * dy));
+                    if (dist < 0.001f)
                     {
                         x = (float)(plx + BraroVia.Rand(10, 20)* (1 - 2 * System.Convert.ToInt32(BraroVia.Rand(10) > 5)));
                         y = (float)(ply + BraroVia.Rand(10, 20)* (1 - 2 * System.Convert.ToInt32(BraroVia.Rand(10) > 5)));
@@ -791,32 +791,32 @@ namespace AtomHex
                         {
                             y = (float)(Atomhex.PLAYFIELDH - 20);
                         }
-                        num = (float)plx - x;
-                        num2 = (float)ply - y;
-                        num3 = (float)System.Math.Sqrt((double)(num * num + num2 * num2));
+                        dx = (float)plx - x;
+                        dy = (float)ply - y;
+                        dist = (float)System.Math.Sqrt((double)(dx * dx + dy * dy));
                     }
                 }
                 x = System.Math.Clamp(x, 20f, (float)(Atomhex.PLAYFIELDW - 20));
                 y = System.Math.Clamp(y, 20f, (float)(Atomhex.PLAYFIELDH - 20));
                 return;
             }
-            float num4 = (float)plx - x;
-            float num5 = (float)ply - y;
-            float num6 = num4 * num4 + num5 * num5;
+            float ox = (float)plx - x;
+            float oy = (float)ply - y;
+            float distSq = ox * ox + oy * oy;
             range *= range;
-            while ((float)((int)num6) < (float)range)
+            while ((float)((int)distSq) < (float)range)
             {
                 x = (float)BraroVia.Rand(20, Atomhex.PLAYFIELDW - 20);
                 y = (float)BraroVia.Rand(20, Atomhex.PLAYFIELDH - 20);
-                num4 = (float)plx - x;
-                num5 = (float)ply - y;
-                num6 = num4 * num4 + num5 * num5;
+                ox = (float)plx - x;
+                oy = (float)ply - y;
+                distSq = ox * ox + oy * oy;
             }
         }
 
         public static void GetGfxModes()
         {
-            string[] array = new string[]
+            string[] modeNames = new string[]
             {
                 "SVGA",
                 "XGA",
@@ -838,7 +838,7 @@ namespace AtomHex
                 "1080p",
                 "WUXGA"
             };
-            int[] array2 = new int[]
+            int[] modeSizes = new int[]
             {
                 800,
                 600,
@@ -879,16 +879,16 @@ namespace AtomHex
                 1920,
                 1200
             };
-            int num = 18;
-            Atomhex.gfxmodearr = new Atomhex.gfxmode[num + 1];
-            for (int i = 0; i <= num; i++)
+            int lastMode = 18;
+            Atomhex.gfxmodearr = new Atomhex.gfxmode[lastMode + 1];
+            for (int i = 0; i <= lastMode; i++)
             {
                 Atomhex.gfxmode gfxmode = new Atomhex.gfxmode();
-                int num2 = array2[i * 2];
-                int num3 = array2[i * 2 + 1];
+                int num2 = modeSizes[i * 2];
+                int num3 = modeSizes[i * 2 + 1];
                 gfxmode.w = num2;
                 gfxmode.h = num3;
-                gfxmode.desc = array[i];
+                gfxmode.desc = modeNames[i];
                 gfxmode.s = gfxmode.w.ToString() + "X" + gfxmode.h.ToString();
                 Atomhex.gfxmodearr[i] = gfxmode;
             }
@@ -896,30 +896,30 @@ namespace AtomHex
 
         public static bool AdjustPlayfieldToScreen(int oldssize, ref int newssize, ref int psize)
         {
-            int num = Atomhex.gfxmodearr[oldssize].w;
-            int num2 = Atomhex.gfxmodearr[oldssize].h;
-            int num3 = Atomhex.gfxmodearr[newssize].w;
-            int num4 = Atomhex.gfxmodearr[newssize].h;
-            int num5 = Atomhex.playfieldsizes[psize * 2];
-            int num6 = Atomhex.playfieldsizes[psize * 2 + 1];
-            if (num5 <= num3 && num6 <= num4)
+            int oldW = Atomhex.gfxmodearr[oldssize].w;
+            int oldH = Atomhex.gfxmodearr[oldssize].h;
+            int newW = Atomhex.gfxmodearr[newssize].w;
+            int newH = Atomhex.gfxmodearr[newssize].h;
+            int fieldW = Atomhex.playfieldsizes[psize * 2];
+            int fieldH = Atomhex.playfieldsizes[psize * 2 + 1];
+            if (fieldW <= newW && fieldH <= newH)
             {
                 return true;
             }
-            int num7 = Atomhex.numplayfieldsizes;
-            num5 = Atomhex.playfieldsizes[num7 * 2];
-            while (num5 > num3 && num7 > 0)
+            int sizeIndex = Atomhex.numplayfieldsizes;
+            fieldW = Atomhex.playfieldsizes[sizeIndex * 2];
+            while (fieldW > newW && sizeIndex > 0)
             {
-                num7--;
-                num5 = Atomhex.playfieldsizes[num7 * 2];
+                sizeIndex--;
+                fieldW = Atomhex.playfieldsizes[sizeIndex * 2];
             }
-            num6 = Atomhex.playfieldsizes[num7 * 2 + 1];
-            while (num6 > num4 && num7 > 0)
+            fieldH = Atomhex.playfieldsizes[sizeIndex * 2 + 1];
+            while (fieldH > newH && sizeIndex > 0)
             {
-                num7--;
-                num6 = Atomhex.playfieldsizes[num7 * 2 + 1];
+                sizeIndex--;
+                fieldH = Atomhex.playfieldsizes[sizeIndex * 2 + 1];
             }
-            psize = num7;
+            psize = sizeIndex;
             return false;
         }
 
