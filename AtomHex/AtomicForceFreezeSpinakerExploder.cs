@@ -373,8 +373,8 @@ public partial class Atomhex : Microsoft.Xna.Framework.Game{
 			res.sz = size;
 			if (size == 0) { res.splittimer = SPINAKER_SPLIT_TIME; }
 			float d = BraroVia.Rnd(2.0f,3.0f);
-			res.dx = (float)(BraroVia.Cos(ang))*d;
-			res.dy = (float)(BraroVia.Sin(ang))*d;
+			res.dx = BraroVia.Cos(ang)*d;
+			res.dy = BraroVia.Sin(ang)*d;
 			res.move = freeze;
 			enemy_spinaker_list.AddLast( res );
 
@@ -402,7 +402,7 @@ public partial class Atomhex : Microsoft.Xna.Framework.Game{
 					splittimer--;
 					if( splittimer == 0 )
 					{
-						float ak = (float)(BraroVia.ATan2(dy,dx));
+						float ak = BraroVia.ATan2(dy,dx);
 						for( int t = 1; t <= 4; t++ )
 						{
 							const float d_angle = 72.0f;
@@ -522,16 +522,16 @@ public partial class Atomhex : Microsoft.Xna.Framework.Game{
 			Graphics.SetBlend(Graphics.BlendModes.Additive);
 			if( r % 16 > 7 )
 			{
-				Graphics.SetColor( (byte)(250), (byte)(32), (byte)(250) );
+				Graphics.SetColor( 250, 32, 250 );
 				Graphics.DrawImage(ref spinakerout_img, virtualCameraPos(x-gxoff,y-gyoff));
-				Graphics.SetColor( (byte)(250), (byte)(250), (byte)(32) );
+				Graphics.SetColor( 250, 250, 32 );
 				Graphics.DrawImage(ref spinakercenter_img, virtualCameraPos(x-gxoff,y-gyoff));
 			}
 			else
 			{
-				Graphics.SetColor( (byte)(250), (byte)(250), (byte)(32) );
+				Graphics.SetColor( 250, 250, 32 );
 				Graphics.DrawImage(ref spinakerout_img, virtualCameraPos(x-gxoff,y-gyoff));
-				Graphics.SetColor( (byte)(250), (byte)(32), (byte)(250) );
+				Graphics.SetColor( 250, 32, 250 );
 				Graphics.DrawImage(ref spinakercenter_img, virtualCameraPos(x-gxoff,y-gyoff));
 			}
 			Graphics.SetTransform(0.0f, 1.0f, 1.0f);
@@ -570,8 +570,8 @@ public partial class Atomhex : Microsoft.Xna.Framework.Game{
 			res.r = BraroVia.Rand(0,359);
 			int a = BraroVia.Rand(0,359);
 			float d = BraroVia.Rnd(.25f,1.0f);
-			res.dx = (float)BraroVia.Cos(a)*d;
-			res.dy = (float)BraroVia.Sin(a)*d;
+			res.dx = BraroVia.Cos(a)*d;
+			res.dy = BraroVia.Sin(a)*d;
 			res.move = freeze;
 			enemy_exploder_list.AddLast( res );
 
@@ -722,15 +722,15 @@ public partial class Atomhex : Microsoft.Xna.Framework.Game{
 			Graphics.SetScale( 1.0f, 1.0f );
 			Graphics.SetBlend(Graphics.BlendModes.Additive);
 			Graphics.SetRotation( r*4 );
-			Graphics.SetColor( (byte)235, (byte)(135), (byte)0 );
+			Graphics.SetColor( 235, 135, 0 );
 			Graphics.DrawImage(ref exploderout_img, virtualCameraPos(x-gxoff,y-gyoff));
 			if( r/2 % 30 > 15 )
 			{
-				Graphics.SetColor( (byte)240, (byte)(200), (byte)(200) );
+				Graphics.SetColor( 240, 200, 200 );
 			}
 			else
 			{
-				Graphics.SetColor( (byte)235, (byte)(135), (byte)0 );
+				Graphics.SetColor( 235, 135, 0 );
 			}
 			Graphics.DrawImage(ref exploderinner_img, virtualCameraPos(x-gxoff,y-gyoff));
 			Graphics.SetRotation( 0.0f );
@@ -777,8 +777,8 @@ public partial class Atomhex : Microsoft.Xna.Framework.Game{
 			res.r = BraroVia.Rand(0,359);
 			int a = BraroVia.Rand(0,359);
 			float d = BraroVia.Rnd(0.5f,2.5f);
-			res.dx = (float)BraroVia.Cos(a)*d;
-			res.dy = (float)BraroVia.Sin(a)*d;
+			res.dx = BraroVia.Cos(a)*d;
+			res.dy = BraroVia.Sin(a)*d;
 			res.move = freeze;
 			res.warn_chan = null;
 			res.laser_chan = null;

@@ -787,7 +787,7 @@ namespace AtomHex
             public static enemy_pod FindPod(out float tx, out float ty)
             {
                 tx = 0; ty = 0;
-                int n = BraroVia.Rand(1, enemy_pod_list.Count());
+                int n = BraroVia.Rand(1, enemy_pod_list.Count);
                 foreach (enemy_pod itm in enemy_pod_list)
                 {
                     n--;

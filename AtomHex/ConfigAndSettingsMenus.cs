@@ -79,8 +79,7 @@ using GarveNo;
          if (dir==0)
          {
             AppendErrorFile("'dat' folder is missing - creating a new one.");
-            bool rtn2 =  BraroVia.CreateDir(s);
-            if (rtn2==false)
+            if (BraroVia.CreateDir(s)==false)
             {
 		 		AppendErrorFile("Could not create a 'dat' folder.");
  			}
@@ -321,7 +320,6 @@ using GarveNo;
         }
 		public  static bool Conf(ref string st,int yOffset,PlayerIndex playerIndex)
 		{
-            int opt = 0;
 			int soff = 40;
 
             if (st == "") { st = "Confirm"; }
@@ -337,7 +335,6 @@ using GarveNo;
 			MenuItem(SCREENW/2-280, SCREENH/2+yOffset, ref ksYes, sel==0);
 			MenuItem(SCREENW/2-280, SCREENH/2 +soff+yOffset, ref ksNo, sel==1);
 		   
-		   	opt++;
 		   	titleCounter2=0;
 		      
             if (Joy.Hit(Buttons.B, playerIndex)) { sel = 1; selected = true; }
@@ -359,7 +356,6 @@ using GarveNo;
 		{
 			
 			int selc = 0;
-			int opt = 0;
 			int soff = 40;
             if (mbPlayingGame) { DrawAllStatic(0.8f); } else { DrawHexBackground(); }
 			Graphics.SetBlend(Graphics.BlendModes.Additive);
@@ -392,7 +388,6 @@ using GarveNo;
 	
 				
 			
-			opt++;
 			
 		
 		
@@ -473,7 +468,6 @@ using GarveNo;
 		{
 			int selc = 0;
 			int soff = 40;
-			string ss = musicplaylist;
            if (mbPlayingGame) { DrawAllStatic(0.8f); } else { DrawHexBackground(); }
             Draw_MenuButtonA(ref msSelectA, SCREENW / 2 - 64, SCREENH - 100);
             Draw_MenuButtonB(ref msSelectB, SCREENW / 2 + 50, SCREENH - 100);
@@ -710,8 +704,7 @@ using GarveNo;
 	
 		public static string MultString(int inv, int scale)
 		{
-			string val=(scale*inv).ToString();
-			return val;
+			return (scale*inv).ToString();
 		}
 		
 		public static string JoyAxisString(int axis)
@@ -751,8 +744,7 @@ using GarveNo;
 		public static float JoyWhat(int port, int axis)
 		{
 			
-			float joyy=0;
-			return joyy;
+			return 0;
 			
 		}
 

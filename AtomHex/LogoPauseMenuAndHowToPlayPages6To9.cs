@@ -42,9 +42,8 @@ namespace AtomHex
 
             // HexCells
             int rr, gg, bb;
-            int ccount = count;
 
-            SetRGB(ccount / 16 % 6, out rr, out gg, out bb);
+            SetRGB(count / 16 % 6, out rr, out gg, out bb);
 
             Graphics.SetColor((byte)(rr / 2 + 120), (byte)(gg / 2 + 120), (byte)(bb / 2 + 120));
             Graphics.SetScale(1, 1);
@@ -54,8 +53,8 @@ namespace AtomHex
 
             for (int i = 0; i <= 2; i++)
             {
-                Graphics.SetRotation(ccount * 4 + i * 90);
-                Graphics.DrawImage(ref quark_img, x + 485 + BraroVia.Cos(ccount + i * 120) * 32, SCREENH / 2 - 160 + BraroVia.Sin(ccount + i * 120) * 32);
+                Graphics.SetRotation(count * 4 + i * 90);
+                Graphics.DrawImage(ref quark_img, x + 485 + BraroVia.Cos(count + i * 120) * 32, SCREENH / 2 - 160 + BraroVia.Sin(count + i * 120) * 32);
             }
             Graphics.SetTransform(0, 1, 1);
 
@@ -68,7 +67,7 @@ namespace AtomHex
 
             // quarks
 
-            Graphics.SetRotation(ccount * 2);
+            Graphics.SetRotation(count * 2);
             Graphics.SetColor(80, 80, 80);
             Graphics.DrawImage(ref grayquark_img, x + 50, SCREENH / 2 - 30);
 
@@ -85,10 +84,10 @@ namespace AtomHex
             Graphics.SetColor((byte)gcol, (byte)bcol, (byte)rcol);
             FontText(ref ksQuark, x + 25, SCREENH / 2 + 15, 0.4f);
 
-            SetToCol(ccount / 60 % 6);
+            SetToCol(count / 60 % 6);
 
             Graphics.SetScale(1, 1);
-            Graphics.SetRotation(ccount + 30);
+            Graphics.SetRotation(count + 30);
             Graphics.DrawImage(ref big_hex_img, x + 440, SCREENH / 2 + 60);
 
             Graphics.SetTransform(0, 1, 1);
@@ -96,7 +95,7 @@ namespace AtomHex
             FontText(ref ksHexHub, x + 405, SCREENH / 2 + 105, 0.4f);
 
             Graphics.SetColor(255, 255, 255);
-            Graphics.SetRotation(ccount * 6);
+            Graphics.SetRotation(count * 6);
             Graphics.DrawImage(ref atomic_force_img, x + 50, SCREENH / 2 + 140);
 
             Graphics.SetTransform(0, 1, 1);
@@ -398,7 +397,7 @@ namespace AtomHex
                     {
                         PlaySound2(menu_change_snd, 1, 0, 1);
                     }
-                    float ft = ((float)(logolooper) / 200f);
+                    float ft = logolooper / 200f;
 
                     int iRot = -90 + (int)(ft * 90f);
                     if (iRot > 0) iRot = 0;

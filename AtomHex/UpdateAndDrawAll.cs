@@ -36,27 +36,27 @@ namespace AtomHex
                     switch (Atomhex.screenflashcol)
                     {
                         case 0:
-                            Atomhex.MakePlasmaFull((int)((float)flash * 1f), 0, 0);
+                            Atomhex.MakePlasmaFull(flash, 0, 0);
                             break;
                         case 1:
-                            Atomhex.MakePlasmaFull((int)((float)flash * 1f), (int)((float)flash * 1f), 0);
+                            Atomhex.MakePlasmaFull(flash, flash, 0);
                             break;
                         case 2:
-                            Atomhex.MakePlasmaFull(0, (int)((float)flash * 1f), 0);
+                            Atomhex.MakePlasmaFull(0, flash, 0);
                             break;
                         case 3:
-                            Atomhex.MakePlasmaFull(0, (int)((float)flash * 1f), (int)((float)flash * 1f));
+                            Atomhex.MakePlasmaFull(0, flash, flash);
                             break;
                         case 4:
-                            Atomhex.MakePlasmaFull(0, 0, (int)((float)flash * 1f));
+                            Atomhex.MakePlasmaFull(0, 0, flash);
                             break;
                         case 5:
-                            Atomhex.MakePlasmaFull((int)((float)flash * 1f), 0, (int)((float)flash * 1f));
+                            Atomhex.MakePlasmaFull(flash, 0, flash);
                             break;
                         case 7:
                             if (Atomhex.screenflash % 60 > 40)
                             {
-                                Atomhex.MakePlasmaFull((int)((float)flash / 4f), (int)((float)flash / 4f), (int)((float)flash / 4f));
+                                Atomhex.MakePlasmaFull(flash / 4, flash / 4, flash / 4);
                             }
                             break;
                         case 8:
@@ -317,7 +317,7 @@ namespace AtomHex
                         if (Atomhex.hub.creatinggems == 0)
                         {
                             subatomiccount++;
-							if (enemy_quark_list.Count() == 0 && enemy_bigatom_list.Count()==0 && !Atomhex.dying)
+							if (enemy_quark_list.Count == 0 && enemy_bigatom_list.Count==0 && !Atomhex.dying)
                             {
                                 shot.shotcol = gem.lastcol;
                                 screenflashcol = gem.lastcol;
@@ -350,7 +350,6 @@ namespace AtomHex
                         else
                         {
                             hub.CreateGems();
-                            cnt = 0;
                             for (node = gem_list.First; node != null; node = next) {
                                 next = node.Next;
                                 if (node.Value.hidden == 0) {
@@ -528,7 +527,7 @@ namespace AtomHex
                 GarveNo.Graphics.SetScale(1f, 1f);
                 if (Atomhex.py < 200)
                 {
-                    GarveNo.Graphics.SetAlpha(0.5f + (float)Atomhex.py / 800f);
+                    GarveNo.Graphics.SetAlpha(0.5f + Atomhex.py / 800f);
                 }
                 else
                 {
@@ -541,13 +540,13 @@ namespace AtomHex
                     GarveNo.Graphics.SetColor(32, 200, 32);
                     if (Atomhex.numplayers > 2)
                     {
-                        Atomhex.FontText(Atomhex.numplayers - 1, (float)(Atomhex.SCREENW / 2 + 6), 38f, 0.75f);
+                        Atomhex.FontText(Atomhex.numplayers - 1, Atomhex.SCREENW / 2 + 6, 38f, 0.75f);
                     }
                 }
                 Atomhex.score.DrawScore();
                 if (Atomhex.py > Atomhex.SCREENH - 200)
                 {
-                    GarveNo.Graphics.SetAlpha(0.5f + (float)(Atomhex.SCREENH - Atomhex.py) / 800f);
+                    GarveNo.Graphics.SetAlpha(0.5f + (Atomhex.SCREENH - Atomhex.py) / 800f);
                 }
                 else
                 {
@@ -619,7 +618,7 @@ namespace AtomHex
                 int hours = totalMinutes / 60;
                 if (hours > 0)
                 {
-                    stringBuilder.Append((hours).ToString() + ":");
+                    stringBuilder.Append(hours.ToString() + ":");
                 }
                 if (totalMinutes > 0 && minutes > 0)
                 {
@@ -627,16 +626,16 @@ namespace AtomHex
                     {
                         if (minutes < 10)
                         {
-                            stringBuilder.Append("0" + (minutes).ToString() + ":");
+                            stringBuilder.Append("0" + minutes.ToString() + ":");
                         }
                         else
                         {
-                            stringBuilder.Append((minutes).ToString() + ":");
+                            stringBuilder.Append(minutes.ToString() + ":");
                         }
                     }
                     else
                     {
-                        stringBuilder.Append((minutes).ToString() + ":");
+                        stringBuilder.Append(minutes.ToString() + ":");
                     }
                 }
                 else if (hours > 0)
@@ -651,11 +650,11 @@ namespace AtomHex
                 {
                     if (seconds < 10)
                     {
-                        stringBuilder.Append("0" + (seconds).ToString());
+                        stringBuilder.Append("0" + seconds.ToString());
                     }
                     else
                     {
-                        stringBuilder.Append((seconds).ToString());
+                        stringBuilder.Append(seconds.ToString());
                     }
                 }
                 else
@@ -664,7 +663,7 @@ namespace AtomHex
                 }
                 Atomhex.timer = stringBuilder.ToString();
             }
-            Atomhex.FontText(ref Atomhex.timer, (float)(Atomhex.SCREENW / 2 - 100), (float)(Atomhex.SCREENH - 30 -  Atomhex.windoffset - 32), 0.75f);
+            Atomhex.FontText(ref Atomhex.timer, Atomhex.SCREENW / 2 - 100, Atomhex.SCREENH - 30 -  Atomhex.windoffset - 32, 0.75f);
         }
 
         public static void DrawPlayer(float x, float y, float r)
@@ -690,14 +689,14 @@ namespace AtomHex
             if (Atomhex.player_shield > 60 || Atomhex.player_shield % 15 > 7)
             {
                 GarveNo.Graphics.SetAlpha(0.7f);
-                float shieldScale = 0.9f + (float)Atomhex.player_shield / 300f;
+                float shieldScale = 0.9f + Atomhex.player_shield / 300f;
                 if (shieldScale > 1.75f)
                 {
                     shieldScale = 1.75f;
                 }
                 GarveNo.Graphics.SetScale(shieldScale, shieldScale);
                 GarveNo.Graphics.SetColor((byte)Atomhex.rcol, (byte)Atomhex.gcol, (byte)Atomhex.bcol);
-                GarveNo.Graphics.DrawImage(ref Atomhex.pshield_img, Atomhex.virtualCameraPos(x - (float)Atomhex.gxoff + jiggle_x, y - (float)Atomhex.gyoff + jiggle_y));
+                GarveNo.Graphics.DrawImage(ref Atomhex.pshield_img, Atomhex.virtualCameraPos(x - Atomhex.gxoff + jiggle_x, y - Atomhex.gyoff + jiggle_y));
             }
             GarveNo.Graphics.SetScale(0.8f, 0.8f);
             GarveNo.Graphics.SetAlpha(1f);
@@ -718,7 +717,7 @@ namespace AtomHex
             {
                 GarveNo.Graphics.SetColor(80,80,80);
             }
-            GarveNo.Graphics.DrawImage(ref Atomhex.player_img, Atomhex.virtualCameraPos(x - (float)Atomhex.gxoff + jiggle_x, y - (float)Atomhex.gyoff + jiggle_y));
+            GarveNo.Graphics.DrawImage(ref Atomhex.player_img, Atomhex.virtualCameraPos(x - Atomhex.gxoff + jiggle_x, y - Atomhex.gyoff + jiggle_y));
             if (Atomhex.shooterfrozen > 0)
             {
                 GarveNo.Graphics.SetColor(100, 100, 100);
@@ -731,7 +730,7 @@ namespace AtomHex
             {
                 GarveNo.Graphics.SetColor(80, 80, 80);
             }
-            GarveNo.Graphics.DrawImage(ref Atomhex.shooter_img, Atomhex.virtualCameraPos(x - (float)Atomhex.gxoff + jiggle_x, y - (float)Atomhex.gyoff + jiggle_y));
+            GarveNo.Graphics.DrawImage(ref Atomhex.shooter_img, Atomhex.virtualCameraPos(x - Atomhex.gxoff + jiggle_x, y - Atomhex.gyoff + jiggle_y));
             GarveNo.Graphics.SetRotation(0f);
             GarveNo.Graphics.SetScale(1f, 1f);
         }
@@ -751,30 +750,30 @@ namespace AtomHex
             {
                 y = 20f;
             }
-            if (x > (float)(Atomhex.PLAYFIELDW - 20))
+            if (x > Atomhex.PLAYFIELDW - 20)
             {
-                x = (float)(Atomhex.PLAYFIELDW - 20);
+                x = Atomhex.PLAYFIELDW - 20;
             }
-            if (y > (float)(Atomhex.PLAYFIELDH - 20))
+            if (y > Atomhex.PLAYFIELDH - 20)
             {
-                y = (float)(Atomhex.PLAYFIELDH - 20);
+                y = Atomhex.PLAYFIELDH - 20;
             }
             if (close == 1)
             {
-                float dx = (float)plx - x;
-                float dy = (float)ply - y;
-                float dist = (float)System.Math.Sqrt((double)(dx * dx + dy * dy)) + 0.001f;
-                while ((float)((int)dist) < (float)range)
+                float dx = plx - x;
+                float dy = ply - y;
+                float dist = (float)System.Math.Sqrt(dx * dx + dy * dy) + 0.001f;
+                while ((int)dist < range)
                 {
                     x -= dx / dist * 10f;
                     y -= dy / dist * 10f;
-                    dx = (float)plx - x;
-                    dy = (float)ply - y;
-                    dist = (float)System.Math.Sqrt((double)(dx * dx + dy * dy));
+                    dx = plx - x;
+                    dy = ply - y;
+                    dist = (float)System.Math.Sqrt(dx * dx + dy * dy);
                     if (dist < 0.001f)
                     {
-                        x = (float)(plx + BraroVia.Rand(10, 20)* (1 - 2 * System.Convert.ToInt32(BraroVia.Rand(10) > 5)));
-                        y = (float)(ply + BraroVia.Rand(10, 20)* (1 - 2 * System.Convert.ToInt32(BraroVia.Rand(10) > 5)));
+                        x = plx + BraroVia.Rand(10, 20)* (1 - 2 * System.Convert.ToInt32(BraroVia.Rand(10) > 5));
+                        y = ply + BraroVia.Rand(10, 20)* (1 - 2 * System.Convert.ToInt32(BraroVia.Rand(10) > 5));
                         if (x < 20f)
                         {
                             x = 20f;
@@ -783,33 +782,33 @@ namespace AtomHex
                         {
                             y = 20f;
                         }
-                        if (x > (float)(Atomhex.PLAYFIELDW - 20))
+                        if (x > Atomhex.PLAYFIELDW - 20)
                         {
-                            x = (float)(Atomhex.PLAYFIELDW - 20);
+                            x = Atomhex.PLAYFIELDW - 20;
                         }
-                        if (y > (float)(Atomhex.PLAYFIELDH - 20))
+                        if (y > Atomhex.PLAYFIELDH - 20)
                         {
-                            y = (float)(Atomhex.PLAYFIELDH - 20);
+                            y = Atomhex.PLAYFIELDH - 20;
                         }
-                        dx = (float)plx - x;
-                        dy = (float)ply - y;
-                        dist = (float)System.Math.Sqrt((double)(dx * dx + dy * dy));
+                        dx = plx - x;
+                        dy = ply - y;
+                        dist = (float)System.Math.Sqrt(dx * dx + dy * dy);
                     }
                 }
-                x = System.Math.Clamp(x, 20f, (float)(Atomhex.PLAYFIELDW - 20));
-                y = System.Math.Clamp(y, 20f, (float)(Atomhex.PLAYFIELDH - 20));
+                x = System.Math.Clamp(x, 20f, Atomhex.PLAYFIELDW - 20);
+                y = System.Math.Clamp(y, 20f, Atomhex.PLAYFIELDH - 20);
                 return;
             }
-            float ox = (float)plx - x;
-            float oy = (float)ply - y;
+            float ox = plx - x;
+            float oy = ply - y;
             float distSq = ox * ox + oy * oy;
             range *= range;
-            while ((float)((int)distSq) < (float)range)
+            while ((int)distSq < range)
             {
-                x = (float)BraroVia.Rand(20, Atomhex.PLAYFIELDW - 20);
-                y = (float)BraroVia.Rand(20, Atomhex.PLAYFIELDH - 20);
-                ox = (float)plx - x;
-                oy = (float)ply - y;
+                x = BraroVia.Rand(20, Atomhex.PLAYFIELDW - 20);
+                y = BraroVia.Rand(20, Atomhex.PLAYFIELDH - 20);
+                ox = plx - x;
+                oy = ply - y;
                 distSq = ox * ox + oy * oy;
             }
         }
@@ -884,10 +883,8 @@ namespace AtomHex
             for (int i = 0; i <= lastMode; i++)
             {
                 Atomhex.gfxmode gfxmode = new Atomhex.gfxmode();
-                int num2 = modeSizes[i * 2];
-                int num3 = modeSizes[i * 2 + 1];
-                gfxmode.w = num2;
-                gfxmode.h = num3;
+                gfxmode.w = modeSizes[i * 2];
+                gfxmode.h = modeSizes[i * 2 + 1];
                 gfxmode.desc = modeNames[i];
                 gfxmode.s = gfxmode.w.ToString() + "X" + gfxmode.h.ToString();
                 Atomhex.gfxmodearr[i] = gfxmode;
@@ -964,8 +961,7 @@ namespace AtomHex
 
         public static GarveNo.Sound LoadSound2(string f)
         {
-            GarveNo.Sound result = null;
-            result = GarveNo.Audio.Load(f);
+            GarveNo.Sound result = GarveNo.Audio.Load(f);
             if (result == null)
             {
                 Atomhex.AppendErrorFile("Error loading sfx: " + f);
@@ -975,8 +971,7 @@ namespace AtomHex
 
         public static GarveNo.Sound LoadSound2(string f, int allowedInstances)
         {
-            GarveNo.Sound result = null;
-            result = GarveNo.Audio.Load(f, false, false, allowedInstances);
+            GarveNo.Sound result = GarveNo.Audio.Load(f, false, false, allowedInstances);
             if (result == null)
             {
                 Atomhex.AppendErrorFile("Error loading sfx: " + f);
