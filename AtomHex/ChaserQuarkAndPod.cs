@@ -13,9 +13,6 @@ using GarveNo;
 using Microsoft.Xna.Framework.Input.Touch;
 namespace AtomHex
 {
-    /// <summary>
-    /// This is the main type for your game.
-    /// </summary>
     public partial class Atomhex : Microsoft.Xna.Framework.Game
     {
 
