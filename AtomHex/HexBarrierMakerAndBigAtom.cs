@@ -379,7 +379,7 @@ namespace AtomHex
 
 												float panH = (x - px) / PLAYFIELDW;
 												float panV = (1 - Math.Abs(panH / 10)) * (1 - Math.Abs(y - py) / PLAYFIELDH / 10);
-												float volume = BraroVia.Rnd(1f, cameraScale_objects);
+												float volume = BraroVia.Rnd(1f, 1.4f);
 												PlaySound2(bm_eat_gem_snd, volume, panH, panV);
 												
 												rotdir = 0;
@@ -521,7 +521,7 @@ namespace AtomHex
 
 					if (searching == true)
 					{
-						if (BraroVia.Rand(100) > ACH_25MILLION5MIN)
+						if (BraroVia.Rand(100) > 80)
 						{
 							rotdir = TurnToFace(x, y, dx, dy, targetx, targety);
 						}
@@ -553,25 +553,25 @@ namespace AtomHex
 				{
 					dx = Math.Abs(dx);
 					x += dx;
-					rot += ACH_SUB5MIN;
+					rot += 90;
 				}
 				else if (x > PLAYFIELDW - 8)
 				{
 					dx = -Math.Abs(dx);
 					x += dx;
-					rot += ACH_SUB5MIN;
+					rot += 90;
 				}
 				if (y < 8)
 				{
 					dy = Math.Abs(dy);
 					y += dy;
-					rot += ACH_SUB5MIN;
+					rot += 90;
 				}
 				else if (y > PLAYFIELDH - 8)
 				{
 					dy = -Math.Abs(dy);
 					y += dy;
-					rot += ACH_SUB5MIN;
+					rot += 90;
 				}
 
 				float dx2, dy2, distsq2;
@@ -708,7 +708,7 @@ namespace AtomHex
 				{
 					i.hasforce = true;
 				}
-				i.strength = ACH_5MILLIONEASY;
+				i.strength = 36;
 				i.dx = BraroVia.Cos((float)r * 60 + 90) * speed_enemy_bigatom/2;
 				i.dy = BraroVia.Sin((float)r * 60 + 90) * speed_enemy_bigatom/2;
 				i.move = 30;
@@ -760,7 +760,7 @@ namespace AtomHex
 					dx = Math.Abs(dx);
 					x += dx;
 				}
-				else if (x > PLAYFIELDW - ACH_SUB5MIN)
+				else if (x > PLAYFIELDW - 90)
 				{
 					dx = -Math.Abs(dx);
 					x += dx;
@@ -770,7 +770,7 @@ namespace AtomHex
 					dy = Math.Abs(dy);
 					y += dy;
 				}
-				else if (y > PLAYFIELDH - ACH_SUB5MIN)
+				else if (y > PLAYFIELDH - 90)
 				{
 					dy = -Math.Abs(dy);
 					y += dy;
@@ -1059,7 +1059,7 @@ namespace AtomHex
 				int rr, gg, bb;
 				SetRGB(Atomhex.hub.col, out rr, out gg, out bb);
 
-				Graphics.SetColor((byte)(rr/2 + kiLogoHoldFrames), (byte)(gg/2 + kiLogoHoldFrames), (byte)(bb/2 + kiLogoHoldFrames));
+				Graphics.SetColor((byte)(rr/2 + 120), (byte)(gg/2 + 120), (byte)(bb/2 + 120));
 				Graphics.SetOrigin(0, 0);
 				Graphics.SetBlend(Graphics.BlendModes.Additive);
 				float sc;

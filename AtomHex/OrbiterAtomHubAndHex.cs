@@ -48,7 +48,7 @@ namespace AtomHex
                         PlaySound2(orbiter_hit_snd, 1f, damp1, damp2);
                         for (int j = 0; j <= 15; j++)
                         {
-                            part.Create(x, y, 4, 64, 160, GFX_HEIGHT, 90f);
+                            part.Create(x, y, 4, 64, 160, 200, 90f);
                         }
 
                         if (warn_chan != null)
@@ -84,7 +84,7 @@ namespace AtomHex
                         PlaySound2(orbiter_hit_snd, 1f + ((float)strength) / 4f, damp1, damp2);
                         for (int j = 0; j <= 7; j++)
                         {
-                            part.Create(x, y, 4, 64, 160, GFX_HEIGHT, 90f);
+                            part.Create(x, y, 4, 64, 160, 200, 90f);
                         }
 
                     }
@@ -369,9 +369,9 @@ namespace AtomHex
 
                                                 Message_type.CreateMessage(ref ksSubAtomic, (int)SCREENW / 2, (int)SCREENH / 2 + 100, 1, 60, 30, 3f);
                                                 Message_type.CreateMessage(ref ksSubAtomic, (int)SCREENW / 2, (int)SCREENH / 2 + 100, 1, 60, 50, 3f);
-                                                Message_type.CreateMessage(ref ksSubAtomic, (int)SCREENW / 2, (int)SCREENH / 2 + 100, 1, 60, ACH_HSURVIVE25, 3f);
-                                                Message_type.CreateMessage(ref ksSubAtomic, (int)SCREENW / 2, (int)SCREENH / 2 + 100, 1, 60, ACH_PASSIVE45, 3f);
-                                                Message_type.CreateMessage(ref ksSubAtomic, (int)SCREENW / 2, (int)SCREENH / 2 + 100, 1, 60, ACH_SUBNOHEXCOLLECTED, 3f);
+                                                Message_type.CreateMessage(ref ksSubAtomic, (int)SCREENW / 2, (int)SCREENH / 2 + 100, 1, 60, 68, 3f);
+                                                Message_type.CreateMessage(ref ksSubAtomic, (int)SCREENW / 2, (int)SCREENH / 2 + 100, 1, 60, 84, 3f);
+                                                Message_type.CreateMessage(ref ksSubAtomic, (int)SCREENW / 2, (int)SCREENH / 2 + 100, 1, 60, 98, 3f);
                                                 Message_type.CreateMessage(ref ksSubAtomic, (int)SCREENW / 2, (int)SCREENH / 2 + 100, 1, 60, 110, 3f);
                                                 Message_type.CreateMessage(ref ksSubAtomic, (int)SCREENW / 2, (int)SCREENH / 2 + 100, 1, 60, 64, 3f);
                                                 Message_type.CreateMessage(ref ksSubAtomic, (int)SCREENW / 2, (int)SCREENH / 2 + 100, 1, 60, 128, 3f);

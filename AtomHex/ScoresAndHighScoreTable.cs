@@ -96,14 +96,14 @@ public partial class Atomhex : Game{
     }
     //---------------------------------------------------------------------------
     public static void DrawScore() {
-      GarveNo.Graphics.SetColor(32,(byte)GFX_HEIGHT,32);
+      GarveNo.Graphics.SetColor(32,200,32);
       FontText(ref ksScore, SCREENW/2-PLAYFIELDW/2+10+72, 40, 0.75f);
       if (scoredirtyflag == 1) { scorestring= Atomhex.GetBigString(pscore); scoredirtyflag= 0; }
       FontText(ref scorestring, SCREENW/2-PLAYFIELDW/2+100+72, 36);
       // hiscore
       if (hiscoredirtyflag == 1) { hiscorestring= Atomhex.GetBigString(hiscore); hiscoredirtyflag= 0; }
       int w= hiscorestring.Length * 23;
-      FontText(ref ksTop, SCREENW/2+PLAYFIELDW/2-w-ACH_ESURVIVE20-72, 40, 0.75f);
+      FontText(ref ksTop, SCREENW/2+PLAYFIELDW/2-w-55-72, 40, 0.75f);
       FontText(ref hiscorestring, SCREENW/2+PLAYFIELDW/2-w-72, 36);
     }
     //---------------------------------------------------------------------------
@@ -188,7 +188,7 @@ public partial class Atomhex : Game{
     public static void HighScore() {
       bool bFlag= false;
       GarveNo.Graphics.Cls();
-	    Draw_MenuButtonA(ref ksDone, SCREENW/2-ACH_100THOUSAND1LIFE, SCREENH-100);
+	    Draw_MenuButtonA(ref ksDone, SCREENW/2-70, SCREENH-100);
 
 		GarveNo.Graphics.SetBlend(GarveNo.Graphics.BlendModes.Additive);
 
@@ -219,11 +219,11 @@ public partial class Atomhex : Game{
 
       CycleColours();CycleColours();
       GarveNo.Graphics.SetColor((byte)rcol,(byte)gcol,(byte)bcol);
-      FontText(ref ksCongratulations, SCREENW/2-190, SCREENH/2-180, cameraScale_bg);
+      FontText(ref ksCongratulations, SCREENW/2-190, SCREENH/2-180, 1.2f);
 
       CycleColours();CycleColours();
       GarveNo.Graphics.SetColor((byte)rcol,(byte)gcol,(byte)bcol);
-      FontText(ref current_player.name, SCREENW/2-(mfPnamew / 2) * cameraScale_bg, SCREENH/2-140, cameraScale_bg);
+      FontText(ref current_player.name, SCREENW/2-(mfPnamew / 2) * 1.2f, SCREENH/2-140, 1.2f);
 
       GarveNo.Graphics.SetColor(0,240,0);
       FontText(ref msStr1, SCREENW/2-miLstr1, SCREENH/2-50, 0.75f);
@@ -233,7 +233,7 @@ public partial class Atomhex : Game{
       FontTextC(msStr3, SCREENW/2-miLstr3, SCREENH/2+30, 0.75f, (int)(miCnt/6) % 6);
       if (miAw > 0) {
         GarveNo.Graphics.SetColor(0,240,240);
-        FontText(ref msAchs, SCREENW/2-miLachs, SCREENH/2+ACH_100THOUSAND1LIFE, 0.75f);
+        FontText(ref msAchs, SCREENW/2-miLachs, SCREENH/2+70, 0.75f);
         GarveNo.Graphics.SetColor(0,240,0);
         FontText(ref msAchstot, SCREENW/2-miLachstot, SCREENH/2+110, 0.75f);
         if (mlOldbestscore>0) {
@@ -242,10 +242,10 @@ public partial class Atomhex : Game{
         }
       } else if (mlOldbestscore>0) {
         GarveNo.Graphics.SetColor(0,240,240);
-        FontText(ref msPersonalbest, SCREENW/2-miPersonalbestw, SCREENH/2+ACH_100THOUSAND1LIFE, 0.75f);
+        FontText(ref msPersonalbest, SCREENW/2-miPersonalbestw, SCREENH/2+70, 0.75f);
       }
 
-      if (GarveNo.BraroVia.Rand(0, 100) > ACH_SUB5MIN) part.CreateFireWorks(GarveNo.BraroVia.Rand(1, 2));
+      if (GarveNo.BraroVia.Rand(0, 100) > 90) part.CreateFireWorks(GarveNo.BraroVia.Rand(1, 2));
 
       part.UpdateParticles(true);
       part.DrawParticles();
@@ -279,8 +279,8 @@ public partial class Atomhex : Game{
       int i, j, s= 100;
       string t= GetBigString(scl);
       s= InTable(scl);
-      if (s > ACH_3POWERUPS) return -1;   // not in the table
-      for(i= ACH_3POWERUPS; i>=s+1; i--) {
+      if (s > 99) return -1;   // not in the table
+      for(i= 99; i>=s+1; i--) {
         scores_long[i, tb]= scores_long[i-1, tb];
         scores_string[i, tb]= scores_string[i-1, tb];
         names[i, tb]= names[i-1, tb];
@@ -300,7 +300,7 @@ public partial class Atomhex : Game{
       gemstot[s, tb]= gmt;
       for (j= 0; j<=5; j++) gemsrun[s, tb, j]= gmr[j];
       clocktime[s, tb]= clockt;
-      lowesthiscore= scores_long[ACH_3POWERUPS, tb];
+      lowesthiscore= scores_long[99, tb];
       return s;
     }
     //---------------------------------------------------------------------------
@@ -308,7 +308,7 @@ public partial class Atomhex : Game{
       int tb= laststartingdifficulty;
 
       int s= 100;
-      for(int i= ACH_3POWERUPS; i>=0; i--) if (scl>scores_long[i, tb]) s= i;
+      for(int i= 99; i>=0; i--) if (scl>scores_long[i, tb]) s= i;
       return s;
     }
     //---------------------------------------------------------------------------
@@ -326,7 +326,7 @@ public partial class Atomhex : Game{
         int tb= 0;
         ei= 0;
         while(!GarveNo.BraroVia.Eof(stream) && f==0) 
-        if (GarveNo.Bank.Read(outbuff, stream, 0, GFX_HEIGHT) == GFX_HEIGHT) {
+        if (GarveNo.Bank.Read(outbuff, stream, 0, 200) == 200) {
           int p=0;
           scores_long[ei, tb]= GarveNo.Bank.PeekLong(outbuff, p);
           scores_string[ei, tb]= GetBigString(scores_long[ei, tb]);p+= 8;
@@ -349,21 +349,21 @@ public partial class Atomhex : Game{
           names[ei, tb]= stringsb.ToString();stringsb.Remove(0, q);
           p+= 20;
           q= 0;
-          for(i= 0; i<=ACH_10MILLIONHARD; i++) {
+          for(i= 0; i<=49; i++) {
             byte ch= GarveNo.Bank.PeekByte(outbuff, p+i);
             if (ch<255) { stringsb2.Append((char)ch); q+= 1; }
           }
           scoresetting[ei, tb]= stringsb2.ToString();stringsb2.Remove(0, q);
           p+= 50;
           q= 0;
-          for(i= 0; i<=ACH_10MILLIONHARD; i++) {
+          for(i= 0; i<=49; i++) {
             byte ch= GarveNo.Bank.PeekByte(outbuff, p+i);
             if (ch<255) { stringsb2.Append((char)ch); q+= 1; }
           }
           clocktime[ei, tb]= stringsb2.ToString();stringsb2.Remove(0, q);
           p+= 50;
           ei++;
-          if (ei>ACH_3POWERUPS) { ei= 0; tb++; }
+          if (ei>99) { ei= 0; tb++; }
         } else f= 1;
       } else f= 1;
       if (f == 1) {
@@ -376,7 +376,7 @@ public partial class Atomhex : Game{
     public static void SetDefault() {
       int ts, i, j;
       for (ts= 0; ts<=2; ts++) {
-        for(i= 0; i<=ACH_3POWERUPS; i++) {
+        for(i= 0; i<=99; i++) {
           if (i<10) { // default score
             if (ts==0) scores_long[i, ts]= 10000000-i*1000000;
             if (ts==1) scores_long[i, ts]= 5000000-i*500000;
@@ -415,7 +415,7 @@ public partial class Atomhex : Game{
           int ei= 0;
           for (ts= 0; ts <= 2; ts++) {
             ei= 0;
-            for(i= 0; i <= ACH_3POWERUPS; i++) {
+            for(i= 0; i <= 99; i++) {
               int p= 0;
               GarveNo.Bank.PokeLong(inbuff, p, scores_long[ei, ts]);p+= 8;
               GarveNo.Bank.PokeInt(inbuff, p, playtimes_int[ei, ts]);p+= 4;
@@ -437,7 +437,7 @@ public partial class Atomhex : Game{
               p+= 20;
               t= scoresetting[ei, ts];
               l= t.Length;
-              for(int j= 0; j<=ACH_10MILLIONHARD; j++) {
+              for(int j= 0; j<=49; j++) {
                 if (j<l) {
                   GarveNo.Bank.PokeByte(inbuff, j+p, (byte)t[j]);
                 } else GarveNo.Bank.PokeByte(inbuff, j+p, 255);
@@ -445,16 +445,16 @@ public partial class Atomhex : Game{
               p+= 50;
               t= clocktime[ei, ts];
               l= t.Length;
-              for(int j= 0; j<=ACH_10MILLIONHARD; j++) {
+              for(int j= 0; j<=49; j++) {
                 if (j<l) {
                   GarveNo.Bank.PokeByte(inbuff, j+p, (byte)t[j]);
                 } else GarveNo.Bank.PokeByte(inbuff, j+p, 255);
               }
               p+= 50;
-              if (p<GFX_HEIGHT) {
+              if (p<200) {
                 for(int j= p; j<=199; j++) GarveNo.Bank.PokeByte(inbuff, j, (byte)GarveNo.BraroVia.Rand(0, 255));
               }
-              GarveNo.Bank.Write(inbuff, stream, 0, GFX_HEIGHT);
+              GarveNo.Bank.Write(inbuff, stream, 0, 200);
               ei++;
             }
           }
