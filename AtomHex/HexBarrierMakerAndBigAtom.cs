@@ -97,10 +97,10 @@ namespace AtomHex
 					{
 						if (enemy_frozen > 0)
 						{
-							scol = 6;
+							scol = SHOT_WHITE;
 						}
 
-						if ((scol == col) || (scol == -1) || (scol == 6))
+						if ((scol == col) || (scol == -1) || (scol == SHOT_WHITE))
 						{
 							strength--;
 							if (scol == -1)
@@ -118,7 +118,7 @@ namespace AtomHex
 								strength = 6;
 								if (points == true)
 								{
-									score.IncScore(x, y, 50 + (survival_bonus * 5));
+									score.IncScore(x, y, POINTS_HEX_LOSE_ATOM + (survival_bonus * 5));
 									float panH = (x - px) / PLAYFIELDW;
 									float panV = (1 - Math.Abs(panH / 10)) * (1 - Math.Abs(y - py) / PLAYFIELDH / 10);
 									PlaySound2(atom_hit_snd, 1, panH, panV);
@@ -150,7 +150,7 @@ namespace AtomHex
 				SetRGB(col, out r, out g, out b);
 				for (int p = 0; p <= 15; p++)
 				{
-					part.Create(x, y, 6, r, g, b);
+					part.Create(x, y, HEXSPARK, r, g, b);
 				}
 			}
 			public void Draw()
@@ -617,7 +617,7 @@ namespace AtomHex
 					{
 						pd = null;
 						gm = null;
-						score.IncScore(x, y, 35);
+						score.IncScore(x, y, POINTS_BARRIERMAKER);
 
 						float panH = (x - px) / PLAYFIELDW;
 						float panV = (1 - Math.Abs(panH / 10)) * (1 - Math.Abs(y - py) / PLAYFIELDH / 10);
@@ -625,7 +625,7 @@ namespace AtomHex
 
 						for (int d = 0; d <= 31; d++)
 						{
-							part.Create(x, y, 0, 240, 180, 64);
+							part.Create(x, y, BMSPARK, 240, 180, 64);
 						}
 						enemy_barriermaker_list.Remove(this);
 					}
@@ -638,7 +638,7 @@ namespace AtomHex
 
 						for (int d = 0; d <= 7; d++)
 						{
-							part.Create(x, y, 0, 240, 100, 10);
+							part.Create(x, y, BMSPARK, 240, 100, 10);
 						}
 					}
 				}
@@ -935,7 +935,7 @@ namespace AtomHex
 						{
 							int rr, gg, bb;
 							SetRGB(col, out rr, out gg, out bb);
-							part.Create(x, y, 2, rr, gg, bb, r * 24 + this.r);
+							part.Create(x, y, BATOMSPARK, rr, gg, bb, r * 24 + this.r);
 						}
 					}
 					else
@@ -949,7 +949,7 @@ namespace AtomHex
 						{
 							int rr, gg, bb;
 							SetRGB(gcount / 8 % 6, out rr, out gg, out bb);
-							part.Create(x, y, 2, rr, gg, bb, r * 24 + this.r);
+							part.Create(x, y, BATOMSPARK, rr, gg, bb, r * 24 + this.r);
 						}
 					}
 				}

@@ -34,7 +34,7 @@ namespace AtomHex
                         ls[pet].dur = 34;
                     }
                     ls[pet] = null;
-                    score.IncScore(x, y, 15);
+                    score.IncScore(x, y, POINTS_ORBITER);
                     
                     if (force != 0)
                     {
@@ -48,7 +48,7 @@ namespace AtomHex
                         PlaySound2(orbiter_hit_snd, 1f, damp1, damp2);
                         for (int j = 0; j <= 15; j++)
                         {
-                            part.Create(x, y, 4, 64, 160, 200, 90f);
+                            part.Create(x, y, ORBSPARK, 64, 160, 200, 90f);
                         }
 
                         if (warn_chan != null)
@@ -84,7 +84,7 @@ namespace AtomHex
                         PlaySound2(orbiter_hit_snd, 1f + ((float)strength) / 4f, damp1, damp2);
                         for (int j = 0; j <= 7; j++)
                         {
-                            part.Create(x, y, 4, 64, 160, 200, 90f);
+                            part.Create(x, y, ORBSPARK, 64, 160, 200, 90f);
                         }
 
                     }
@@ -367,14 +367,14 @@ namespace AtomHex
                                                 py = (int)SCREENH / 2;
                                                 PlaySound2(subatomic_snd, 1f, 0f, 1f);
 
-                                                Message_type.CreateMessage(ref ksSubAtomic, (int)SCREENW / 2, (int)SCREENH / 2 + 100, 1, 60, 30, 3f);
-                                                Message_type.CreateMessage(ref ksSubAtomic, (int)SCREENW / 2, (int)SCREENH / 2 + 100, 1, 60, 50, 3f);
-                                                Message_type.CreateMessage(ref ksSubAtomic, (int)SCREENW / 2, (int)SCREENH / 2 + 100, 1, 60, 68, 3f);
-                                                Message_type.CreateMessage(ref ksSubAtomic, (int)SCREENW / 2, (int)SCREENH / 2 + 100, 1, 60, 84, 3f);
-                                                Message_type.CreateMessage(ref ksSubAtomic, (int)SCREENW / 2, (int)SCREENH / 2 + 100, 1, 60, 98, 3f);
-                                                Message_type.CreateMessage(ref ksSubAtomic, (int)SCREENW / 2, (int)SCREENH / 2 + 100, 1, 60, 110, 3f);
-                                                Message_type.CreateMessage(ref ksSubAtomic, (int)SCREENW / 2, (int)SCREENH / 2 + 100, 1, 60, 64, 3f);
-                                                Message_type.CreateMessage(ref ksSubAtomic, (int)SCREENW / 2, (int)SCREENH / 2 + 100, 1, 60, 128, 3f);
+                                                Message_type.CreateMessage(ref ksSubAtomic, (int)SCREENW / 2, (int)SCREENH / 2 + 100, MESSAGE_FONT_SITUATION, 60, 30, 3f);
+                                                Message_type.CreateMessage(ref ksSubAtomic, (int)SCREENW / 2, (int)SCREENH / 2 + 100, MESSAGE_FONT_SITUATION, 60, 50, 3f);
+                                                Message_type.CreateMessage(ref ksSubAtomic, (int)SCREENW / 2, (int)SCREENH / 2 + 100, MESSAGE_FONT_SITUATION, 60, 68, 3f);
+                                                Message_type.CreateMessage(ref ksSubAtomic, (int)SCREENW / 2, (int)SCREENH / 2 + 100, MESSAGE_FONT_SITUATION, 60, 84, 3f);
+                                                Message_type.CreateMessage(ref ksSubAtomic, (int)SCREENW / 2, (int)SCREENH / 2 + 100, MESSAGE_FONT_SITUATION, 60, 98, 3f);
+                                                Message_type.CreateMessage(ref ksSubAtomic, (int)SCREENW / 2, (int)SCREENH / 2 + 100, MESSAGE_FONT_SITUATION, 60, 110, 3f);
+                                                Message_type.CreateMessage(ref ksSubAtomic, (int)SCREENW / 2, (int)SCREENH / 2 + 100, MESSAGE_FONT_SITUATION, 60, 64, 3f);
+                                                Message_type.CreateMessage(ref ksSubAtomic, (int)SCREENW / 2, (int)SCREENH / 2 + 100, MESSAGE_FONT_SITUATION, 60, 128, 3f);
                                                 laser_list.Clear();
                                                 lebond_list.Clear();
                                                 break;
@@ -425,7 +425,7 @@ namespace AtomHex
 
                 for (int j = 0; j <= 15; j++)
                 {   //smalls
-                    part.Create(x, y, 2, 160, 160, 160, j * 24 + r);
+                    part.Create(x, y, ATOMSPARK, 160, 160, 160, j * 24 + r);
                 }
                 enemy_atom_list.Remove(this);
             }

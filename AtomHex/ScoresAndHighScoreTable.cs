@@ -30,8 +30,8 @@ public partial class Atomhex : Game{
         if (gcount < 15000) ach_type.Achieve(ACH_100THOUSAND5MIN);
         if (nodeath) ach_type.Achieve(ACH_100THOUSAND1LIFE);
         switch (laststartingdifficulty) {
-          case 0: ach_type.Achieve(34); break;
-          case 1: ach_type.Achieve(40); break;
+          case 0: ach_type.Achieve(ACH_100THOUSANDEASY); break;
+          case 1: ach_type.Achieve(ACH_100THOUSANDNORMAL); break;
           case 2: ach_type.Achieve(ACH_100THOUSANDHARD); break;
         }
 
@@ -40,18 +40,18 @@ public partial class Atomhex : Game{
           if (gcount < 15000) ach_type.Achieve(ACH_1MILLION5MIN);
           if (nodeath) ach_type.Achieve(ACH_1MILLION1LIFE);
           switch (laststartingdifficulty) {
-            case 0: ach_type.Achieve(35); break;
-            case 1: ach_type.Achieve(41); break;
+            case 0: ach_type.Achieve(ACH_1MILLIONEASY); break;
+            case 1: ach_type.Achieve(ACH_1MILLIONNORMAL); break;
             case 2: ach_type.Achieve(ACH_1MILLIONHARD); break;
           }
 
           // if reach 5,000,000 points
           if (pscore >= 5000000) {
             if (gcount < 15000) ach_type.Achieve(ACH_5MILLION5MIN);
-            if (nodeath) ach_type.Achieve(72);
+            if (nodeath) ach_type.Achieve(ACH_5MILLION1LIFE);
             switch (laststartingdifficulty) {
               case 0: ach_type.Achieve(ACH_5MILLIONEASY); break;
-              case 1: ach_type.Achieve(42); break;
+              case 1: ach_type.Achieve(ACH_5MILLIONNORMAL); break;
               case 2: ach_type.Achieve(ACH_5MILLIONHARD); break;
             }
 
@@ -64,7 +64,7 @@ public partial class Atomhex : Game{
               }
               if (nodeath) ach_type.Achieve(ACH_10MILLION1LIFE);
               switch (laststartingdifficulty) {
-                case 0: ach_type.Achieve(37); break;
+                case 0: ach_type.Achieve(ACH_10MILLIONEASY); break;
                 case 1: ach_type.Achieve(ACH_10MILLIONNORMAL); break;
                 case 2: ach_type.Achieve(ACH_10MILLIONHARD); break;
               }
@@ -74,16 +74,16 @@ public partial class Atomhex : Game{
                 if (gcount < 15000) ach_type.Achieve(ACH_50MILLION5MIN);
                 if (nodeath) ach_type.Achieve(ACH_50MILLION1LIFE);
                 switch (laststartingdifficulty) {
-                  case 0: ach_type.Achieve(38); break;
+                  case 0: ach_type.Achieve(ACH_50MILLIONEASY); break;
                   case 1: ach_type.Achieve(ACH_50MILLIONNORMAL); break;
-                  case 2: ach_type.Achieve(50); break;
+                  case 2: ach_type.Achieve(ACH_50MILLIONHARD); break;
                 }
 
                 // if reach 100,000,000 points
                 if (pscore >= 100000000) {
-                  if (nodeath) ach_type.Achieve(75);
+                  if (nodeath) ach_type.Achieve(ACH_100MILLION1LIFE);
                   switch (laststartingdifficulty) {
-                    case 0: ach_type.Achieve(39); break;
+                    case 0: ach_type.Achieve(ACH_100MILLIONEASY); break;
                     case 1: ach_type.Achieve(ACH_100MILLIONNORMAL); break;
                     case 2: ach_type.Achieve(ACH_100MILLIONHARD); break;
                   }
