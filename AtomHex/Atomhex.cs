@@ -1094,7 +1094,7 @@ namespace AtomHex
         public static Int32[,] gemstot = new Int32[100, 3];
         public static Int32[,,] gemsrun = new Int32[100, 3, 6];
         public static TBank inbuff = Bank.Create(600);
-        public const String g_v_num = "1.0";
+        public const String gameVersion = "1.0";
         // settings and controls
         public static Int32 controltype;
         public static String[] control_method = new String[5];

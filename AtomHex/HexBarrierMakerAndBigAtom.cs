@@ -76,9 +76,9 @@ namespace AtomHex
 						rate = 0;
 						dx *= 0.8f;
 						dy *= 0.8f;
-						float panH = (x - px) / PLAYFIELDW;
-						float panV = (1 - Math.Abs(panH / 10)) * (1 - Math.Abs(y - py) / PLAYFIELDH / 10);
-						PlaySound2(hex_killed_snd, 1, panH, panV);
+						float pan = (x - px) / PLAYFIELDW;
+						float vol = (1 - Math.Abs(pan / 10)) * (1 - Math.Abs(y - py) / PLAYFIELDH / 10);
+						PlaySound2(hex_killed_snd, 1, pan, vol);
 						if (points == true)
 						{
 							score.IncScore(x, y, 10 + (survival_bonus * 10));
@@ -86,9 +86,9 @@ namespace AtomHex
 					}
 					else
 					{
-						float panH = (x - px) / PLAYFIELDW;
-						float panV = (1 - Math.Abs(panH / 10)) * (1 - Math.Abs(y - py) / PLAYFIELDH / 10);
-						PlaySound2(hex_hit_snd, 1, panH, panV);
+						float pan = (x - px) / PLAYFIELDW;
+						float vol = (1 - Math.Abs(pan / 10)) * (1 - Math.Abs(y - py) / PLAYFIELDH / 10);
+						PlaySound2(hex_hit_snd, 1, pan, vol);
 					}
 				}
 				else
@@ -119,17 +119,17 @@ namespace AtomHex
 								if (points == true)
 								{
 									score.IncScore(x, y, POINTS_HEX_LOSE_ATOM + (survival_bonus * 5));
-									float panH = (x - px) / PLAYFIELDW;
-									float panV = (1 - Math.Abs(panH / 10)) * (1 - Math.Abs(y - py) / PLAYFIELDH / 10);
-									PlaySound2(atom_hit_snd, 1, panH, panV);
+									float pan = (x - px) / PLAYFIELDW;
+									float vol = (1 - Math.Abs(pan / 10)) * (1 - Math.Abs(y - py) / PLAYFIELDH / 10);
+									PlaySound2(atom_hit_snd, 1, pan, vol);
 								}
 								CreateBurst();
 							}
 							else
 							{
-								float panH = (x - px) / PLAYFIELDW;
-								float panV = (1 - Math.Abs(panH / 10)) * (1 - Math.Abs(y - py) / PLAYFIELDH / 10);
-								PlaySound2(hex_hit_snd, 1, panH, panV);
+								float pan = (x - px) / PLAYFIELDW;
+								float vol = (1 - Math.Abs(pan / 10)) * (1 - Math.Abs(y - py) / PLAYFIELDH / 10);
+								PlaySound2(hex_hit_snd, 1, pan, vol);
 							}
 						}
 						else // it failed
@@ -291,9 +291,9 @@ namespace AtomHex
 				i.betimer = 0;
 				i.strength = 4;
 				i.searching = false;
-				float panH = (x - px) / PLAYFIELDW;
-				float panV = (1 - Math.Abs(panH / 10)) * (1 - Math.Abs(y - py) / PLAYFIELDH / 10);
-				PlaySound2(bm_born_snd, 1, panH, panV);
+				float pan = (x - px) / PLAYFIELDW;
+				float vol = (1 - Math.Abs(pan / 10)) * (1 - Math.Abs(y - py) / PLAYFIELDH / 10);
+				PlaySound2(bm_born_snd, 1, pan, vol);
 				i.rot = (int)(i.r);
 				i.rotdir = BraroVia.Rand(-1, 1);
 
@@ -377,10 +377,10 @@ namespace AtomHex
 												strength = 4;
 												act = 2;
 
-												float panH = (x - px) / PLAYFIELDW;
-												float panV = (1 - Math.Abs(panH / 10)) * (1 - Math.Abs(y - py) / PLAYFIELDH / 10);
-												float volume = BraroVia.Rnd(1f, 1.4f);
-												PlaySound2(bm_eat_gem_snd, volume, panH, panV);
+												float pan = (x - px) / PLAYFIELDW;
+												float vol = (1 - Math.Abs(pan / 10)) * (1 - Math.Abs(y - py) / PLAYFIELDH / 10);
+												float freq = BraroVia.Rnd(1f, 1.4f);
+												PlaySound2(bm_eat_gem_snd, freq, pan, vol);
 												
 												rotdir = 0;
 											}
@@ -458,9 +458,9 @@ namespace AtomHex
 													pd = null;
 													strength = 4;
 
-													float panH = (x - px) / PLAYFIELDW;
-													float panV = (1 - Math.Abs(panH / 10)) * (1 - Math.Abs(y - py) / PLAYFIELDH / 10);
-													PlaySound2(bm_polinate_snd, 1, panH, panV);
+													float pan = (x - px) / PLAYFIELDW;
+													float vol = (1 - Math.Abs(pan / 10)) * (1 - Math.Abs(y - py) / PLAYFIELDH / 10);
+													PlaySound2(bm_polinate_snd, 1, pan, vol);
 
 													rotdir = 0;
 												}
@@ -619,9 +619,9 @@ namespace AtomHex
 						gm = null;
 						score.IncScore(x, y, POINTS_BARRIERMAKER);
 
-						float panH = (x - px) / PLAYFIELDW;
-						float panV = (1 - Math.Abs(panH / 10)) * (1 - Math.Abs(y - py) / PLAYFIELDH / 10);
-						PlaySound2(bm_killed_snd, 1, panH, panV);
+						float pan = (x - px) / PLAYFIELDW;
+						float vol = (1 - Math.Abs(pan / 10)) * (1 - Math.Abs(y - py) / PLAYFIELDH / 10);
+						PlaySound2(bm_killed_snd, 1, pan, vol);
 
 						for (int d = 0; d <= 31; d++)
 						{
@@ -631,10 +631,10 @@ namespace AtomHex
 					}
 					else
 					{
-						float volume = 1 + (float)(strength) / 18;
-						float panH = (x - px) / PLAYFIELDW;
-						float panV = (1 - Math.Abs(panH / 10)) * (1 - Math.Abs(y - py) / PLAYFIELDH / 10);
-						PlaySound2(bm_hit_snd, volume, panH, panV);
+						float freq = 1 + (float)(strength) / 18;
+						float pan = (x - px) / PLAYFIELDW;
+						float vol = (1 - Math.Abs(pan / 10)) * (1 - Math.Abs(y - py) / PLAYFIELDH / 10);
+						PlaySound2(bm_hit_snd, freq, pan, vol);
 
 						for (int d = 0; d <= 7; d++)
 						{
@@ -694,23 +694,23 @@ namespace AtomHex
 			{
 				moleculerot = (moleculerot + rt) % 360;
 			}
-			public static enemy_bigatom Create(float r)	// ray
+			public static enemy_bigatom Create(float rayIndex)	// ray
 			{
 				enemy_bigatom i = new enemy_bigatom();
 
-				i.x = hub.x + BraroVia.Cos((float)r * 60) * 100;
-				i.y = hub.y + BraroVia.Sin((float)r * 60) * 100;
-				i.r = r * 60;
+				i.x = hub.x + BraroVia.Cos((float)rayIndex * 60) * 100;
+				i.y = hub.y + BraroVia.Sin((float)rayIndex * 60) * 100;
+				i.r = rayIndex * 60;
 				i.ray = i.r;
 				i.hasforce = false;
 
-				if (r == 0)
+				if (rayIndex == 0)
 				{
 					i.hasforce = true;
 				}
 				i.strength = 36;
-				i.dx = BraroVia.Cos((float)r * 60 + 90) * speed_enemy_bigatom/2;
-				i.dy = BraroVia.Sin((float)r * 60 + 90) * speed_enemy_bigatom/2;
+				i.dx = BraroVia.Cos((float)rayIndex * 60 + 90) * speed_enemy_bigatom/2;
+				i.dy = BraroVia.Sin((float)rayIndex * 60 + 90) * speed_enemy_bigatom/2;
 				i.move = 30;
 				state = 0;
 
@@ -831,9 +831,9 @@ namespace AtomHex
 				}
 
 				// Check for player hit
-				dd = this.x - px;
+				ddx = this.x - px;
 				ddy = this.y - py;
-				float dist = (dd * dd + ddy * ddy);
+				float dist = (ddx * ddx + ddy * ddy);
 				if (dist < 90 * 90 + 16 * 16)
 				{
 					killer = true;
@@ -855,32 +855,32 @@ namespace AtomHex
 			}
 			public void Toward(float xx, float yy)
 			{
-				float[] dx = { 0, 0 };
+				float[] delta = { 0, 0 };
 				float length;
-				dx[0] = xx - x;
-				dx[1] = yy - y;
-				length = (float)Math.Sqrt(dx[0] * dx[0] + dx[1] * dx[1]);
+				delta[0] = xx - x;
+				delta[1] = yy - y;
+				length = (float)Math.Sqrt(delta[0] * delta[0] + delta[1] * delta[1]);
 
 				if (length > 0)
 				{
 					if (scatter == 0)
 					{
-						x += dx[0] * 1.0f / 12;
-						y += dx[1] * 1.0f / 12;
+						x += delta[0] * 1.0f / 12;
+						y += delta[1] * 1.0f / 12;
 					}
 					else
 					{
 						scatter--;
-						if (Math.Abs(dx[0]) > 12)
+						if (Math.Abs(delta[0]) > 12)
 						{
-							dx[0] = 12 * Math.Sign(dx[0]);
+							delta[0] = 12 * Math.Sign(delta[0]);
 						}
-						if (Math.Abs(dx[1]) > 12)
+						if (Math.Abs(delta[1]) > 12)
 						{
-							dx[1] = 12 * Math.Sign(dx[1]);
+							delta[1] = 12 * Math.Sign(delta[1]);
 						}
-						x += dx[0] * 1.0f / 12;
-						y += dx[1] * 1.0f / 12;
+						x += delta[0] * 1.0f / 12;
+						y += delta[1] * 1.0f / 12;
 					}
 				}
 			}
@@ -897,11 +897,11 @@ namespace AtomHex
 					{
 						score.IncScore(x, y, POINTS_BIGATOM);
 
-						float panH = (x - px) / PLAYFIELDW;
-						float panV = (1 - Math.Abs(panH / 10)) * (1 - Math.Abs(y - py) / PLAYFIELDH / 10);
-						PlaySound2(bigatom_killed_snd, 1, panH, panV);
+						float pan = (x - px) / PLAYFIELDW;
+						float vol = (1 - Math.Abs(pan / 10)) * (1 - Math.Abs(y - py) / PLAYFIELDH / 10);
+						PlaySound2(bigatom_killed_snd, 1, pan, vol);
 					
-						for (int r = 0; r <= 2; r++)
+						for (int j = 0; j <= 2; j++)
 						{
 							enemy_quark.Create(x, y, 2, 1);
 						}
@@ -931,25 +931,25 @@ namespace AtomHex
 								break;
 						}
 
-						for (int r = 0; r <= 31; r++)
+						for (int j = 0; j <= 31; j++)
 						{
 							int rr, gg, bb;
 							SetRGB(col, out rr, out gg, out bb);
-							part.Create(x, y, BATOMSPARK, rr, gg, bb, r * 24 + this.r);
+							part.Create(x, y, BATOMSPARK, rr, gg, bb, j * 24 + this.r);
 						}
 					}
 					else
 					{
 
-						float panH = (x - px) / PLAYFIELDW;
-						float panV = (1 - Math.Abs(panH / 10)) * (1 - Math.Abs(y - py) / PLAYFIELDH / 10);
-						PlaySound2(bigatom_hit_snd, 1, panH, panV);
+						float pan = (x - px) / PLAYFIELDW;
+						float vol = (1 - Math.Abs(pan / 10)) * (1 - Math.Abs(y - py) / PLAYFIELDH / 10);
+						PlaySound2(bigatom_hit_snd, 1, pan, vol);
 
-						for (int r = 0; r <= 15; r++)
+						for (int j = 0; j <= 15; j++)
 						{
 							int rr, gg, bb;
 							SetRGB(gcount / 8 % 6, out rr, out gg, out bb);
-							part.Create(x, y, BATOMSPARK, rr, gg, bb, r * 24 + this.r);
+							part.Create(x, y, BATOMSPARK, rr, gg, bb, j * 24 + this.r);
 						}
 					}
 				}

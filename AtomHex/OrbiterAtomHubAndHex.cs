@@ -42,10 +42,10 @@ namespace AtomHex
                     }
                     if (strength <= 0)
                     {
-                        float damp1, damp2;
-                        damp1 = (x - px) / PLAYFIELDW;
-                        damp2 = ((1f - Math.Abs(damp1) / 10)) * (1f - Math.Abs(y - py) / PLAYFIELDH / 10f);
-                        PlaySound2(orbiter_hit_snd, 1f, damp1, damp2);
+                        float pan, vol;
+                        pan = (x - px) / PLAYFIELDW;
+                        vol = ((1f - Math.Abs(pan) / 10)) * (1f - Math.Abs(y - py) / PLAYFIELDH / 10f);
+                        PlaySound2(orbiter_hit_snd, 1f, pan, vol);
                         for (int j = 0; j <= 15; j++)
                         {
                             part.Create(x, y, ORBSPARK, 64, 160, 200, 90f);
@@ -78,10 +78,10 @@ namespace AtomHex
                     }
                     else
                     {
-                        float damp1, damp2;
-                        damp1 = (x - px) / PLAYFIELDW;
-                        damp2 = ((1f - Math.Abs(damp1) / 10)) * (1f - Math.Abs(y - py) / PLAYFIELDH / 10f);
-                        PlaySound2(orbiter_hit_snd, 1f + ((float)strength) / 4f, damp1, damp2);
+                        float pan, vol;
+                        pan = (x - px) / PLAYFIELDW;
+                        vol = ((1f - Math.Abs(pan) / 10)) * (1f - Math.Abs(y - py) / PLAYFIELDH / 10f);
+                        PlaySound2(orbiter_hit_snd, 1f + ((float)strength) / 4f, pan, vol);
                         for (int j = 0; j <= 7; j++)
                         {
                             part.Create(x, y, ORBSPARK, 64, 160, 200, 90f);
@@ -163,10 +163,10 @@ namespace AtomHex
                 {
                     SafeXY(ref x, ref y, (int)px, (int)py,40, 1);
                 }
-                float damp1, damp2;
-                damp1 = (x - px) / PLAYFIELDW;
-                damp2 = ((1f - Math.Abs(damp1) / 10)) * (1f - Math.Abs(y - py) / PLAYFIELDH / 10f);
-                PlaySound2(atom_born_snd, 1f, damp1, damp2);
+                float pan, vol;
+                pan = (x - px) / PLAYFIELDW;
+                vol = ((1f - Math.Abs(pan) / 10)) * (1f - Math.Abs(y - py) / PLAYFIELDH / 10f);
+                PlaySound2(atom_born_snd, 1f, pan, vol);
                 enemy_atom ea = new enemy_atom();
 
                 ea.x = x;
@@ -267,10 +267,10 @@ namespace AtomHex
 
                             // Common bump sound
                             
-                            float damp1, damp2;
-                            damp1 = (x - px) / PLAYFIELDW;
-                            damp2 = ((1f - Math.Abs(damp1) / 10)) * (1f - Math.Abs(y - py) / PLAYFIELDH / 10f);
-                            PlaySound2(bump_snd, 1f, damp1, damp2);
+                            float pan, vol;
+                            pan = (x - px) / PLAYFIELDW;
+                            vol = ((1f - Math.Abs(pan) / 10)) * (1f - Math.Abs(y - py) / PLAYFIELDH / 10f);
+                            PlaySound2(bump_snd, 1f, pan, vol);
                         }
                     }
                     if (done)
@@ -291,7 +291,7 @@ namespace AtomHex
             public bool Blackhole()
             {
                 bool retval = false;
-                float partdx, partdy, distance, damp1, damp2;
+                float partdx, partdy, distance, pan, vol;
                 
                 if (enemy_hex.wehave6 == 0)
                 {
@@ -311,9 +311,9 @@ namespace AtomHex
                                     dy += partdy / distance * (2 + hx.num_atoms);
                                     if (distance < 56)
                                     {
-                                        damp1 = (x - px) / PLAYFIELDW;
-                                        damp2 = ((1f - Math.Abs(damp1) / 10)) * (1f - Math.Abs(y - py) / PLAYFIELDH / 10f);
-                                        PlaySound2(atom_attach_snd, 1f, damp1, damp2);
+                                        pan = (x - px) / PLAYFIELDW;
+                                        vol = ((1f - Math.Abs(pan) / 10)) * (1f - Math.Abs(y - py) / PLAYFIELDH / 10f);
+                                        PlaySound2(atom_attach_snd, 1f, pan, vol);
                                         hx.num_atoms++;
                                         hx.strength = 6;
 
@@ -417,10 +417,10 @@ namespace AtomHex
                 if (points)     //normal
                 {
                     score.IncScore(x, y, 5 + (survival_bonus * 5));
-                    float damp1, damp2;
-                    damp1 = (x - px) / PLAYFIELDW;
-                    damp2 = ((1f - Math.Abs(damp1) / 10)) * (1f - Math.Abs(y - py) / PLAYFIELDH / 10f);
-                    PlaySound2(atom_hit_snd, BraroVia.Rnd(0.9f, 1.1f), damp1, damp2);
+                    float pan, vol;
+                    pan = (x - px) / PLAYFIELDW;
+                    vol = ((1f - Math.Abs(pan) / 10)) * (1f - Math.Abs(y - py) / PLAYFIELDH / 10f);
+                    PlaySound2(atom_hit_snd, BraroVia.Rnd(0.9f, 1.1f), pan, vol);
                 }
 
                 for (int j = 0; j <= 15; j++)
@@ -700,10 +700,10 @@ namespace AtomHex
                 {
                     SafeXY(ref x, ref y, (int)px, (int)py, 40, 1);
                 }
-                float damp1, damp2;
-                damp1 = (x - px) / PLAYFIELDW;
-                damp2 = ((1f - Math.Abs(damp1) / 10)) * (1f - Math.Abs(y - py) / PLAYFIELDH / 10f);
-                PlaySound2(hex_born_snd, 1f, damp1, damp2);
+                float pan, vol;
+                pan = (x - px) / PLAYFIELDW;
+                vol = ((1f - Math.Abs(pan) / 10)) * (1f - Math.Abs(y - py) / PLAYFIELDH / 10f);
+                PlaySound2(hex_born_snd, 1f, pan, vol);
                 enemy_hex eh = new enemy_hex();
                 eh.x = x;
                 eh.y = y;
@@ -841,10 +841,10 @@ namespace AtomHex
                             {
                                 px = playerstartx;
                                 py = playerstarty;
-                                float damp1, damp2;
-                                damp1 = (x - px) / PLAYFIELDW;
-                                damp2 = ((1f - Math.Abs(damp1) / 10)) * (1f - Math.Abs(y - py) / PLAYFIELDH / 10f);
-                                PlaySound2(pulledin_snd, 1f, damp1, damp2);
+                                float pan, vol;
+                                pan = (x - px) / PLAYFIELDW;
+                                vol = ((1f - Math.Abs(pan) / 10)) * (1f - Math.Abs(y - py) / PLAYFIELDH / 10f);
+                                PlaySound2(pulledin_snd, 1f, pan, vol);
                             }
                         }
                     }
@@ -891,10 +891,10 @@ namespace AtomHex
 
                             //Common bump sound
                             
-                            float damp1, damp2;
-                            damp1 = (x - px) / PLAYFIELDW;
-                            damp2 = ((1f - Math.Abs(damp1) / 10)) * (1f - Math.Abs(y - py) / PLAYFIELDH / 10f);
-                            PlaySound2(bump_snd, 1f, damp1, damp2);
+                            float pan, vol;
+                            pan = (x - px) / PLAYFIELDW;
+                            vol = ((1f - Math.Abs(pan) / 10)) * (1f - Math.Abs(y - py) / PLAYFIELDH / 10f);
+                            PlaySound2(bump_snd, 1f, pan, vol);
                         }
                         else
                         {

@@ -263,7 +263,7 @@ public partial class Atomhex : Game{
     //---------------------------------------------------------------------------
     public static string GetSettings() {
       string t= "";
-      t+= g_v_num + ",";
+      t+= gameVersion + ",";
       t+= gfxmodearr[screensize].s + ",";
       t+= playfieldsizes[playsize*2]+"X"+playfieldsizes[playsize*2+1] + ",";
       if (controltype > 2) {
