@@ -1320,8 +1320,7 @@ namespace AtomHex
         public Atomhex()
             : base()
         {
-            BraroVia braroVia = new BraroVia();
-            braroVia.InitBraroVia(this, "Content", true);
+            new BraroVia().InitBraroVia(this, "Content", true);
 
             this.Components.Add(new Microsoft.Xna.Framework.GamerServices.GamerServicesComponent(this));
 

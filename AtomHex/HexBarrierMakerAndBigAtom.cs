@@ -26,33 +26,33 @@ namespace AtomHex
 				enemy_hex_list.Remove(this);
 				gem.Create(x, y, col);
 
-				int gemcount = gem_list.Count();
+				int gemcount = gem_list.Count;
 
 				if (!dying)
 				{
 					if (gemcount == 10)
 					{
-						ach_type.Achieve((int)ACH_10HEXESONSCREEN);
+						ach_type.Achieve(ACH_10HEXESONSCREEN);
 					}
 					if (gemcount == 15)
 					{
-						ach_type.Achieve((int)ACH_15HEXESONSCREEN);
+						ach_type.Achieve(ACH_15HEXESONSCREEN);
 					}
 					if (gemcount == 25)
 					{
-						ach_type.Achieve((int)ACH_25HEXESONSCREEN);
+						ach_type.Achieve(ACH_25HEXESONSCREEN);
 					}
 					if (gemcount == 35)
 					{
-						ach_type.Achieve((int)ACH_35HEXESONSCREEN);
+						ach_type.Achieve(ACH_35HEXESONSCREEN);
 					}
 					if (gemcount == 50)
 					{
-						ach_type.Achieve((int)ACH_50HEXESONSCREEN);
+						ach_type.Achieve(ACH_50HEXESONSCREEN);
 					}
 					if (gemcount == 75)
 					{
-						ach_type.Achieve((int)ACH_75HEXESONSCREEN);
+						ach_type.Achieve(ACH_75HEXESONSCREEN);
 					}
 				}
 
@@ -178,7 +178,7 @@ namespace AtomHex
 					}
 					for (int c = 0; c <= num_atoms - 1; c++)
 					{
-						float cr = (r / 2 + (float)c * 8) % 24;	// we need a smoothish alternation function to flick the image, sometimes produces sharp effect
+						float cr = (r / 2 + c * 8) % 24;	// we need a smoothish alternation function to flick the image, sometimes produces sharp effect
 						if (c < numtorelease)
 						{
 							if (cr > 11)
@@ -197,7 +197,7 @@ namespace AtomHex
 						Graphics.DrawImage(ref atom_small_img, virtualCameraPos(x - BraroVia.Cos(c * rotSize + r + 45) * distance - gxoff, y - BraroVia.Sin(c * rotSize + r + 45) * distance - gyoff));
 						if (c < numtorelease)
 						{
-							float releasescale = 0.25f + ((float)(r / 4 % 32) / 32);
+							float releasescale = 0.25f + (r / 4 % 32 / 32);
 							Graphics.SetScale(releasescale, releasescale);
 							Graphics.DrawImage(ref atom_small_img, virtualCameraPos(x - BraroVia.Cos(c * rotSize + r + 45) * distance - gxoff, y - BraroVia.Sin(c * rotSize + r + 45) * distance - gyoff), 0);
 							Graphics.SetScale(1, 1);
@@ -225,7 +225,7 @@ namespace AtomHex
 				}
 				else
 				{
-					float flick = Math.Abs((float)(r / 4 % 32) - 15) / 15;
+					float flick = Math.Abs(r / 4 % 32 - 15) / 15;
 					int flr, flg, flb;
 					SetRGB(col, out flr, out flg, out flb);
 					float f1 = flr / 4 + flick * 128;
@@ -299,8 +299,8 @@ namespace AtomHex
 
 				float findist = BraroVia.Rnd(0.5f, 2f); // distance springs varying
 
-				i.dx = BraroVia.Cos((float)(i.rot)) * findist;
-				i.dy = BraroVia.Sin((float)(i.rot)) * findist;
+				i.dx = BraroVia.Cos(i.rot) * findist;
+				i.dy = BraroVia.Sin(i.rot) * findist;
 				enemy_barriermaker_list.AddLast(i);
 				return i;
 			}
@@ -316,7 +316,7 @@ namespace AtomHex
 				float ll;
 				if (frozen == 0)
 				{
-					float dd, ddx, ddy, distsq;
+					float ddx, ddy, distsq;
 
 					r++;
 					betimer++;
@@ -514,8 +514,7 @@ namespace AtomHex
 
 					if (rotdir != 0)
 					{
-						float spin = speed_enemy_barriermaker;
-						rot += (int)(Math.Sign(rotdir) * spin);
+						rot += (int)(Math.Sign(rotdir) * speed_enemy_barriermaker);
 						rotdir -= Math.Sign(rotdir);
 					}
 
@@ -527,8 +526,8 @@ namespace AtomHex
 						}
 					}
 
-					dx += BraroVia.Cos((float)rot) * speed_enemy_barriermaker;
-					dy += BraroVia.Sin((float)rot) * speed_enemy_barriermaker;
+					dx += BraroVia.Cos(rot) * speed_enemy_barriermaker;
+					dy += BraroVia.Sin(rot) * speed_enemy_barriermaker;
 					ll = (float)Math.Sqrt(dx * dx + dy * dy);
 					if (ll > speed_enemy_barriermaker)
 					{
@@ -667,7 +666,7 @@ namespace AtomHex
 					Graphics.DrawImage(ref yellowjacket_stripes_imgs, virtualCameraPos(x - gxoff, y - gyoff), 4 - strength);
 				}
 				Graphics.DrawImage(ref yellowjacket_img, virtualCameraPos(x - gxoff, y - gyoff));
-				int fr = (int)(Math.Abs((float)(r) % 6 - 3));
+				int fr = (int)Math.Abs(r % 6 - 3);
 				Graphics.SetAlpha(0.5f * (1 - megafreeze / ENEMYMEGAFREEZE_TIMING_PERFADE));
 				Graphics.DrawImage(ref wings_imgs, virtualCameraPos(x - gxoff, y - gyoff), fr);
 
@@ -698,8 +697,8 @@ namespace AtomHex
 			{
 				enemy_bigatom i = new enemy_bigatom();
 
-				i.x = hub.x + BraroVia.Cos((float)rayIndex * 60) * 100;
-				i.y = hub.y + BraroVia.Sin((float)rayIndex * 60) * 100;
+				i.x = hub.x + BraroVia.Cos(rayIndex * 60) * 100;
+				i.y = hub.y + BraroVia.Sin(rayIndex * 60) * 100;
 				i.r = rayIndex * 60;
 				i.ray = i.r;
 				i.hasforce = false;
@@ -709,8 +708,8 @@ namespace AtomHex
 					i.hasforce = true;
 				}
 				i.strength = 36;
-				i.dx = BraroVia.Cos((float)rayIndex * 60 + 90) * speed_enemy_bigatom/2;
-				i.dy = BraroVia.Sin((float)rayIndex * 60 + 90) * speed_enemy_bigatom/2;
+				i.dx = BraroVia.Cos(rayIndex * 60 + 90) * speed_enemy_bigatom/2;
+				i.dy = BraroVia.Sin(rayIndex * 60 + 90) * speed_enemy_bigatom/2;
 				i.move = 30;
 				state = 0;
 
@@ -777,8 +776,8 @@ namespace AtomHex
 				}
 
 				Toward(
-					hub.x + BraroVia.Cos((float)moleculerot + ray) * 240,
-					hub.y + BraroVia.Sin((float)moleculerot + ray) * 240
+					hub.x + BraroVia.Cos(moleculerot + ray) * 240,
+					hub.y + BraroVia.Sin(moleculerot + ray) * 240
 				);
 
 				// bounce off other atoms, similar to the flags
@@ -786,7 +785,7 @@ namespace AtomHex
 				float dd, ddx, ddy;
 				foreach (enemy_bigatom nu in enemy_bigatom_list)
 				{
-					if ((object)nu != this)
+					if (nu != this)
 					{
 						ddx = nu.x - x;
 						ddy = nu.y - y;
@@ -818,7 +817,7 @@ namespace AtomHex
 						foreach (enemy_bigatom to in enemy_bigatom_list)
 						{
 							strike--;
-							if ((strike <= 0) && ((object)to != (object)this))
+							if ((strike <= 0) && (to != this))
 							{
 								for (int w = 0; w <= 3; w++)
 								{
@@ -865,8 +864,8 @@ namespace AtomHex
 				{
 					if (scatter == 0)
 					{
-						x += delta[0] * 1.0f / 12;
-						y += delta[1] * 1.0f / 12;
+						x += delta[0] / 12;
+						y += delta[1] / 12;
 					}
 					else
 					{
@@ -879,8 +878,8 @@ namespace AtomHex
 						{
 							delta[1] = 12 * Math.Sign(delta[1]);
 						}
-						x += delta[0] * 1.0f / 12;
-						y += delta[1] * 1.0f / 12;
+						x += delta[0] / 12;
+						y += delta[1] / 12;
 					}
 				}
 			}
@@ -972,7 +971,7 @@ namespace AtomHex
 					int dr;
 					foreach (enemy_bigatom nu in enemy_bigatom_list)
 					{
-						if ((object)nu != this)
+						if (nu != this)
 						{
 							dr = (int)(ray - nu.ray);
 							if (Math.Abs(dr) != 180)
@@ -1024,7 +1023,7 @@ namespace AtomHex
 					{
 						foreach (enemy_bigatom nu in enemy_bigatom_list)
 						{
-							if ((object)nu != this)
+							if (nu != this)
 							{
 								if (nu.strength > 0)
 								{
@@ -1038,7 +1037,7 @@ namespace AtomHex
 			}
 			public static void AssignForce()
 			{
-				if (enemy_bigatom_list.Count() > 1)
+				if (enemy_bigatom_list.Count > 1)
 				{
 					foreach (enemy_bigatom nu in enemy_bigatom_list)
 					{
@@ -1101,7 +1100,7 @@ namespace AtomHex
 
 				for (int i = 0; i <= 2; i++)
 				{
-					Graphics.SetRotation((float)r * 4 + (int)i * 360 / 3);
+					Graphics.SetRotation(r * 4 + i * 360 / 3);
 					Graphics.DrawImage(ref quark_img, virtualCameraPos(x - gxoff + BraroVia.Cos(r + i * 64) * 32 * sc, y - gyoff + BraroVia.Sin(r + i * 64) * 32 * sc));
 				}
 

@@ -81,7 +81,7 @@ namespace AtomHex
                         float pan, vol;
                         pan = (x - px) / PLAYFIELDW;
                         vol = ((1f - Math.Abs(pan) / 10)) * (1f - Math.Abs(y - py) / PLAYFIELDH / 10f);
-                        PlaySound2(orbiter_hit_snd, 1f + ((float)strength) / 4f, pan, vol);
+                        PlaySound2(orbiter_hit_snd, 1f + strength / 4f, pan, vol);
                         for (int j = 0; j <= 7; j++)
                         {
                             part.Create(x, y, ORBSPARK, 64, 160, 200, 90f);
@@ -364,17 +364,17 @@ namespace AtomHex
                                                 enemy_hex.playerstarty = (PLAYFIELDH / 2) + (Math.Sign(py - hx.y) * ((PLAYFIELDH / 2) - 24));
                                                 enemy_hex.playerstartx = (PLAYFIELDW / 2) + (Math.Sign(px - hx.x) * ((PLAYFIELDW / 2) - 24));
                                                 px = -100;
-                                                py = (int)SCREENH / 2;
+                                                py = SCREENH / 2;
                                                 PlaySound2(subatomic_snd, 1f, 0f, 1f);
 
-                                                Message_type.CreateMessage(ref ksSubAtomic, (int)SCREENW / 2, (int)SCREENH / 2 + 100, MESSAGE_FONT_SITUATION, 60, 30, 3f);
-                                                Message_type.CreateMessage(ref ksSubAtomic, (int)SCREENW / 2, (int)SCREENH / 2 + 100, MESSAGE_FONT_SITUATION, 60, 50, 3f);
-                                                Message_type.CreateMessage(ref ksSubAtomic, (int)SCREENW / 2, (int)SCREENH / 2 + 100, MESSAGE_FONT_SITUATION, 60, 68, 3f);
-                                                Message_type.CreateMessage(ref ksSubAtomic, (int)SCREENW / 2, (int)SCREENH / 2 + 100, MESSAGE_FONT_SITUATION, 60, 84, 3f);
-                                                Message_type.CreateMessage(ref ksSubAtomic, (int)SCREENW / 2, (int)SCREENH / 2 + 100, MESSAGE_FONT_SITUATION, 60, 98, 3f);
-                                                Message_type.CreateMessage(ref ksSubAtomic, (int)SCREENW / 2, (int)SCREENH / 2 + 100, MESSAGE_FONT_SITUATION, 60, 110, 3f);
-                                                Message_type.CreateMessage(ref ksSubAtomic, (int)SCREENW / 2, (int)SCREENH / 2 + 100, MESSAGE_FONT_SITUATION, 60, 64, 3f);
-                                                Message_type.CreateMessage(ref ksSubAtomic, (int)SCREENW / 2, (int)SCREENH / 2 + 100, MESSAGE_FONT_SITUATION, 60, 128, 3f);
+                                                Message_type.CreateMessage(ref ksSubAtomic, SCREENW / 2, SCREENH / 2 + 100, MESSAGE_FONT_SITUATION, 60, 30, 3f);
+                                                Message_type.CreateMessage(ref ksSubAtomic, SCREENW / 2, SCREENH / 2 + 100, MESSAGE_FONT_SITUATION, 60, 50, 3f);
+                                                Message_type.CreateMessage(ref ksSubAtomic, SCREENW / 2, SCREENH / 2 + 100, MESSAGE_FONT_SITUATION, 60, 68, 3f);
+                                                Message_type.CreateMessage(ref ksSubAtomic, SCREENW / 2, SCREENH / 2 + 100, MESSAGE_FONT_SITUATION, 60, 84, 3f);
+                                                Message_type.CreateMessage(ref ksSubAtomic, SCREENW / 2, SCREENH / 2 + 100, MESSAGE_FONT_SITUATION, 60, 98, 3f);
+                                                Message_type.CreateMessage(ref ksSubAtomic, SCREENW / 2, SCREENH / 2 + 100, MESSAGE_FONT_SITUATION, 60, 110, 3f);
+                                                Message_type.CreateMessage(ref ksSubAtomic, SCREENW / 2, SCREENH / 2 + 100, MESSAGE_FONT_SITUATION, 60, 64, 3f);
+                                                Message_type.CreateMessage(ref ksSubAtomic, SCREENW / 2, SCREENH / 2 + 100, MESSAGE_FONT_SITUATION, 60, 128, 3f);
                                                 laser_list.Clear();
                                                 lebond_list.Clear();
                                                 break;
@@ -574,7 +574,7 @@ namespace AtomHex
                 Atomhex.hub.dy = 0;
                 gemcount = gem_list.Count + 1;
                 gemon = 0;
-                gemdelay = (int)(250 / gemcount);
+                gemdelay = 250 / gemcount;
             }
 
             //create a gem in a free spot

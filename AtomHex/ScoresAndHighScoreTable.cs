@@ -13,10 +13,9 @@ public partial class Atomhex : Game{
     //---------------------------------------------------------------------------
     public static void IncScore(float x, float y, int amt, bool m) {
       pscore += amt * multiplier.totalval;
-      string sTmp; int sc= amt * multiplier.totalval;
-      sTmp= sc.ToString();
+      int sc= amt * multiplier.totalval;
 
-      if (m) Create(sTmp, x, y);
+      if (m) Create(sc.ToString(), x, y);
 
       scoredirtyflag= 1;
       if (pscore > hiscore) {
@@ -230,7 +229,7 @@ public partial class Atomhex : Game{
       GarveNo.Graphics.SetColor(0,240,240);
       FontText(ref msStr2, SCREENW/2-miLstr2, SCREENH/2-10, 0.75f);
       GarveNo.Graphics.SetColor(0,240,0);
-      FontTextC(msStr3, SCREENW/2-miLstr3, SCREENH/2+30, 0.75f, (int)(miCnt/6) % 6);
+      FontTextC(msStr3, SCREENW/2-miLstr3, SCREENH/2+30, 0.75f, miCnt/6 % 6);
       if (miAw > 0) {
         GarveNo.Graphics.SetColor(0,240,240);
         FontText(ref msAchs, SCREENW/2-miLachs, SCREENH/2+70, 0.75f);
@@ -277,7 +276,6 @@ public partial class Atomhex : Game{
     //---------------------------------------------------------------------------
     public static int InsertScore(long scl, string name, int gc, string tm, string set, int tb, int gmt, int[] gmr, string clockt) {
       int i, j, s= 100;
-      string t= GetBigString(scl);
       s= InTable(scl);
       if (s > 99) return -1;   // not in the table
       for(i= 99; i>=s+1; i--) {
@@ -292,7 +290,7 @@ public partial class Atomhex : Game{
         clocktime[i, tb]= clocktime[i-1, tb];
       }
       scores_long[s, tb]= scl;
-      scores_string[s, tb]= t;
+      scores_string[s, tb]= GetBigString(scl);
       playtimes_string[s, tb]= tm;
       playtimes_int[s, tb]= gc;
       names[s, tb]= name;
@@ -430,8 +428,7 @@ public partial class Atomhex : Game{
               int l= t.Length;
               for(int j= 0; j<=19; j++) {
                 if (j<l) {
-                  byte k= (byte)t[j];
-                  GarveNo.Bank.PokeByte(inbuff, j+p, k);
+                  GarveNo.Bank.PokeByte(inbuff, j+p, (byte)t[j]);
                 } else GarveNo.Bank.PokeByte(inbuff, j+p, 255);
               }
               p+= 20;
