@@ -11,9 +11,6 @@ using GarveNo;
 
 namespace AtomHex
 {
-    /// <summary>
-    /// This is the main type for your game
-    /// </summary>
     public partial class Atomhex : Microsoft.Xna.Framework.Game
     {
 #region generic_objects
