@@ -847,7 +847,7 @@ namespace AtomHex
 								{
 									if (cheatarray[6])
 									{
-										if (GarveNo.Key.Hit((Microsoft.Xna.Framework.Input.Keys)ACH_PASSIVE30)) 
+										if (GarveNo.Key.Hit(Keys.S)) 
 										{
 											if (!cheatenabled) 
 	                                            PlaySound2(achieve_all_snd, 1f, 0f, 1f);
@@ -857,47 +857,47 @@ namespace AtomHex
 									}
 									else
 									{
-										if (GarveNo.Key.Hit((Microsoft.Xna.Framework.Input.Keys)ACH_PASSIVE15))  
+										if (GarveNo.Key.Hit(Keys.R))  
 											cheatarray[6] = true;
 									}
 
 								}
 								else
 								{
-									if (GarveNo.Key.Hit((Microsoft.Xna.Framework.Input.Keys)ACH_HSURVIVE10))  
+									if (GarveNo.Key.Hit(Keys.A))  
 										cheatarray[5] = true;
 								}
 
 							}
 							else
 							{
-								if (GarveNo.Key.Hit((Microsoft.Xna.Framework.Input.Keys)ACH_TRANQUILITY8))  
+								if (GarveNo.Key.Hit(Keys.W))  
 									cheatarray[4] = true;
 							}
 
 						}
 						else
 						{
-							if (GarveNo.Key.Hit((Microsoft.Xna.Framework.Input.Keys)ACH_HSURVIVE25))  
+							if (GarveNo.Key.Hit(Keys.D))  
 								cheatarray[3] = true;						
 						}
 					}
 					else
 					{
-						if (GarveNo.Key.Hit((Microsoft.Xna.Framework.Input.Keys)ACH_10MILLION1LIFE))  
+						if (GarveNo.Key.Hit(Keys.I))  
 							cheatarray[2] = true;
 					}
 
 				}
 				else
 				{
-					if (GarveNo.Key.Hit((Microsoft.Xna.Framework.Input.Keys)ACH_PASSIVE15))  
+					if (GarveNo.Key.Hit(Keys.R))  
 						cheatarray[1] = true;
 				}
 			}
 			else
 			{
-				if (GarveNo.Key.Hit((Microsoft.Xna.Framework.Input.Keys)ACH_1MILLION1LIFE))  
+				if (GarveNo.Key.Hit(Keys.G))  
 					cheatarray[0] = true;
 			}
 		}
