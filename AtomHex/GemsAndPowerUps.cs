@@ -113,7 +113,7 @@ namespace AtomHex
 					}
 					if (collected == 100)
 						ach_type.Achieve( 0 );
-					if (collected == GFX_HEIGHT)
+					if (collected == 200)
 						ach_type.Achieve( 1 );
 					if (collected == 300)
 						ach_type.Achieve( 2 );
@@ -268,13 +268,13 @@ namespace AtomHex
 							powerup.MakePowerUp( 0 );
 							ach_type.Achieve( 21 );
 						}
-						if ( collecteddiff == ACH_PASSIVE60 )
+						if ( collecteddiff == 85 )
 						{
 							powerup.MakePowerUp( 9 );
 							powerup.MakePowerUp( 10 );
 							powerup.MakePowerUp( 0 );
 						}
-						if ( collecteddiff == ACH_3POWERUPS )
+						if ( collecteddiff == 99 )
 						{
 							powerup.MakePowerUp( 15 );
 							powerup.MakePowerUp( 15 );
@@ -298,7 +298,7 @@ namespace AtomHex
 					float delta = col - shot.shotcol;
 					if ( delta < 0 )
 						delta += 6;
-					float spdlim = 3.8f - delta * cameraScale_distantBG ;
+					float spdlim = 3.8f - delta * 0.4f ;
 					if ( normme > spdlim )
 					{
 						dx = dx / normme * spdlim;
@@ -318,7 +318,7 @@ namespace AtomHex
 				float d = (float)Math.Sqrt(dx * dx + dy * dy);
 				if (d > 0)
 				{
-					float f = 12.0f - notshooting / shipSize;
+					float f = 12.0f - notshooting / 20f;
 					if (f < 1.5f)
 						f = 1.5f;
 					this.dx += dx / d * f;
@@ -392,17 +392,17 @@ namespace AtomHex
 			
 			public static void DrawCounts()
 			{
-				Graphics.SetColor(32, (byte)GFX_HEIGHT, 32);
-				FontText(ref ksTotal, SCREENW / 2 + PLAYFIELDW / 2 - ACH_SUB5MIN - 72, SCREENH - 30 - windoffset + 3 - 32, cameraScale_distantBG);
+				Graphics.SetColor(32, 200, 32);
+				FontText(ref ksTotal, SCREENW / 2 + PLAYFIELDW / 2 - 90 - 72, SCREENH - 30 - windoffset + 3 - 32, 0.4f);
 				FontText(collected, SCREENW / 2 + PLAYFIELDW / 2 - 50 - 72, SCREENH - 30 - windoffset - 7.2f + 6 - 32, 0.6f);
 
-				Graphics.SetColor(32, (byte)GFX_HEIGHT, 32);
-				FontText(ref ksRuns, SCREENW / 2 + PLAYFIELDW / 2 - 330 - 40 - 72, SCREENH - 30 - windoffset + 3 - 32, cameraScale_distantBG);
+				Graphics.SetColor(32, 200, 32);
+				FontText(ref ksRuns, SCREENW / 2 + PLAYFIELDW / 2 - 330 - 40 - 72, SCREENH - 30 - windoffset + 3 - 32, 0.4f);
 
 				for (int i = 0; i <= 5; i++)
 				{
 					SetToCol(i);
-					float sc = cameraScale_distantBG;
+					float sc = 0.4f;
 					if ((i == lastcol) && (samecount[i] > 0))
 						sc = 0.6f;
 					if ((samecount[i] != collectedrun[i]) && (i == lastcol) && (samecount[i] > 0))
@@ -615,7 +615,7 @@ namespace AtomHex
 					y += dy;
 				}
 
-				if (BraroVia.Rand(0, 100) > ACH_SUB1MIN)
+				if (BraroVia.Rand(0, 100) > 92)
 					Toward(px, py, PLAYFIELDW);
 				if ( (kind > 8) && ((life % 360) == 0) )
 					kind--;
@@ -781,36 +781,36 @@ namespace AtomHex
 
 					case 8: // 2X Multiplier
 						mess = ks2X;
-						multiplier.Create( 2, ACH_25MILLION5MIN );
+						multiplier.Create( 2, 80 );
 						break;
 
 					case 9: // 3X Multiplier
 						mess = ks3X;
-						multiplier.Create( 3, ACH_25MILLION5MIN );
+						multiplier.Create( 3, 80 );
 						break;
 					case 10: // 4X Multiplier
 						mess = ks4X;
-						multiplier.Create( 4, ACH_25MILLION5MIN );
+						multiplier.Create( 4, 80 );
 						break;
 					case 11: // 5X Multiplier
 						mess = ks5X;
-						multiplier.Create( 5, ACH_25MILLION5MIN );
+						multiplier.Create( 5, 80 );
 						break;
 					case 12: // 6X Multiplier
 						mess = ks6X;
-						multiplier.Create( 6, ACH_25MILLION5MIN );
+						multiplier.Create( 6, 80 );
 						break;
 					case 13: // 7X Multiplier
 						mess = ks7X;
-						multiplier.Create( 7, ACH_25MILLION5MIN );
+						multiplier.Create( 7, 80 );
 						break;
 					case 14: // 8X Multiplier
 						mess = ks8X;
-						multiplier.Create( 8, ACH_25MILLION5MIN );
+						multiplier.Create( 8, 80 );
 						break;
 					case 15: // 9X Multiplier
 						mess = ks9X;
-						multiplier.Create( 9, ACH_25MILLION5MIN );
+						multiplier.Create( 9, 80 );
 						break;
 				}
 
@@ -818,7 +818,7 @@ namespace AtomHex
 				if (kind > 7)
 				{
 					Message_type.CreateMessage(ref mess, x, y - 8, MESSAGE_FONT_BIG, 60, 0, 4.0f);
-					PlaySound2(multiplier_pickup_snd, 1.0f + (((float)(kind) - 7) / shipSize), av, v);
+					PlaySound2(multiplier_pickup_snd, 1.0f + (((float)(kind) - 7) / 20f), av, v);
 				}
 			}
 

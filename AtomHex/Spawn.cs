@@ -265,8 +265,8 @@ namespace AtomHex
           speed_enemy_divider = 2f;
         if (speed_le > 2)
           speed_le = 2;
-        if (SPINAKER_SPLIT_TIME < ACH_SUB5MIN)
-          SPINAKER_SPLIT_TIME = ACH_SUB5MIN;
+        if (SPINAKER_SPLIT_TIME < 90)
+          SPINAKER_SPLIT_TIME = 90;
         if (POD_RELEASETIME < 30)
           POD_RELEASETIME = 30;
         if (BM_RELEASETIME < 30)
@@ -392,7 +392,7 @@ namespace AtomHex
         if (w + x1 < 40)
           iToDeadThrone = 40 + (w + x1) * 2 - startingdifficulty * 10;
         else
-          iToDeadThrone = kiLogoHoldFrames - startingdifficulty * 10;
+          iToDeadThrone = 120 - startingdifficulty * 10;
         releasecounter--;
         if (releasecounter <= 0)
         {
@@ -497,7 +497,7 @@ namespace AtomHex
       freeze_speed--;
       float fShipVelocity = 1f;
       if (freeze_speed > 0)
-        fShipVelocity = jetStrength;//less speed when frozen
+        fShipVelocity = 0.3f;//less speed when frozen
       else
         freeze_speed = 0;
 
@@ -558,7 +558,7 @@ namespace AtomHex
       if (player_shield > 0)
       {
         player_shield--;
-        if (player_shield == 100 || player_shield == ACH_100THOUSAND1LIFE || 
+        if (player_shield == 100 || player_shield == 70 || 
           player_shield == 40)
         {
           //A variety of beeps as shield runs out
@@ -588,7 +588,7 @@ namespace AtomHex
         {
           if (mbFirstPlay == true)
           {
-            Atomhex.FontText(ref ksWeaponDisabled, SCREENW / 2 - kiLogoHoldFrames, SCREENH - ACH_NSURVIVE25, 0.75f);
+            Atomhex.FontText(ref ksWeaponDisabled, SCREENW / 2 - 120, SCREENH - 62, 0.75f);
           }
         }
       }
@@ -735,7 +735,7 @@ namespace AtomHex
             dy = dy / ddistance * 12;
             px += dx;
             py += dy;
-            player_shield = ACH_25MILLION5MIN;
+            player_shield = 80;
             pr = (int)GarveNo.BraroVia.ATan2(dy, dx) - 90;
           }
         }//wehave

@@ -39,7 +39,7 @@ namespace AtomHex
 				if (mbRetrievingProfile)
 				{
 					GarveNo.Graphics.SetColor(Color.White);
-					FontText(ref ksRetrievingProfile, SCREENW / 2 + xoff - 220, SCREENH + yoff - GFX_HEIGHT, 0.75f);
+					FontText(ref ksRetrievingProfile, SCREENW / 2 + xoff - 220, SCREENH + yoff - 200, 0.75f);
 				}
 				else
 				{
@@ -77,7 +77,7 @@ namespace AtomHex
 								Microsoft.Xna.Framework.Input.Buttons.Y, i) && memSelectCount == 0)
 							{
 								saveLocationDisplayed = false;
-								pressYCount = kiLogoHoldFrames;
+								pressYCount = 120;
 							}
 						}		
 					}
@@ -258,7 +258,7 @@ namespace AtomHex
 			{
 				msAwardLevel = ksBronze;
 			}
-			else if (current_player.numachs < ACH_HSURVIVE10)
+			else if (current_player.numachs < 65)
 			{
 				msAwardLevel = ksSilver;
 			}
@@ -266,7 +266,7 @@ namespace AtomHex
 			{
 				msAwardLevel = ksGold;
 			}
-			else if (current_player.numachs < ACH_SUB5MIN)	
+			else if (current_player.numachs < 90)	
 			{
 				msAwardLevel = ksPlatinum;
 			}
@@ -385,8 +385,8 @@ namespace AtomHex
 					else
 					{
 						GarveNo.Graphics.SetColor((byte)255, (byte)255, (byte)255);
-						scall = cameraScale_bg;
-						sca11 = cameraScale_bg;
+						scall = 1.2f;
+						sca11 = 1.2f;
 					}
 					GarveNo.Graphics.SetScale(scall, sca11);
 					GarveNo.Graphics.DrawImage(ref gem_img, titleletter.x[j] + 0.8f - scall, titleletter.y[j] + 0.8f - sca11);
@@ -395,7 +395,7 @@ namespace AtomHex
 			}
 
 			GarveNo.Graphics.SetScale( 0.8f, 0.8f);
-			GarveNo.Graphics.SetColor((byte)GFX_HEIGHT, (byte)GFX_HEIGHT, (byte)GFX_HEIGHT);
+			GarveNo.Graphics.SetColor(200, 200, 200);
 			for (int k = 0; k <= 3; k++)
 			{
 				GarveNo.Graphics.SetColor((byte)titleColr[k], (byte)titleColg[k], (byte)titleColb[k]);
@@ -555,7 +555,7 @@ namespace AtomHex
 					GarveNo.Graphics.DrawRect(x + 32, y, fWidth, 64, false);
 
 					GarveNo.Graphics.SetColor(Color.White);
-					FontText(ref current_player.name, x + (fWidth/2) - (first_length/2), y - shipSize, fScale);
+					FontText(ref current_player.name, x + (fWidth/2) - (first_length/2), y - 20, fScale);
 
 				
 					fScale = 0.66f;
