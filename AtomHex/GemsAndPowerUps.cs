@@ -112,15 +112,15 @@ namespace AtomHex
 							powerup.MakePowerUp( BraroVia.Rand( 4, 7 ) );
 					}
 					if (collected == 100)
-						ach_type.Achieve( 0 );
+						ach_type.Achieve( ACH_100HEXES );
 					if (collected == 200)
-						ach_type.Achieve( 1 );
+						ach_type.Achieve( ACH_200HEXES );
 					if (collected == 300)
-						ach_type.Achieve( 2 );
+						ach_type.Achieve( ACH_300HEXES );
 					if (collected == 400)
-						ach_type.Achieve( 3 );
+						ach_type.Achieve( ACH_400HEXES );
 					if (collected == 1000)
-						ach_type.Achieve( 4 );
+						ach_type.Achieve( ACH_500HEXES );
 
 					// First gem collected ?
 					if ( collected == 1 )
@@ -138,17 +138,17 @@ namespace AtomHex
 								bestrun = collectedrun[col];
 						}
 						if ( samecount[col] == 10 )
-							ach_type.Achieve( 5 );
+							ach_type.Achieve( ACH_10RUNHEXES );
 						if ( samecount[col] == 15 )
-							ach_type.Achieve( 6 );
+							ach_type.Achieve( ACH_15RUNHEXES );
 						if ( samecount[col] == 25 )
-							ach_type.Achieve( 7 );
+							ach_type.Achieve( ACH_25RUNHEXES );
 						if ( samecount[col] == 35 )
-							ach_type.Achieve( 8 );
+							ach_type.Achieve( ACH_35RUNHEXES );
 						if ( samecount[col] == 50 )
-							ach_type.Achieve( 9 );
+							ach_type.Achieve( ACH_50RUNHEXES );
 						if ( samecount[col] == 75 )
-							ach_type.Achieve( 10 );
+							ach_type.Achieve( ACH_75RUNHEXES );
 						int rm = (samecount[col]) % 32;
 						if ( rm == 2)
 							powerup.MakePowerUp( 8 );
@@ -234,39 +234,39 @@ namespace AtomHex
 						if ( collecteddiff == 10 )
 						{
 							powerup.MakePowerUp( 11 );
-							ach_type.Achieve( 16 );
+							ach_type.Achieve( ACH_10DIFFHEXES );
 						}
 						if ( collecteddiff == 15 )
 						{
 							powerup.MakePowerUp( 11 );
 							powerup.MakePowerUp( 6 );
-							ach_type.Achieve( 17 );
+							ach_type.Achieve( ACH_15DIFFHEXES );
 						}
 						if ( collecteddiff == 25 )
 						{
 							powerup.MakePowerUp( 12 );
 							powerup.MakePowerUp( 5 );
-							ach_type.Achieve( 18 );
+							ach_type.Achieve( ACH_25DIFFHEXES );
 						}
 						if ( collecteddiff == 35 )
 						{
 							powerup.MakePowerUp( 14 );
 							powerup.MakePowerUp( 4 );
-							ach_type.Achieve( 19 );
+							ach_type.Achieve( ACH_35DIFFHEXES );
 						}
 						if ( collecteddiff == 50 )
 						{
 							powerup.MakePowerUp( 9 );
 							powerup.MakePowerUp( 10 );
 							powerup.MakePowerUp( 7 );
-							ach_type.Achieve( 20 );
+							ach_type.Achieve( ACH_50DIFFHEXES );
 						}
 						if ( collecteddiff == 75 )
 						{
 							powerup.MakePowerUp( 10 );
 							powerup.MakePowerUp( 11 );
 							powerup.MakePowerUp( 0 );
-							ach_type.Achieve( 21 );
+							ach_type.Achieve( ACH_75DIFFHEXES );
 						}
 						if ( collecteddiff == 85 )
 						{
@@ -339,7 +339,7 @@ namespace AtomHex
 						dy = dy / l * 2;
 					}
 				}
-				if (sc == 6)
+				if (sc == SHOT_WHITE)
 				{
 					col = BraroVia.Rand(0, 5);
 					PlaySound2(hub_change_snd, 1.0f, 0, 0.25f);

@@ -74,7 +74,7 @@ namespace AtomHex
           shot_side = shot_side + 300;
         if (GarveNo.Key.Hit(Keys.E))
         {
-          for (cc = 0; cc <= ACH_3POWERUPS; cc = cc + 1)
+          for (cc = 0; cc < NUMACHS; cc = cc + 1)
           {
             if (achvcomplete[cc] == false)
             {

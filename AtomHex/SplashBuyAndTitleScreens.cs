@@ -270,7 +270,7 @@ namespace AtomHex
 			{
 				msAwardLevel = ksPlatinum;
 			}
-			else if (current_player.numachs < 100)
+			else if (current_player.numachs < NUMACHS)
 			{
 				msAwardLevel = ksDiamond;
 			}
