@@ -82,69 +82,69 @@ namespace AtomHex
         public static string GetPlayTime(int cnt)
         {
             string txt = "";
-            string tm = "", ts = "", th = "";
-            int tim = cnt / 50;
-            int secs = tim / 60;
-            int mins = secs / 60;
-            if (mins > 0)
+            string hoursText = "", minutesText = "", secondsText = "";
+            int seconds = cnt / 50;
+            int minutes = seconds / 60;
+            int hours = minutes / 60;
+            if (hours > 0)
             {
-                tm = mins.ToString() + (" hr");
-                if (mins > 1)
+                hoursText = hours.ToString() + (" hr");
+                if (hours > 1)
                 {
-                    tm = tm + ("s");
+                    hoursText = hoursText + ("s");
                 }
 
             }
 
-            if ((secs > 0) && (secs % 60 > 0))
+            if ((minutes > 0) && (minutes % 60 > 0))
             {
-                ts = (secs % 60) + (" min");
-                if ((secs % 60) != 1)
+                minutesText = (minutes % 60) + (" min");
+                if ((minutes % 60) != 1)
                 {
-                    ts = ts + ("s");
+                    minutesText = minutesText + ("s");
                 }
 
             }
 
-            if ((tim > 0) && (tim % 60 > 0))
+            if ((seconds > 0) && (seconds % 60 > 0))
             {
-                th = (tim % 60) + (" sec");
-                if ((tim % 60) != 1)
+                secondsText = (seconds % 60) + (" sec");
+                if ((seconds % 60) != 1)
                 {
-                    th = th + ("s");
+                    secondsText = secondsText + ("s");
                 }
 
             }
 
-            if (tm != (""))
+            if (hoursText != (""))
             {
-                txt = tm;
-                if (ts != (""))
+                txt = hoursText;
+                if (minutesText != (""))
                 {
-                    txt = txt + (", ") + (ts);
-                    if (th != (""))
+                    txt = txt + (", ") + (minutesText);
+                    if (secondsText != (""))
                     {
-                        txt = txt + (", ") + (th);
+                        txt = txt + (", ") + (secondsText);
                     }
                 }
-                else if (th != (""))
+                else if (secondsText != (""))
                 {
-                    txt = txt + (", ") + (th);
+                    txt = txt + (", ") + (secondsText);
                 }
 
             }
-            else if (ts != (""))
+            else if (minutesText != (""))
             {
-                txt = ts;
-                if (th != (""))
+                txt = minutesText;
+                if (secondsText != (""))
                 {
-                    txt = txt + (", ") + (th);
+                    txt = txt + (", ") + (secondsText);
                 }
 
             }
-            else if (th != (""))
+            else if (secondsText != (""))
             {
-                txt = th;
+                txt = secondsText;
             }
 
             return txt;

@@ -87,12 +87,12 @@ namespace AtomHex
       //________________________
       string StrTemp;
       int w;
-      float security;
+      float speedIncrease;
       int x1;
       int y1;
       int type;
       int chance;
-      int iToDeadThrone;
+      int releaseDelay;
       if (mbFirstPlay == false)
       { //Dat Achievement code!
         if (notshooting > 50 * NOSHOOTBONUSTIME)
@@ -224,18 +224,18 @@ namespace AtomHex
       if (spawncnt > spawninc * 3000)
       {//belated difficulty spike
         spawninc = spawninc + 1;
-        security = 0.185f;
-        speed_enemy_freeze = speed_enemy_freeze + security;
-        speed_enemy_spinaker = speed_enemy_spinaker + security;
-        speed_enemy_exploder = speed_enemy_exploder + security;
-        speed_enemy_orbiter = speed_enemy_orbiter + security;
-        speed_enemy_atom = speed_enemy_atom + security;
-        speed_enemy_hex = speed_enemy_hex + security;
-        speed_enemy_barriermaker = speed_enemy_barriermaker + security;
-        speed_enemy_quark = speed_enemy_quark + security;
-        speed_enemy_chaser = speed_enemy_chaser + security;
-        speed_enemy_divider = speed_enemy_divider + security;
-        speed_le = speed_le + security;
+        speedIncrease = 0.185f;
+        speed_enemy_freeze = speed_enemy_freeze + speedIncrease;
+        speed_enemy_spinaker = speed_enemy_spinaker + speedIncrease;
+        speed_enemy_exploder = speed_enemy_exploder + speedIncrease;
+        speed_enemy_orbiter = speed_enemy_orbiter + speedIncrease;
+        speed_enemy_atom = speed_enemy_atom + speedIncrease;
+        speed_enemy_hex = speed_enemy_hex + speedIncrease;
+        speed_enemy_barriermaker = speed_enemy_barriermaker + speedIncrease;
+        speed_enemy_quark = speed_enemy_quark + speedIncrease;
+        speed_enemy_chaser = speed_enemy_chaser + speedIncrease;
+        speed_enemy_divider = speed_enemy_divider + speedIncrease;
+        speed_le = speed_le + speedIncrease;
         SPINAKER_SPLIT_TIME = SPINAKER_SPLIT_TIME - 5;
         POD_RELEASETIME = POD_RELEASETIME - 2;
         BM_RELEASETIME = BM_RELEASETIME - 2;
@@ -390,13 +390,13 @@ namespace AtomHex
       else
       {
         if (w + x1 < 40)
-          iToDeadThrone = 40 + (w + x1) * 2 - startingdifficulty * 10;
+          releaseDelay = 40 + (w + x1) * 2 - startingdifficulty * 10;
         else
-          iToDeadThrone = 120 - startingdifficulty * 10;
+          releaseDelay = 120 - startingdifficulty * 10;
         releasecounter--;
         if (releasecounter <= 0)
         {
-          releasecounter = iToDeadThrone;
+          releasecounter = releaseDelay;
           type = w / 6;
           if (type > 4)
             type = 4;
@@ -675,8 +675,8 @@ namespace AtomHex
         return;
       //if we're in subatomic, we I escaped the plasma fields!
       oldshocked = shocked;
-      int havefiredlaser;
-      havefiredlaser = 0;
+      int hitByLaser;
+      hitByLaser = 0;
 
       if (player_shield == 0)
       {
@@ -696,7 +696,7 @@ namespace AtomHex
             if (mbRumbleEnabled)
               GarveNo.Joy.Rumble(rumbleStyle_hitByXap, currentPlayer());
             shocked += 2;
-            havefiredlaser = 1;
+            hitByLaser = 1;
             CreateBurstPlasma(px, py, 6);
             if (shocked % 4 == 2)
               PlaySound2(frying_snd, 1f + (float) shocked / 4f);
@@ -715,7 +715,7 @@ namespace AtomHex
           }
         }
       }
-      if (havefiredlaser == 0)
+      if (hitByLaser == 0)
       {
         shocked--;
         if (shocked < 0)

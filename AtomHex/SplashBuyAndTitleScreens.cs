@@ -332,8 +332,8 @@ namespace AtomHex
 
 			GameStateCache = gameState.introLoop;
 
-			float scall = 0;
-			float sca11 = 0;
+			float scaleX = 0;
+			float scaleY = 0;
 
 			GarveNo.Graphics.SetScale(1, 1);
 			GarveNo.Graphics.SetLineWidth(2);
@@ -379,17 +379,17 @@ namespace AtomHex
 	                    (titleCounter - 700) / 3 % 112 != j + k * 16)
 					{
 						GarveNo.Graphics.SetColor((byte)titleColr[k], (byte)titleColg[k], (byte)titleColb[k]);
-						scall = 1;
-						sca11 = 1;
+						scaleX = 1;
+						scaleY = 1;
 					}
 					else
 					{
 						GarveNo.Graphics.SetColor((byte)255, (byte)255, (byte)255);
-						scall = 1.2f;
-						sca11 = 1.2f;
+						scaleX = 1.2f;
+						scaleY = 1.2f;
 					}
-					GarveNo.Graphics.SetScale(scall, sca11);
-					GarveNo.Graphics.DrawImage(ref gem_img, titleletter.x[j] + 0.8f - scall, titleletter.y[j] + 0.8f - sca11);
+					GarveNo.Graphics.SetScale(scaleX, scaleY);
+					GarveNo.Graphics.DrawImage(ref gem_img, titleletter.x[j] + 0.8f - scaleX, titleletter.y[j] + 0.8f - scaleY);
 					GarveNo.Graphics.SetScale( 1, 1);
 				}
 			}
@@ -406,18 +406,18 @@ namespace AtomHex
 	                    (titleCounter - 700) / 3 % 112 != j + k * 16)
 					{
 						GarveNo.Graphics.SetColor((byte)titleColr[k], (byte)titleColg[k], (byte)titleColb[k]);
-						scall = 0.8f;
-						sca11 = 0.8f;
+						scaleX = 0.8f;
+						scaleY = 0.8f;
 					}
 					else
 					{
 						GarveNo.Graphics.SetColor((byte)255, (byte)255, (byte)255);
-						scall = 1;
-						sca11 = 1;
+						scaleX = 1;
+						scaleY = 1;
 					}
-					GarveNo.Graphics.SetScale(scall, sca11);
-					GarveNo.Graphics.DrawImage(ref atom_small_img, titleletter.x[j] + 0.8f - scall, titleletter.y[j] + 0.8f - sca11);
-					GarveNo.Graphics.DrawImage(ref rings_imgs, titleletter.x[j] + 0.8f - scall, titleletter.y[j] + 0.8f - sca11, (titleCounter + j) / 2 % 32);
+					GarveNo.Graphics.SetScale(scaleX, scaleY);
+					GarveNo.Graphics.DrawImage(ref atom_small_img, titleletter.x[j] + 0.8f - scaleX, titleletter.y[j] + 0.8f - scaleY);
+					GarveNo.Graphics.DrawImage(ref rings_imgs, titleletter.x[j] + 0.8f - scaleX, titleletter.y[j] + 0.8f - scaleY, (titleCounter + j) / 2 % 32);
 					GarveNo.Graphics.SetScale(0.8f, 0.8f);
 				}
 
@@ -650,7 +650,7 @@ namespace AtomHex
 
 		static bool DoMenuJoyX(int selTotalX)
 		{
-			bool DoMenuJoyX = false;
+			bool accepted = false;
 			selTotalX--;
 			oldsel = sel;
 			jdmx = GarveNo.Joy.Pitch(currentPlayer()) + GarveNo.Joy.X(currentPlayer());
@@ -695,13 +695,13 @@ namespace AtomHex
 			if (GarveNo.Joy.Hit(Buttons.A, currentPlayer()) && bombtime == 0)
 			{
 				PlaySound2(menu_click_snd);
-				DoMenuJoyX = true;
+				accepted = true;
 				bombtime = 10;
 			}
 
 			if (sel != oldsel) 
 				PlaySound2(menu_change_snd);
-			return DoMenuJoyX;
+			return accepted;
 		}
 
 		static void PurchaseGame(PlayerIndex purchaser)
@@ -726,7 +726,7 @@ namespace AtomHex
 
 		private static bool DoMenuJoy(int selTotalY, PlayerIndex playerIndex)
 		{
-			bool DoMenuJoy = false;
+			bool accepted = false;
 
 			selTotalY--;
 			if (sel > selTotalY) sel = 0;
@@ -777,13 +777,13 @@ namespace AtomHex
 			if (GarveNo.Joy.Hit(Buttons.A, playerIndex) && bombtime == 0)
 			{
 				PlaySound2(menu_click_snd);
-				DoMenuJoy = true;
+				accepted = true;
 				bombtime = 10;
 			}
 
 			if (sel != oldsel) 
 				PlaySound2(menu_change_snd);
-			return DoMenuJoy;
+			return accepted;
 		}
 
 		static void Draw_MenuButtonA(ref string text, int x, int y)
