@@ -123,7 +123,7 @@ namespace AtomHex
                 {
                     if (freq != 1) GarveNo.Audio.SetChannelRate(ch, freq);
                     GarveNo.Audio.SetChannelPan(ch, pan);
-                    GarveNo.Audio.SetChannelVolume(ch, (float)(sfxvol * vol));
+                    GarveNo.Audio.SetChannelVolume(ch, sfxvol * vol);
                     GarveNo.Audio.ChannelResume(ch);
                 }
             }
@@ -140,7 +140,7 @@ namespace AtomHex
             if ((ch != null) && (sfxvol > 0))
             {
                 GarveNo.Audio.SetChannelPan(ch, pan);
-                GarveNo.Audio.SetChannelVolume(ch, (float)(sfxvol * vol));
+                GarveNo.Audio.SetChannelVolume(ch, sfxvol * vol);
             }
         }
         #endregion
@@ -164,7 +164,7 @@ namespace AtomHex
                             return;
                         }
                     }
-                    musicchannel = GarveNo.Audio.Play((GarveNo.Sound)musicTracks[song] );
+                    musicchannel = GarveNo.Audio.Play(musicTracks[song]);
                     //overRideMusic is to skip the timed queue when loading the next song, if that song is 
                     //from this program and there are no songs queued up.  If there are songs queued up, then
                     //we will let it continue, so that the music keeps playing uninterrupted if possible.
@@ -244,7 +244,7 @@ namespace AtomHex
 
         public static void ShuffleList2()
         {
-            for (int i = playlist_type_list.Count(); i > 0; i--)
+            for (int i = playlist_type_list.Count; i > 0; i--)
             {
                 int randomIndex = GarveNo.BraroVia.Rand(0, i-1);
                 playlist_type swap = playlist_type_list.ElementAt(randomIndex);

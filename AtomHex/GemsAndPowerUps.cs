@@ -284,8 +284,8 @@ namespace AtomHex
 					}
 					score.IncScore(x, y, 25 + (survival_bonus + samecount[col]) * (survival_bonus + samecount[col]));
 					float av = (x - px) / PLAYFIELDW;
-					float dv1 = (float)((1.0f - (Math.Abs(av) / 10.0f))); 
-					float dv2 = (float)((1.0f - (Math.Abs(y - py) / PLAYFIELDH / 10.0f))); 
+					float dv1 = 1.0f - (Math.Abs(av) / 10.0f); 
+					float dv2 = 1.0f - (Math.Abs(y - py) / PLAYFIELDH / 10.0f); 
 					float v = dv1 * dv2;
 					PlaySound2( (gem_pickup_snd), 1.0f, av, v);
 					gone = true;
@@ -351,7 +351,7 @@ namespace AtomHex
 				tx = SCREENW / 2;
 				ty = SCREENH / 2;
 
-				int r = BraroVia.Rand(1, gem_list.Count());
+				int r = BraroVia.Rand(1, gem_list.Count);
 				foreach (gem h in gem_list)
 				{ 
 					r--;
@@ -375,12 +375,12 @@ namespace AtomHex
 				Graphics.SetRotation(r);
 				Graphics.SetBlend(Graphics.BlendModes.Solid);
 				SetToCol(col);
-				Graphics.DrawImage(ref gem_img, virtualCameraPos((float)(x - gxoff), (float)(y - gyoff)), 1 );
+				Graphics.DrawImage(ref gem_img, virtualCameraPos(x - gxoff, y - gyoff), 1 );
 				float rr = r % 64;
 				if (rr < 20)
 				{
 					Graphics.SetAlpha(0.25f + (Math.Abs(10 - (rr - 10))) / 20);
-					Graphics.DrawImage(ref gem_halo_img, virtualCameraPos((float)(x - gxoff), (float)(y - gyoff)));
+					Graphics.DrawImage(ref gem_halo_img, virtualCameraPos(x - gxoff, y - gyoff));
 				}
 
 				Graphics.SetAlpha(1);
@@ -413,7 +413,7 @@ namespace AtomHex
 					}
 					else if ( (sc == 0.6f) && (((gcount / 4) % 2) == 0) )
 					{
-						Graphics.SetColor((byte)100,(byte)100,(byte)100);
+						Graphics.SetColor(100,100,100);
 						FontText(collectedrun[i], SCREENW / 2 + PLAYFIELDW / 2 - 280 - 40 + i * 30 - 72, SCREENH - 30 - windoffset - sc * 12 + 6 - 32, sc);
 						SetToCol(i);
 						FontText(collectedrun[i], SCREENW / 2 + PLAYFIELDW / 2 - 280 - 40 + i * 30 - 72, SCREENH - 30 - windoffset - sc * 12 + 6 - 32, sc);
@@ -425,7 +425,7 @@ namespace AtomHex
 				}
 				if (collecteddiff > 0)
 				{
-					int r = (int)(((gcount / 4) % 6));
+					int r = (gcount / 4) % 6;
 					SetToCol(r);
 					float sc = 0.6f;
 					if (collecteddiff < collecteddiffbest)
@@ -565,7 +565,7 @@ namespace AtomHex
 				if ( (enemy_hex.wehave6 == 1) && (!subatomic) )
 				{
 					x = PLAYFIELDW /2 ;
-					y = (int)PLAYFIELDH / 2 - 100;
+					y = PLAYFIELDH / 2 - 100;
 					float spd = BraroVia.Rnd(0.5f, 2);
 					int ang = BraroVia.Rand(0, 359);
 					this.dx = BraroVia.Cos(ang) * spd;
@@ -654,9 +654,9 @@ namespace AtomHex
 				Graphics.SetRotation(0);
 				Graphics.SetBlend(Graphics.BlendModes.Solid);
 				Graphics.SetColor(255, 255, 255);
-				Graphics.DrawImage(ref powerups_imgs, virtualCameraPos((float)(x - gxoff), (float)(y - gyoff)), kind );
-				Graphics.SetRotation((float)(life * 6));
-				Graphics.DrawImage(ref bonus_ring_img, virtualCameraPos((float)(x - gxoff), (float)(y - gyoff)));
+				Graphics.DrawImage(ref powerups_imgs, virtualCameraPos(x - gxoff, y - gyoff), kind );
+				Graphics.SetRotation(life * 6);
+				Graphics.DrawImage(ref bonus_ring_img, virtualCameraPos(x - gxoff, y - gyoff));
 				Graphics.SetRotation(0);
 				Graphics.SetScale(1, 1);
 				Graphics.SetOrigin(0, 0);
@@ -667,8 +667,8 @@ namespace AtomHex
 			public void PowerUp()
 			{
 				float av = (x - px) / PLAYFIELDW;
-				float dv1 = (float)((1.0f - (Math.Abs(av) / 10.0f))); 
-				float dv2 = (float)((1.0f - (Math.Abs(y - py) / PLAYFIELDH / 10.0f))); 
+				float dv1 = 1.0f - (Math.Abs(av) / 10.0f); 
+				float dv2 = 1.0f - (Math.Abs(y - py) / PLAYFIELDH / 10.0f); 
 				float v = dv1 * dv2;
 
 				if ( mbRumbleEnabled )
@@ -818,7 +818,7 @@ namespace AtomHex
 				if (kind > 7)
 				{
 					Message_type.CreateMessage(ref mess, x, y - 8, MESSAGE_FONT_BIG, 60, 0, 4.0f);
-					PlaySound2(multiplier_pickup_snd, 1.0f + (((float)(kind) - 7) / 20f), av, v);
+					PlaySound2(multiplier_pickup_snd, 1.0f + ((kind - 7f) / 20f), av, v);
 				}
 			}
 

@@ -321,8 +321,8 @@ namespace AtomHex
             int c = 0; 
             do
             {
-                n = (string)key_dataName[c]; 
-                x = (int)key_dataCode[c++];
+                n = key_dataName[c]; 
+                x = key_dataCode[c++];
                 keystring[x] = n;
             } while (x != 299);
         }
@@ -340,7 +340,7 @@ namespace AtomHex
 
         public static long MakeLong(int HiWord, int LoWord)
         {
-            return (int)(HiWord << 16) | (int)(LoWord & 0xffff);
+            return (HiWord << 16) | (LoWord & 0xffff);
         }
 
         public static string BASS_GetStringVersion()

@@ -573,7 +573,7 @@ namespace AtomHex
                 if (md.Playlists.Count > 0)
                 {
                     playListCollection = md.Playlists;
-                    playListCount = (int)playListCollection.Count;
+                    playListCount = playListCollection.Count;
                     playListNames = new string[playListCount];
                     playListMenuNames = new string[playListCount];
                     for (int i = 0; i < playListCount; i++)
@@ -980,10 +980,10 @@ namespace AtomHex
             int x = Graphics.Width() / 2;
             int y = Graphics.Height() / 2;
             Graphics.DrawImage(ref controller, x, y);
-            Graphics.DrawImage(ref buttonLStick, x - 5 + BraroVia.Cos((float)controllerCounter) * 4.0f,
-                               y - 10 + BraroVia.Sin((float)controllerCounter) * 4.0f);
-            Graphics.DrawImage(ref buttonRStick, x + 100 + BraroVia.Cos((float)(360 - controllerCounter)) * 4.0f,
-                               y - 10 + BraroVia.Sin((float)(360 - controllerCounter)) * 4.0f);
+            Graphics.DrawImage(ref buttonLStick, x - 5 + BraroVia.Cos(controllerCounter) * 4.0f,
+                               y - 10 + BraroVia.Sin(controllerCounter) * 4.0f);
+            Graphics.DrawImage(ref buttonRStick, x + 100 + BraroVia.Cos(360 - controllerCounter) * 4.0f,
+                               y - 10 + BraroVia.Sin(360 - controllerCounter) * 4.0f);
             Graphics.DrawLine(430, 260, 525, 286);
             Graphics.DrawLine(733, 354, 877, 403);
             Graphics.SetColor(255, 255, 0);

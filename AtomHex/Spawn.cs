@@ -309,8 +309,8 @@ namespace AtomHex
             break;
         }
       }
-      w = System.Linq.Enumerable.Count(enemy_hex_list);
-      x1 = System.Linq.Enumerable.Count(enemy_atom_list);
+      w = enemy_hex_list.Count;
+      x1 = enemy_atom_list.Count;
       if (enemy_frozen > 0)
       {
         if (w == 0 && x1 == 0)
@@ -426,9 +426,7 @@ namespace AtomHex
         {
           MediaPlayer.MoveNext();
           Atomhex.Message_type.CreateMessage(ref ksSkipping, 100f, 200f, 6, 60, 20, 1f);
-          int iTemp;
-          iTemp = MediaPlayer.Queue.ActiveSongIndex;
-          strTemp = MediaPlayer.Queue[iTemp].Name;
+          strTemp = MediaPlayer.Queue[MediaPlayer.Queue.ActiveSongIndex].Name;
           Atomhex.Message_type.CreateMessage(ref strTemp, 100f, 240f, 6, 60, 20, 2f);
         }
       }
@@ -699,7 +697,7 @@ namespace AtomHex
             hitByLaser = 1;
             CreateBurstPlasma(px, py, 6);
             if (shocked % 4 == 2)
-              PlaySound2(frying_snd, 1f + (float) shocked / 4f);
+              PlaySound2(frying_snd, 1f + shocked / 4f);
             if (shocked > 20)
             {
               l.killer = true;

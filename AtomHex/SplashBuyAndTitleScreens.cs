@@ -384,7 +384,7 @@ namespace AtomHex
 					}
 					else
 					{
-						GarveNo.Graphics.SetColor((byte)255, (byte)255, (byte)255);
+						GarveNo.Graphics.SetColor(255, 255, 255);
 						scaleX = 1.2f;
 						scaleY = 1.2f;
 					}
@@ -411,7 +411,7 @@ namespace AtomHex
 					}
 					else
 					{
-						GarveNo.Graphics.SetColor((byte)255, (byte)255, (byte)255);
+						GarveNo.Graphics.SetColor(255, 255, 255);
 						scaleX = 1;
 						scaleY = 1;
 					}
@@ -561,11 +561,9 @@ namespace AtomHex
 					fScale = 0.66f;
 
 					GarveNo.Graphics.SetColor(240, 0, 0);
-					first_length = FontTextWidth(ref msPercentage) * fScale;
 				
 					FontText(ref msPercentage, x  + 12 + 32, y + 8, fScale );
 
-					first_length = FontTextWidth(ref msAwardLevel) * fScale;
 					FontText(ref msAwardLevel, x + 12 + 32, y + 32 + 2, fScale);
 
 
@@ -589,7 +587,7 @@ namespace AtomHex
 
 					if (launch)
 					{
-						switch ((int)sel)
+						switch (sel)
 						{
 
 							case 0: //START NEW GAME THREAD
