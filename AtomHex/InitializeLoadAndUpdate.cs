@@ -13,9 +13,6 @@ using GarveNo;
 
 namespace AtomHex
 {
-    /// <summary>
-    /// This is the main type for your game
-    /// </summary>
     public partial class Atomhex : Microsoft.Xna.Framework.Game
     {
         protected override void Initialize()
@@ -26,34 +23,34 @@ namespace AtomHex
             mbInTrialModeCache = Guide.IsTrialMode;
             rumbleStyle_hitByPax = new Joy.RumbleStyle();
             rumbleStyle_hitByPax.AddKey(Joy.RumbleMotor.Left, 0.8f, TimeSpan.Zero);
-            rumbleStyle_hitByPax.AddKey(Joy.RumbleMotor.Left, 0f, TimeSpan.FromSeconds(0.30000001192092896));
+            rumbleStyle_hitByPax.AddKey(Joy.RumbleMotor.Left, 0f, TimeSpan.FromSeconds(0.3f));
             rumbleStyle_hitByXap = new Joy.RumbleStyle();
             rumbleStyle_hitByXap.AddKey(Joy.RumbleMotor.Left, 0.3f, TimeSpan.Zero);
-            rumbleStyle_hitByXap.AddKey(Joy.RumbleMotor.Left, 0f, TimeSpan.FromSeconds(0.20000000298023224));
+            rumbleStyle_hitByXap.AddKey(Joy.RumbleMotor.Left, 0f, TimeSpan.FromSeconds(0.2f));
             rumbleStyle_hitByXap.AddKey(Joy.RumbleMotor.Right, 1f, TimeSpan.Zero);
-            rumbleStyle_hitByXap.AddKey(Joy.RumbleMotor.Right, 0f, TimeSpan.FromSeconds(0.30000001192092896));
+            rumbleStyle_hitByXap.AddKey(Joy.RumbleMotor.Right, 0f, TimeSpan.FromSeconds(0.3f));
             rumbleStyle_die = new Joy.RumbleStyle();
             rumbleStyle_die.AddKey(Joy.RumbleMotor.Left, 0f, TimeSpan.Zero);
-            rumbleStyle_die.AddKey(Joy.RumbleMotor.Left, 1f, TimeSpan.FromSeconds(0.30000001192092896));
-            rumbleStyle_die.AddKey(Joy.RumbleMotor.Left, 0f, TimeSpan.FromSeconds(0.699999988079071));
+            rumbleStyle_die.AddKey(Joy.RumbleMotor.Left, 1f, TimeSpan.FromSeconds(0.3f));
+            rumbleStyle_die.AddKey(Joy.RumbleMotor.Left, 0f, TimeSpan.FromSeconds(0.7f));
             rumbleStyle_die.AddKey(Joy.RumbleMotor.Right, 1f, TimeSpan.Zero);
-            rumbleStyle_die.AddKey(Joy.RumbleMotor.Right, 20f, TimeSpan.FromSeconds(0.6000000238418579));
-            rumbleStyle_die.AddKey(Joy.RumbleMotor.Right, 0f, TimeSpan.FromSeconds(0.8999999761581421));
+            rumbleStyle_die.AddKey(Joy.RumbleMotor.Right, 20f, TimeSpan.FromSeconds(0.6f));
+            rumbleStyle_die.AddKey(Joy.RumbleMotor.Right, 0f, TimeSpan.FromSeconds(0.9f));
             rumbleStyle_collectPowerup = new Joy.RumbleStyle();
             rumbleStyle_collectPowerup.AddKey(Joy.RumbleMotor.Right, 1f, TimeSpan.Zero);
-            rumbleStyle_collectPowerup.AddKey(Joy.RumbleMotor.Right, 20f, TimeSpan.FromSeconds(0.20000000298023224));
-            rumbleStyle_collectPowerup.AddKey(Joy.RumbleMotor.Right, 0f, TimeSpan.FromSeconds(0.4000000059604645));
+            rumbleStyle_collectPowerup.AddKey(Joy.RumbleMotor.Right, 20f, TimeSpan.FromSeconds(0.2f));
+            rumbleStyle_collectPowerup.AddKey(Joy.RumbleMotor.Right, 0f, TimeSpan.FromSeconds(0.4f));
             rumbleStyle_lightningBomb = new Joy.RumbleStyle();
             rumbleStyle_lightningBomb.AddKey(Joy.RumbleMotor.Left, 0.8f, TimeSpan.Zero);
-            rumbleStyle_lightningBomb.AddKey(Joy.RumbleMotor.Left, 0f, TimeSpan.FromSeconds(0.30000001192092896));
+            rumbleStyle_lightningBomb.AddKey(Joy.RumbleMotor.Left, 0f, TimeSpan.FromSeconds(0.3f));
             rumbleStyle_karkataSteal = new Joy.RumbleStyle();
             rumbleStyle_karkataSteal.AddKey(Joy.RumbleMotor.Left, 0.3f, TimeSpan.Zero);
-            rumbleStyle_karkataSteal.AddKey(Joy.RumbleMotor.Left, 0f, TimeSpan.FromSeconds(0.20000000298023224));
+            rumbleStyle_karkataSteal.AddKey(Joy.RumbleMotor.Left, 0f, TimeSpan.FromSeconds(0.2f));
             rumbleStyle_karkataSteal.AddKey(Joy.RumbleMotor.Right, 1f, TimeSpan.Zero);
-            rumbleStyle_karkataSteal.AddKey(Joy.RumbleMotor.Right, 0f, TimeSpan.FromSeconds(0.30000001192092896));
+            rumbleStyle_karkataSteal.AddKey(Joy.RumbleMotor.Right, 0f, TimeSpan.FromSeconds(0.3f));
             rumbleStyle_collectHex = new Joy.RumbleStyle();
             rumbleStyle_collectHex.AddKey(Joy.RumbleMotor.Right, 0.5f, TimeSpan.Zero);
-            rumbleStyle_collectHex.AddKey(Joy.RumbleMotor.Right, 0f, TimeSpan.FromSeconds(0.30000001192092896));
+            rumbleStyle_collectHex.AddKey(Joy.RumbleMotor.Right, 0f, TimeSpan.FromSeconds(0.3f));
             partarray = new part[MAXPARTICLES + 1];
             gfxmodearr = new gfxmode[100];
             for (int i = 0; i <= 8; i++)
@@ -837,22 +834,22 @@ namespace AtomHex
                     {
                         playGame();
                         break;
-                    };
+                    }
                 case gameState.killed:
                     {
                         playerKilled();
                         break;
-                    };
+                    }
                 case gameState.gameOver:
                     {
                         DoGameOver();
                         break;
-                    };
+                    }
                 case gameState.showScoresEnd:
                     {
                         ShowScores(gcount, gem.collected, gem.collectedrun);
                         break;
-                    };
+                    }
                 case gameState.showAchievements:
                     {
                         ShowAchievements(true);
@@ -862,42 +859,42 @@ namespace AtomHex
                     {
                         score.HighScore();
                         break;
-                    };
+                    }
                 case gameState.viewAwards:
                     {
                         ShowAwards(true);
                         break;
-                    };
+                    }
                 case gameState.personalBests:
                     {
                         ShowBests(false);
                         break;
-                    };
+                    }
                 case gameState.howToPlay:
                     {
                         ShowHowTo();
                         break;
-                    };
+                    }
                 case gameState.options:
                     {
                         Settings();
                         break;
-                    };
+                    }
                 case gameState.audioSettings:
                     {
                         AudioSettings(false);
                         break;
-                    };
+                    }
                 case gameState.buyMeQuit:
                     {
                         BuyMeScreen();
                         break;
-                    };
+                    }
                 case gameState.buyMeContinue:
                     {
                         BuyMeScreen();
                         break;
-                    };
+                    }
                 case gameState.purchaseError:
                     {
                         ShowPurchaseError();
