@@ -12,7 +12,7 @@ namespace AtomHex
         {
             string s = v.ToString();
             int l = s.Length;
-            string outp = ("");
+            string outp = "";
             int cnt = 0;
             if (l > 3)
             {
@@ -48,7 +48,7 @@ namespace AtomHex
                 case 71:
                 case 81:
                 case 91:
-                    ext = ext + ("st");
+                    ext = ext + "st";
                     break;
                 case 2:
                 case 22:
@@ -59,7 +59,7 @@ namespace AtomHex
                 case 72:
                 case 82:
                 case 92:
-                    ext = ext + ("nd");
+                    ext = ext + "nd";
                     break;
                 case 3:
                 case 23:
@@ -70,10 +70,10 @@ namespace AtomHex
                 case 73:
                 case 83:
                 case 93:
-                    ext = ext + ("rd");
+                    ext = ext + "rd";
                     break;
                 default:
-                    ext = ext + ("th");
+                    ext = ext + "th";
                     break;
             }
             return ext;
@@ -88,61 +88,61 @@ namespace AtomHex
             int hours = minutes / 60;
             if (hours > 0)
             {
-                hoursText = hours.ToString() + (" hr");
+                hoursText = hours.ToString() + " hr";
                 if (hours > 1)
                 {
-                    hoursText = hoursText + ("s");
+                    hoursText = hoursText + "s";
                 }
 
             }
 
             if ((minutes > 0) && (minutes % 60 > 0))
             {
-                minutesText = (minutes % 60) + (" min");
+                minutesText = (minutes % 60) + " min";
                 if ((minutes % 60) != 1)
                 {
-                    minutesText = minutesText + ("s");
+                    minutesText = minutesText + "s";
                 }
 
             }
 
             if ((seconds > 0) && (seconds % 60 > 0))
             {
-                secondsText = (seconds % 60) + (" sec");
+                secondsText = (seconds % 60) + " sec";
                 if ((seconds % 60) != 1)
                 {
-                    secondsText = secondsText + ("s");
+                    secondsText = secondsText + "s";
                 }
 
             }
 
-            if (hoursText != (""))
+            if (hoursText != "")
             {
                 txt = hoursText;
-                if (minutesText != (""))
+                if (minutesText != "")
                 {
-                    txt = txt + (", ") + (minutesText);
-                    if (secondsText != (""))
+                    txt = txt + ", " + minutesText;
+                    if (secondsText != "")
                     {
-                        txt = txt + (", ") + (secondsText);
+                        txt = txt + ", " + secondsText;
                     }
                 }
-                else if (secondsText != (""))
+                else if (secondsText != "")
                 {
-                    txt = txt + (", ") + (secondsText);
+                    txt = txt + ", " + secondsText;
                 }
 
             }
-            else if (minutesText != (""))
+            else if (minutesText != "")
             {
                 txt = minutesText;
-                if (secondsText != (""))
+                if (secondsText != "")
                 {
-                    txt = txt + (", ") + (secondsText);
+                    txt = txt + ", " + secondsText;
                 }
 
             }
-            else if (secondsText != (""))
+            else if (secondsText != "")
             {
                 txt = secondsText;
             }
