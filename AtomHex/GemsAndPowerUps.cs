@@ -282,7 +282,7 @@ namespace AtomHex
 							collecteddiff = 0;
 						}
 					}
-					score.IncScore(x, y, 25 + (survival_bonus + samecount[col]) * (survival_bonus + samecount[col]));
+					score.IncScore(x, y, POINTS_GEM + (survival_bonus + samecount[col]) * (survival_bonus + samecount[col]));
 					float av = (x - px) / PLAYFIELDW;
 					float dv1 = 1.0f - (Math.Abs(av) / 10.0f); 
 					float dv2 = 1.0f - (Math.Abs(y - py) / PLAYFIELDH / 10.0f); 
