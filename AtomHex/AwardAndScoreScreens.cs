@@ -52,7 +52,7 @@ namespace AtomHex
             if (current_player != null) awardsCpt = 1;
             DrawHexBackground();
 
-            Draw_MenuButtonA(ref msSelectA, (int)(SCREENW / 2 - kiLogoHoldStartFrames), SCREENH - 100);
+            Draw_MenuButtonA(ref msSelectA, (int)(SCREENW / 2 - 170), SCREENH - 100);
             Draw_MenuButtonB(ref msSelectB, (int)(SCREENW / 2 + 50), SCREENH - 100);
 
             int menu_top_offset = -60;
@@ -138,12 +138,12 @@ namespace AtomHex
         {
             bombtime = 20;
             miHighScoreSel = 0;
-            tabletime = POINTS_BIGATOM;
+            tabletime = 500;
             miLastScore = pLastScore;
             if (miLastScore > -1) // 0, or actual scores, 
             {
                 miHighScoreSel = miLastScore;
-                if (miHighScoreSel > ACH_SUB5MIN) miHighScoreSel = ACH_SUB5MIN;
+                if (miHighScoreSel > 90) miHighScoreSel = 90;
                 if (miLastScore < 10) miHighScoreSel = 0;
             }
             scoreCounter = 0;
@@ -157,7 +157,7 @@ namespace AtomHex
             float fsc = 0.5f;
             DrawHexBackground();
             Graphics.SetBlend(Graphics.BlendModes.Alpha);
-            Draw_MenuButtonA(ref ksDone, SCREENW / 2 - ACH_100THOUSAND1LIFE, SCREENH - 100);
+            Draw_MenuButtonA(ref ksDone, SCREENW / 2 - 70, SCREENH - 100);
             CycleColours();
             CycleColours();
             for (ts = 0; ts <= 2; ts++)
@@ -183,7 +183,7 @@ namespace AtomHex
                 string s = GetPlayTime(gc) + "  ^" + gmt + "^ hexes";
                 for (i = 0; i <= 5; i++)
                     s += (i == 0 ? ", runs " : ",") + "^" + gmr[i] + "^";
-                Graphics.SetColor(0, (byte)kiLogoHoldFrames, 240);
+                Graphics.SetColor(0, 120, 240);
                 FontTextC(s, 40, SCREENH / 2 + 160, fsc, (scoreCounter / 6) % 6);
             }
             bombtime--;
@@ -228,14 +228,14 @@ namespace AtomHex
             if (showgame)
             {
                 int pcent = 0;
-                for (int j = 0; j <= ACH_3POWERUPS; j++)
+                for (int j = 0; j < NUMACHS; j++)
                     if (achvcomplete[j] || achvrecent[j]) pcent++;
                 AchievementsTitle += pcent.ToString() + "%"; 
             }
             else
             {
                 int pcent = 0;
-                for (int j = 0; j <= ACH_3POWERUPS; j++)
+                for (int j = 0; j < NUMACHS; j++)
                     if (achvcomplete[j]) pcent++;
                 AchievementsTitle += pcent.ToString() + "%"; 
             }
@@ -265,7 +265,7 @@ namespace AtomHex
             int count;
             bool flag1 = false;
             Graphics.Cls();
-            Draw_MenuButtonA(ref ksDone, SCREENW / 2 - ACH_100THOUSAND1LIFE, SCREENH - 100);
+            Draw_MenuButtonA(ref ksDone, SCREENW / 2 - 70, SCREENH - 100);
 
             Graphics.SetBlend(Graphics.BlendModes.Alpha);
             CycleColours();
@@ -297,30 +297,30 @@ namespace AtomHex
                     string s = (i + sel + 1) + " - " + achvdesc[i + sel];
 
                     FontText(ref s,
-                        SCREENW / 2 - 330, SCREENH / 2 - 220 + i * ACH_100THOUSANDHARD, fsc);
+                        SCREENW / 2 - 330, SCREENH / 2 - 220 + i * 46, fsc);
                     if (achvrecent[i + sel])
                         Graphics.SetColor(240, 240, 0);
                     else
                         Graphics.SetColor((byte)AchColr[i], (byte)AchColg[i], (byte)AchColb[i]);
                     if ((achvrecent[i + sel]) && (showgame != false))
                         FontText(ref ksCompletedGame,
-                            SCREENW / 2 - 220, SCREENH / 2 - 220 + i * ACH_100THOUSANDHARD + 18, fsc * 0.9f);
+                            SCREENW / 2 - 220, SCREENH / 2 - 220 + i * 46 + 18, fsc * 0.9f);
                     else
                         FontText(ref ksCompleted,
-                            SCREENW / 2 - 220, SCREENH / 2 - 220 + i * ACH_100THOUSANDHARD + 18, fsc * 0.9f);
+                            SCREENW / 2 - 220, SCREENH / 2 - 220 + i * 46 + 18, fsc * 0.9f);
                 }
                 else
                 {
-                    Graphics.SetColor(60, 60, (byte)ACH_25MILLION5MIN);
+                    Graphics.SetColor(60, 60, 80);
                     string s = (i + sel + 1) + " - " + achvdesc[i + sel];
                     FontText(ref s,
-                        SCREENW / 2 - 330, SCREENH / 2 - 220 + i * ACH_100THOUSANDHARD, fsc);
+                        SCREENW / 2 - 330, SCREENH / 2 - 220 + i * 46, fsc);
                     Graphics.SetColor(50, 50, 50);
                     FontText(ref ksNotCompleted,
-                        SCREENW / 2 - 220, SCREENH / 2 - 220 + i * ACH_100THOUSANDHARD + 18, fsc * 0.8f);
+                        SCREENW / 2 - 220, SCREENH / 2 - 220 + i * 46 + 18, fsc * 0.8f);
                 }
             }
-            if (BraroVia.Rand(0, 100) > ACH_SUB5MIN)
+            if (BraroVia.Rand(0, 100) > 90)
                 part.CreateFireWorks(1);
             part.UpdateParticles(true);
             part.DrawParticles();
@@ -347,8 +347,8 @@ namespace AtomHex
                 Joy.Down(Buttons.DPadDown, currentPlayer()))
             {
                 sel++;
-                if (sel > ACH_SUB5MIN)
-                    sel = ACH_SUB5MIN;
+                if (sel > 90)
+                    sel = 90;
             }
             if (jdmx < 0)
             {
@@ -359,8 +359,8 @@ namespace AtomHex
             if (jdmx > 0)
             {
                 sel += 10;
-                if (sel > ACH_SUB5MIN)
-                    sel = ACH_SUB5MIN;
+                if (sel > 90)
+                    sel = 90;
             }
             if (oldsel != sel)
                 PlaySound2(menu_change_snd);
@@ -408,7 +408,7 @@ namespace AtomHex
         private static int GetPercentage()
         {
             int pcent = 0;
-            for (int j = 0; j <= ACH_3POWERUPS; j++)
+            for (int j = 0; j < NUMACHS; j++)
                 if (achvcomplete[j]) pcent++;
             return (pcent);
         }
@@ -422,7 +422,7 @@ namespace AtomHex
             if (showgame)
             {
                 int pcent = 0;
-                for (int j = 0; j <= ACH_3POWERUPS; j++)
+                for (int j = 0; j < NUMACHS; j++)
                     if (achvcomplete[j] || achvrecent[j]) pcent++;
                 bestsAch += pcent.ToString();
 
@@ -443,7 +443,7 @@ namespace AtomHex
             bool flag = false;
             DrawHexBackground();
             Graphics.SetBlend(Graphics.BlendModes.Alpha);
-            Draw_MenuButtonA(ref ksDone, SCREENW / 2 - ACH_100THOUSAND1LIFE, SCREENH - 100);
+            Draw_MenuButtonA(ref ksDone, SCREENW / 2 - 70, SCREENH - 100);
             CycleColours();
             CycleColours();
             Graphics.SetColor(gcDeepBlue);
@@ -462,7 +462,7 @@ namespace AtomHex
             FontText(ref ksBests[1], SCREENW / 2 - 380, (int)(SCREENH / 2 - 190 + 50 - 20), fsc);
             FontText(ref ksBests[2], SCREENW / 2 - 380, (int)(top2rows), fsc);
 
-            Graphics.SetColor((byte)kiLogoHoldFrames, (byte)kiLogoHoldFrames, (byte)240);
+            Graphics.SetColor(120, 120, 240);
             string m1 = bestsAch + "%";
             FontText(ref m1, (SCREENW / 2 - 160), (int)(SCREENH / 2 - 190 + 50 - 20), fsc);
             Graphics.SetColor(0, 160, 240);
@@ -474,9 +474,9 @@ namespace AtomHex
                 else Graphics.SetColor(30, 30, 30);
                 Graphics.DrawRect(
                     SCREENW / 2 - 380 - 5, 
-                    SCREENH / 2 - GFX_HEIGHT + kiLogoHoldFrames - 5 + i * ACH_25MILLION5MIN - 20,
+                    SCREENH / 2 - 200 + 120 - 5 + i * 80 - 20,
                     770, 70);
-                Graphics.SetColor((byte)ACH_25MILLION5MIN, 0, 240);
+                Graphics.SetColor(80, 0, 240);
                 j = current_player.gemstot[i];
                 string s = "^" + j + "^ hex";
                 if (j != 1)
@@ -499,50 +499,50 @@ namespace AtomHex
                 {
                     Graphics.SetColor(gcDeepBlue);
                     FontText(ref difficulty[startingdifficulty],
-                        SCREENW / 2 - 380, (int)(SCREENH / 2 - GFX_HEIGHT + kiLogoHoldFrames + i * ACH_25MILLION5MIN - 20), fsc);
+                        SCREENW / 2 - 380, (int)(SCREENH / 2 - 200 + 120 + i * 80 - 20), fsc);
                     if (current_player.scores_long[i] > 0)
                     {
                         Graphics.SetColor(240, 240, 240);
                         FontText(ref current_player.scores_string[i],
-                            SCREENW / 2 - 240, (int)(SCREENH / 2 - GFX_HEIGHT + kiLogoHoldFrames + i * ACH_25MILLION5MIN - 20), fsc);
-                        Graphics.SetColor((byte)kiLogoHoldFrames, 0, 240);
+                            SCREENW / 2 - 240, (int)(SCREENH / 2 - 200 + 120 + i * 80 - 20), fsc);
+                        Graphics.SetColor(120, 0, 240);
                         FontText(ref current_player.playtimes_string[i],
-                            SCREENW / 2 + 10, (int)(SCREENH / 2 - GFX_HEIGHT + kiLogoHoldFrames + i * ACH_25MILLION5MIN - 20), fsc);
-                        Graphics.SetColor(0, (byte)kiLogoHoldFrames, 240);
+                            SCREENW / 2 + 10, (int)(SCREENH / 2 - 200 + 120 + i * 80 - 20), fsc);
+                        Graphics.SetColor(0, 120, 240);
                         FontTextC(s, SCREENW / 2 - 355,
-                            (int)(SCREENH / 2 - GFX_HEIGHT + kiLogoHoldFrames + i * ACH_25MILLION5MIN + 35 - 20), fsc,
+                            (int)(SCREENH / 2 - 200 + 120 + i * 80 + 35 - 20), fsc,
                             (bestCnt / 6) % 6);
                     }
                     else
                     {
-                        Graphics.SetColor(0, (byte)kiLogoHoldFrames, 240);
-                        FontText(ref ksBests[3], SCREENW / 2 - 240, (int)(SCREENH / 2 - GFX_HEIGHT + kiLogoHoldFrames + i * ACH_25MILLION5MIN - 20), fsc);
+                        Graphics.SetColor(0, 120, 240);
+                        FontText(ref ksBests[3], SCREENW / 2 - 240, (int)(SCREENH / 2 - 200 + 120 + i * 80 - 20), fsc);
                     }
-                    Graphics.SetColor(0, (byte)kiLogoHoldFrames, 240);
-                    FontText(ref ksBests[4], SCREENW / 2 + 270, (int)(SCREENH / 2 - GFX_HEIGHT + kiLogoHoldFrames + i * ACH_25MILLION5MIN - 20), fsc*0.5f);
+                    Graphics.SetColor(0, 120, 240);
+                    FontText(ref ksBests[4], SCREENW / 2 + 270, (int)(SCREENH / 2 - 200 + 120 + i * 80 - 20), fsc*0.5f);
                 }
                 else
                 {
                     Graphics.SetColor(gcDeepBlue);
-                    FontText(ref difficulty[i], SCREENW / 2 - 380, (int)(SCREENH / 2 - GFX_HEIGHT + kiLogoHoldFrames + i * ACH_25MILLION5MIN - 20), fsc);
+                    FontText(ref difficulty[i], SCREENW / 2 - 380, (int)(SCREENH / 2 - 200 + 120 + i * 80 - 20), fsc);
                     if (current_player.scores_long[i] > 0)
                     {
                         Graphics.SetColor(240, 240, 240);
                         FontText(ref current_player.scores_string[i],
-                            SCREENW / 2 - 240, (int)(SCREENH / 2 - GFX_HEIGHT + kiLogoHoldFrames + i * ACH_25MILLION5MIN - 20), fsc);
-                        Graphics.SetColor((byte)kiLogoHoldFrames, 0, 240);
+                            SCREENW / 2 - 240, (int)(SCREENH / 2 - 200 + 120 + i * 80 - 20), fsc);
+                        Graphics.SetColor(120, 0, 240);
                         FontText(ref current_player.playtimes_string[i],
-                            SCREENW / 2 + 10, (int)(SCREENH / 2 - GFX_HEIGHT + kiLogoHoldFrames + i * ACH_25MILLION5MIN - 20), fsc);
-                        Graphics.SetColor(0, (byte)kiLogoHoldFrames, 240);
+                            SCREENW / 2 + 10, (int)(SCREENH / 2 - 200 + 120 + i * 80 - 20), fsc);
+                        Graphics.SetColor(0, 120, 240);
                         FontTextC(s, SCREENW / 2 - 355,
-                            (int)(SCREENH / 2 - GFX_HEIGHT + kiLogoHoldFrames + i * ACH_25MILLION5MIN + 35 - 20), fsc,
+                            (int)(SCREENH / 2 - 200 + 120 + i * 80 + 35 - 20), fsc,
                             (bestCnt / 6) % 6);
-                        Graphics.SetColor(0, (byte)kiLogoHoldFrames, 240);
+                        Graphics.SetColor(0, 120, 240);
                     }
                     else
                     {
-                        Graphics.SetColor(0, (byte)kiLogoHoldFrames, 240);
-                        FontText(ref ksBests[7], SCREENW / 2 - 240, (int)(SCREENH / 2 - GFX_HEIGHT + kiLogoHoldFrames + i * ACH_25MILLION5MIN - 20), fsc);
+                        Graphics.SetColor(0, 120, 240);
+                        FontText(ref ksBests[7], SCREENW / 2 - 240, (int)(SCREENH / 2 - 200 + 120 + i * 80 - 20), fsc);
                     }
                 }
             }
@@ -553,7 +553,7 @@ namespace AtomHex
                 FontText(ref ksBests[8], SCREENW / 2 - 60, (int)(SCREENH / 2 - 190 + 50 - 20), fsc);
                 if (current_player.numachs < 50)
                 {
-                    Graphics.SetColor((byte)GFX_HEIGHT, 100, 20);
+                    Graphics.SetColor(200, 100, 20);
                     FontText(ref ksBronze, SCREENW / 2 + 35, (int)(SCREENH / 2 - 190 + 50 - 20), fsc);
                     for (j = 0; j <= 4; j++)
                     {
@@ -566,7 +566,7 @@ namespace AtomHex
                     }
                 }
                 else
-                    if (current_player.numachs < ACH_HSURVIVE10)
+                    if (current_player.numachs < 65)
                     {
                         Graphics.SetColor(220, 220, 220);
                         FontText(ref ksSilver, SCREENW / 2 + 35, (int)(SCREENH / 2 - 190 + 50 - 20), fsc);
@@ -583,7 +583,7 @@ namespace AtomHex
                         }
                     }
                     else
-                        if (current_player.numachs < ACH_25MILLION5MIN)
+                        if (current_player.numachs < 80)
                         {
                             Graphics.SetColor(240, 210, 30);
                             FontText(ref ksGold, SCREENW / 2 + 35, (int)(SCREENH / 2 - 190 + 50 - 20), fsc);
@@ -599,7 +599,7 @@ namespace AtomHex
                             }
                         }
                         else
-                            if (current_player.numachs < ACH_SUB5MIN)
+                            if (current_player.numachs < 90)
                             {
                                 Graphics.SetColor(230, 240, 250);
                                 FontText(ref ksPlatinum, SCREENW / 2 + 35, (int)(SCREENH / 2 - 190 + 50 - 20), fsc);
@@ -615,7 +615,7 @@ namespace AtomHex
                                 }
                             }
                             else
-                                if (current_player.numachs < 100)
+                                if (current_player.numachs < NUMACHS)
                                 {
                                     Graphics.SetColor(250, 250, 250);
                                     FontText(ref ksDiamond, SCREENW / 2 + 35, (int)(SCREENH / 2 - 190 + 50 - 20), fsc);
@@ -639,7 +639,7 @@ namespace AtomHex
                                 {
                                     SetToCol(((bestCnt / 4) % 6));
                                     FontText(ref ksQuintessence, SCREENW / 2 + 35, (int)(SCREENH / 2 - 190 + 50 - 20), fsc);
-                                    SetToCol(((bestCnt / ACH_5MILLIONEASY) % 6));
+                                    SetToCol(((bestCnt / 36) % 6));
                                     for (j = 0; j <= 4; j++)
                                     {
                                         Graphics.SetAlpha(0.1f + j / 10f);
@@ -661,9 +661,9 @@ namespace AtomHex
             if (bestsAch == ks100)
             {
                 int zx = FontTextWidth(ref ks100Msg) / 2;
-                FontText(ref ks100Msg, (int)(SCREENW / 2 - zx), (int)(SCREENH - GFX_HEIGHT), 1.0f);
+                FontText(ref ks100Msg, (int)(SCREENW / 2 - zx), (int)(SCREENH - 200), 1.0f);
                 zx = FontTextWidth(ref msCode) / 2;
-                FontText(ref msCode, (int)(SCREENW / 2 - zx), (int)(SCREENH - kiLogoHoldStartFrames), 1.0f);
+                FontText(ref msCode, (int)(SCREENW / 2 - zx), (int)(SCREENH - 170), 1.0f);
             }
             j = 0;
             bombtime--;
