@@ -52,13 +52,13 @@ namespace AtomHex
             if (current_player != null) awardsCpt = 1;
             DrawHexBackground();
 
-            Draw_MenuButtonA(ref msSelectA, (int)(SCREENW / 2 - 170), SCREENH - 100);
-            Draw_MenuButtonB(ref msSelectB, (int)(SCREENW / 2 + 50), SCREENH - 100);
+            Draw_MenuButtonA(ref msSelectA, SCREENW / 2 - 170, SCREENH - 100);
+            Draw_MenuButtonB(ref msSelectB, SCREENW / 2 + 50, SCREENH - 100);
 
             int menu_top_offset = -60;
             Graphics.SetBlend(Graphics.BlendModes.Alpha);
             Graphics.SetColor(255, 255, 0);
-            FontTextU(ref saAwards[0], (int)(SCREENW / 2 - 280),
+            FontTextU(ref saAwards[0], SCREENW / 2 - 280,
                 menu_top_offset + SCREENH / 2 - 40 * 2);
             oldsel = sel;
             MenuItem(SCREENW / 2 - 280, menu_top_offset + SCREENH / 2, ref saAwards[1],
@@ -282,7 +282,7 @@ namespace AtomHex
                 }
 
             Graphics.SetColor(gcDeepBlue);
-            FontText(ref AchievementsTitle, (float)(SCREENW / 2 - AchTwidth), (float)(SCREENH / 2 - 280));
+            FontText(ref AchievementsTitle, SCREENW / 2 - AchTwidth, SCREENH / 2 - 280);
 
             float fsc = 0.65f;
             for (i = 0; i <= 9; i++)
@@ -449,7 +449,7 @@ namespace AtomHex
             Graphics.SetColor(gcDeepBlue);
             
             int horzcentre = SCREENW / 2 - 150;
-            FontText(ref ksBests[0], horzcentre, (int)(SCREENH / 2 - 260 - 20));
+            FontText(ref ksBests[0], horzcentre, SCREENH / 2 - 260 - 20);
 
             int top20rows = SCREENH / 2 - 190 - 5 - 20;
             int top2rows = SCREENH / 2 - 190 - 20;
@@ -459,12 +459,12 @@ namespace AtomHex
             float fsc = 0.8f;
 
             Graphics.SetColor(gcDeepBlue);
-            FontText(ref ksBests[1], SCREENW / 2 - 380, (int)(SCREENH / 2 - 190 + 50 - 20), fsc);
-            FontText(ref ksBests[2], SCREENW / 2 - 380, (int)(top2rows), fsc);
+            FontText(ref ksBests[1], SCREENW / 2 - 380, SCREENH / 2 - 190 + 50 - 20, fsc);
+            FontText(ref ksBests[2], SCREENW / 2 - 380, top2rows, fsc);
 
             Graphics.SetColor(120, 120, 240);
             string m1 = bestsAch + "%";
-            FontText(ref m1, (SCREENW / 2 - 160), (int)(SCREENH / 2 - 190 + 50 - 20), fsc);
+            FontText(ref m1, (SCREENW / 2 - 160), SCREENH / 2 - 190 + 50 - 20, fsc);
             Graphics.SetColor(0, 160, 240);
             FontText(ref current_player.name, SCREENW / 2 - 280, top2rows, fsc);
 
@@ -499,50 +499,50 @@ namespace AtomHex
                 {
                     Graphics.SetColor(gcDeepBlue);
                     FontText(ref difficulty[startingdifficulty],
-                        SCREENW / 2 - 380, (int)(SCREENH / 2 - 200 + 120 + i * 80 - 20), fsc);
+                        SCREENW / 2 - 380, SCREENH / 2 - 200 + 120 + i * 80 - 20, fsc);
                     if (current_player.scores_long[i] > 0)
                     {
                         Graphics.SetColor(240, 240, 240);
                         FontText(ref current_player.scores_string[i],
-                            SCREENW / 2 - 240, (int)(SCREENH / 2 - 200 + 120 + i * 80 - 20), fsc);
+                            SCREENW / 2 - 240, SCREENH / 2 - 200 + 120 + i * 80 - 20, fsc);
                         Graphics.SetColor(120, 0, 240);
                         FontText(ref current_player.playtimes_string[i],
-                            SCREENW / 2 + 10, (int)(SCREENH / 2 - 200 + 120 + i * 80 - 20), fsc);
+                            SCREENW / 2 + 10, SCREENH / 2 - 200 + 120 + i * 80 - 20, fsc);
                         Graphics.SetColor(0, 120, 240);
                         FontTextC(s, SCREENW / 2 - 355,
-                            (int)(SCREENH / 2 - 200 + 120 + i * 80 + 35 - 20), fsc,
+                            SCREENH / 2 - 200 + 120 + i * 80 + 35 - 20, fsc,
                             (bestCnt / 6) % 6);
                     }
                     else
                     {
                         Graphics.SetColor(0, 120, 240);
-                        FontText(ref ksBests[3], SCREENW / 2 - 240, (int)(SCREENH / 2 - 200 + 120 + i * 80 - 20), fsc);
+                        FontText(ref ksBests[3], SCREENW / 2 - 240, SCREENH / 2 - 200 + 120 + i * 80 - 20, fsc);
                     }
                     Graphics.SetColor(0, 120, 240);
-                    FontText(ref ksBests[4], SCREENW / 2 + 270, (int)(SCREENH / 2 - 200 + 120 + i * 80 - 20), fsc*0.5f);
+                    FontText(ref ksBests[4], SCREENW / 2 + 270, SCREENH / 2 - 200 + 120 + i * 80 - 20, fsc*0.5f);
                 }
                 else
                 {
                     Graphics.SetColor(gcDeepBlue);
-                    FontText(ref difficulty[i], SCREENW / 2 - 380, (int)(SCREENH / 2 - 200 + 120 + i * 80 - 20), fsc);
+                    FontText(ref difficulty[i], SCREENW / 2 - 380, SCREENH / 2 - 200 + 120 + i * 80 - 20, fsc);
                     if (current_player.scores_long[i] > 0)
                     {
                         Graphics.SetColor(240, 240, 240);
                         FontText(ref current_player.scores_string[i],
-                            SCREENW / 2 - 240, (int)(SCREENH / 2 - 200 + 120 + i * 80 - 20), fsc);
+                            SCREENW / 2 - 240, SCREENH / 2 - 200 + 120 + i * 80 - 20, fsc);
                         Graphics.SetColor(120, 0, 240);
                         FontText(ref current_player.playtimes_string[i],
-                            SCREENW / 2 + 10, (int)(SCREENH / 2 - 200 + 120 + i * 80 - 20), fsc);
+                            SCREENW / 2 + 10, SCREENH / 2 - 200 + 120 + i * 80 - 20, fsc);
                         Graphics.SetColor(0, 120, 240);
                         FontTextC(s, SCREENW / 2 - 355,
-                            (int)(SCREENH / 2 - 200 + 120 + i * 80 + 35 - 20), fsc,
+                            SCREENH / 2 - 200 + 120 + i * 80 + 35 - 20, fsc,
                             (bestCnt / 6) % 6);
                         Graphics.SetColor(0, 120, 240);
                     }
                     else
                     {
                         Graphics.SetColor(0, 120, 240);
-                        FontText(ref ksBests[7], SCREENW / 2 - 240, (int)(SCREENH / 2 - 200 + 120 + i * 80 - 20), fsc);
+                        FontText(ref ksBests[7], SCREENW / 2 - 240, SCREENH / 2 - 200 + 120 + i * 80 - 20, fsc);
                     }
                 }
             }
@@ -550,11 +550,11 @@ namespace AtomHex
             if (current_player.numachs >= 25)
             {
                 Graphics.SetColor(gcDeepBlue);
-                FontText(ref ksBests[8], SCREENW / 2 - 60, (int)(SCREENH / 2 - 190 + 50 - 20), fsc);
+                FontText(ref ksBests[8], SCREENW / 2 - 60, SCREENH / 2 - 190 + 50 - 20, fsc);
                 if (current_player.numachs < 50)
                 {
                     Graphics.SetColor(200, 100, 20);
-                    FontText(ref ksBronze, SCREENW / 2 + 35, (int)(SCREENH / 2 - 190 + 50 - 20), fsc);
+                    FontText(ref ksBronze, SCREENW / 2 + 35, SCREENH / 2 - 190 + 50 - 20, fsc);
                     for (j = 0; j <= 4; j++)
                     {
                         Graphics.SetAlpha(0.1f + j / 10f);
@@ -569,7 +569,7 @@ namespace AtomHex
                     if (current_player.numachs < 65)
                     {
                         Graphics.SetColor(220, 220, 220);
-                        FontText(ref ksSilver, SCREENW / 2 + 35, (int)(SCREENH / 2 - 190 + 50 - 20), fsc);
+                        FontText(ref ksSilver, SCREENW / 2 + 35, SCREENH / 2 - 190 + 50 - 20, fsc);
 
                         for (j = 0; j <= 4; j++)
                         {
@@ -586,7 +586,7 @@ namespace AtomHex
                         if (current_player.numachs < 80)
                         {
                             Graphics.SetColor(240, 210, 30);
-                            FontText(ref ksGold, SCREENW / 2 + 35, (int)(SCREENH / 2 - 190 + 50 - 20), fsc);
+                            FontText(ref ksGold, SCREENW / 2 + 35, SCREENH / 2 - 190 + 50 - 20, fsc);
                             for (j = 0; j <= 4; j++)
                             {
                                 Graphics.SetAlpha(0.1f + j / 10f);
@@ -602,7 +602,7 @@ namespace AtomHex
                             if (current_player.numachs < 90)
                             {
                                 Graphics.SetColor(230, 240, 250);
-                                FontText(ref ksPlatinum, SCREENW / 2 + 35, (int)(SCREENH / 2 - 190 + 50 - 20), fsc);
+                                FontText(ref ksPlatinum, SCREENW / 2 + 35, SCREENH / 2 - 190 + 50 - 20, fsc);
                                 for (j = 0; j <= 4; j++)
                                 {
                                     Graphics.SetAlpha(0.1f + j / 10f);
@@ -618,7 +618,7 @@ namespace AtomHex
                                 if (current_player.numachs < NUMACHS)
                                 {
                                     Graphics.SetColor(250, 250, 250);
-                                    FontText(ref ksDiamond, SCREENW / 2 + 35, (int)(SCREENH / 2 - 190 + 50 - 20), fsc);
+                                    FontText(ref ksDiamond, SCREENW / 2 + 35, SCREENH / 2 - 190 + 50 - 20, fsc);
                                     float tcol1 = rcol, tcol2 = gcol, tcol3 = bcol;
                                     tcol1 *= 1.5f; if (tcol1 > 255) tcol1 = 255;
                                     tcol2 *= 1.5f; if (tcol2 > 255) tcol2 = 255;
@@ -638,14 +638,14 @@ namespace AtomHex
                                 else
                                 {
                                     SetToCol(((bestCnt / 4) % 6));
-                                    FontText(ref ksQuintessence, SCREENW / 2 + 35, (int)(SCREENH / 2 - 190 + 50 - 20), fsc);
+                                    FontText(ref ksQuintessence, SCREENW / 2 + 35, SCREENH / 2 - 190 + 50 - 20, fsc);
                                     SetToCol(((bestCnt / 36) % 6));
                                     for (j = 0; j <= 4; j++)
                                     {
                                         Graphics.SetAlpha(0.1f + j / 10f);
                                         if (j == 4)
                                         {
-                                            float pIs1 = 0.5f + Math.Abs(((float)(bestCnt % 60) - 30.0f) / 60.0f);
+                                            float pIs1 = 0.5f + Math.Abs((bestCnt % 60 - 30.0f) / 60.0f);
                                             Graphics.SetAlpha(pIs1);
                                         }
                                         GarveNo.Graphics.SetTransform(BraroVia.Cos((bestCnt + j * 3) / 3f) * 720,
@@ -661,9 +661,9 @@ namespace AtomHex
             if (bestsAch == ks100)
             {
                 int zx = FontTextWidth(ref ks100Msg) / 2;
-                FontText(ref ks100Msg, (int)(SCREENW / 2 - zx), (int)(SCREENH - 200), 1.0f);
+                FontText(ref ks100Msg, SCREENW / 2 - zx, SCREENH - 200, 1.0f);
                 zx = FontTextWidth(ref msCode) / 2;
-                FontText(ref msCode, (int)(SCREENW / 2 - zx), (int)(SCREENH - 170), 1.0f);
+                FontText(ref msCode, SCREENW / 2 - zx, SCREENH - 170, 1.0f);
             }
             j = 0;
             bombtime--;
