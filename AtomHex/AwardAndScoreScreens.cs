@@ -12,10 +12,6 @@ namespace AtomHex
 {
     //---------------------------------------------------------------------
     public partial class Atomhex : Microsoft.Xna.Framework.Game
-    /// <summary> The MAIN part.
-    /// 
-    /// This is an XNA Framework Game 
-    /// </summary>	
     {
 		public static player_type FindByIndex(int index) {
 			int i=0;
@@ -84,7 +80,7 @@ namespace AtomHex
             }
             awardsCnt++;
             bool bSelectPressed=DoMenuJoy(2 + 2 * awardsCpt);
-            bool flag = false;
+            bool leave = false;
 
             if (bSelectPressed)
             {
@@ -111,11 +107,11 @@ namespace AtomHex
                         SetupBests(false);
                         break;
                     case 3:
-                        flag = true;
+                        leave = true;
                         break;
                 }
             }
-            if ((flag) || Joy.Hit(Buttons.B, currentPlayer()))
+            if ((leave) || Joy.Hit(Buttons.B, currentPlayer()))
             {
                 if (mbInSubMenu)
                 {
@@ -261,9 +257,9 @@ namespace AtomHex
         public static bool ShowAchievements(bool showgame)
         {
             int i;
-            bool flag = false;
+            bool leave = false;
             int count;
-            bool flag1 = false;
+            bool stickYHeld = false;
             Graphics.Cls();
             Draw_MenuButtonA(ref ksDone, SCREENW / 2 - 70, SCREENH - 100);
 
@@ -329,13 +325,13 @@ namespace AtomHex
             jdmy = Joy.Yaw(currentPlayer()) + Joy.Y(currentPlayer());
             if (Math.Abs(jdmy) < 0.6f)
                 jdmy = 0;
-            if (jdmy == 0) flag1 = false;
+            if (jdmy == 0) stickYHeld = false;
             if (Math.Abs(jdmx) < 0.6f)
                 jdmx = 0;
             if (jdmx == 0) firstarpressed = false;
             oldsel = sel;
             if (firstarpressed) jdmx = 0;
-            if (flag1) jdmy = 0;
+            if (stickYHeld) jdmy = 0;
             if ((jdmy < 0) ||
                 Joy.Down(Buttons.DPadUp, currentPlayer()))
             {
@@ -376,10 +372,10 @@ namespace AtomHex
             }
             if ((count > 0) && (bombtime == 0))
             {
-                flag = true;
+                leave = true;
                 bombtime = 20;
             }
-            if (flag)
+            if (leave)
             {
                 PlaySound2(menu_click_snd);
                 if (GameStateCache == gameState.viewAwards)
@@ -440,7 +436,7 @@ namespace AtomHex
         static public void ShowBests(bool showgame)
         {
             int i, j;
-            bool flag = false;
+            bool leave = false;
             DrawHexBackground();
             Graphics.SetBlend(Graphics.BlendModes.Alpha);
             Draw_MenuButtonA(ref ksDone, SCREENW / 2 - 70, SCREENH - 100);
@@ -645,8 +641,8 @@ namespace AtomHex
                                         Graphics.SetAlpha(0.1f + j / 10f);
                                         if (j == 4)
                                         {
-                                            float pIs1 = 0.5f + Math.Abs((bestCnt % 60 - 30.0f) / 60.0f);
-                                            Graphics.SetAlpha(pIs1);
+                                            float pulseAlpha = 0.5f + Math.Abs((bestCnt % 60 - 30.0f) / 60.0f);
+                                            Graphics.SetAlpha(pulseAlpha);
                                         }
                                         GarveNo.Graphics.SetTransform(BraroVia.Cos((bestCnt + j * 3) / 3f) * 720,
                                             0.75f, 0.75f);
@@ -675,10 +671,10 @@ namespace AtomHex
             }
             if ((j > 0) && (bombtime == 0))
             {
-                flag = true;
+                leave = true;
                 bombtime = 20;
             }
-            if (flag)
+            if (leave)
             {
                 PlaySound2(menu_click_snd);
                 if (mbInSubMenu)
