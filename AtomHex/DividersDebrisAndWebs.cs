@@ -65,7 +65,7 @@ namespace AtomHex
 					if (spawn <= 0) spawn = -1;
 				
 					if (anchor == null) {
-						if (BraroVia.Rand (100) > ACH_KARKATA)
+						if (BraroVia.Rand (100) > 96)
 							drift = -drift;
 						rot += drift;
 					}
@@ -157,14 +157,14 @@ namespace AtomHex
 					if (anchor != null) {
 						anchor.leaf = null;
 					}
-					score.IncScore (this.x, this.y, 20 - this.sz);
+					score.IncScore (this.x, this.y, POINTS_DIVIDER - this.sz);
 					float sc = 1.0f + (16 - sz) / 16f;
 					float sx = (x - px) / PLAYFIELDW;
 					float stereo = (1.0f - Math.Abs (sx) / 10) * (1.0f - Math.Abs (y - py) / PLAYFIELDH / 10);
 					PlaySound2 (divider_hit_snd, sc, sx, stereo);
 				}
 				for (int i = 0; i <= 8; i++)
-					part.Create (x, y, 7, ACH_25MILLION5MIN, 255, 100, i * kiLogoHoldFrames + r);
+					part.Create (x, y, DIVSPARK, 80, 255, 100, i * 120 + r);
 				enemy_divider_list.Remove (this);
 			}
 			
@@ -175,10 +175,10 @@ namespace AtomHex
 				if (gcount / 2 % 17 == 17 - sz)
 				Graphics.SetColor (220, 255, 220);
 				else
-					Graphics.SetColor (ACH_25MILLION5MIN, 255, ACH_25MILLION5MIN);
+					Graphics.SetColor (80, 255, 80);
 				
 				Graphics.SetAlpha (0.75f);
-				Graphics.SetScale (jetStrength + sz / shipSize, jetStrength + sz / shipSize);
+				Graphics.SetScale (0.3f + sz / 20f, 0.3f + sz / 20f);
 				Graphics.SetBlend (Graphics.BlendModes.Alpha);
 				Graphics.SetRotation (rot);
 				Graphics.DrawImage (ref divider_img, virtualCameraPos (x - gxoff, y - gyoff));
@@ -239,7 +239,7 @@ namespace AtomHex
 				}
 				dx *= 0.965f;
 				dy *= 0.965f;
-				if (BraroVia.Rand (100) > ACH_SUB5MIN)
+				if (BraroVia.Rand (100) > 90)
 					BraroVia.Rand (0, 1);
 				
 				if (x < 16) {
@@ -284,13 +284,13 @@ namespace AtomHex
 			public void Kill (bool points)
 			{
 				if (points) {
-					score.IncScore (x, y, 5);
+					score.IncScore (x, y, POINTS_DEBRIS);
 					float sx = (x - px) / PLAYFIELDW;
 					float stereo = (1.0f - Math.Abs (sx) / 10) * (1.0f - Math.Abs (y - py) / PLAYFIELDH / 10);
 					PlaySound2 (debris_hit_snd, 1, sx, stereo);
 				}
 				for (int i = 0; i <= 8; i++)
-					part.Create (x, y, 3, 240, kiLogoHoldFrames, 32, i * kiLogoHoldFrames + r);
+					part.Create (x, y, DEBSPARK, 240, 120, 32, i * 120 + r);
 				enemy_debris_list.Remove (this);
 			}
 			
@@ -300,10 +300,10 @@ namespace AtomHex
 				Graphics.SetAlpha (1);
 				Graphics.SetTransform (0, cameraScale_bg, cameraScale_bg);
 				Graphics.SetBlend (Graphics.BlendModes.Alpha);
-				Graphics.DrawImage (ref trispin_imgs, virtualCameraPos (x - gxoff, y - gyoff), (int)(r / 3) % ACH_SUB5MIN);
+				Graphics.DrawImage (ref trispin_imgs, virtualCameraPos (x - gxoff, y - gyoff), (int)(r / 3) % 90);
 				Graphics.SetColor (255, 255, 255);
 				if (r / 3 % 30 > 15)
-					Graphics.DrawImage (ref trispin_imgs, virtualCameraPos (x - gxoff, y - gyoff), (int)(r / 3) % ACH_SUB5MIN);
+					Graphics.DrawImage (ref trispin_imgs, virtualCameraPos (x - gxoff, y - gyoff), (int)(r / 3) % 90);
 				Graphics.SetScale (1, 1);
 			}
 		}
@@ -716,16 +716,16 @@ namespace AtomHex
 				if(this.le_tail!=null&&this.le_head!=null){
 					strength -= 2;
 					if (!points || frc)
-						strength -= shipSize;
+						strength -= 20f;
 					if (strength <= 0) {
 						SplitWeb (vx, vy);
 						float sx = (x - px) / PLAYFIELDW;
 						float stereo = (1.0f - Math.Abs (sx) / 10) * (1.0f - Math.Abs (y - py) / PLAYFIELDH / 10);
 						PlaySound2 (le_killed_snd, 1, sx, stereo);
 						for (int i = 0; i <= 31; i++)
-							part.Create (x, y, 3, 255, 255, 0);
+							part.Create (x, y, JOINTSPARK, 255, 255, 0);
 						if (points) {
-							score.IncScore (x, y, 7);
+							score.IncScore (x, y, POINTS_LEBOND);
 						}
 					}
 				}
@@ -813,19 +813,19 @@ namespace AtomHex
 				if (total == 6) {
 					switch (n) {
 					case 0:
-						ach_type.Achieve (11);
+						ach_type.Achieve (ACH_3RUNALLHEXES);
 						break;
 					case 1:
-						ach_type.Achieve (12);
+						ach_type.Achieve (ACH_6RUNALLHEXES);
 						break;
 					case 2:
-						ach_type.Achieve (13);
+						ach_type.Achieve (ACH_9RUNALLHEXES);
 						break;
 					case 3:
-						ach_type.Achieve (14);
+						ach_type.Achieve (ACH_12RUNALLHEXES);
 						break;
 					case 4:
-						ach_type.Achieve (15);
+						ach_type.Achieve (ACH_15RUNALLHEXES);
 						break;
 					}
 				}
