@@ -20,7 +20,7 @@ namespace AtomHex
 		{
 			public float drift = 1;
 			
-			public static enemy_divider Create (float x, float y, int freeze, int size,  int rot, enemy_divider nkr)
+			public static enemy_divider Create (float x, float y, int freeze, int size,  int rot, enemy_divider parent)
 			{
 				SafeXY (ref x, ref y, (int)px, (int)py, 10, 0);
 				float sc = 1.0f + (16 - size) / 16f;
@@ -38,8 +38,8 @@ namespace AtomHex
 				d.drift = 1;
 				d.spawn = size/3;
 				d.dir = 0;
-				d.anchor = nkr;
-				if (nkr != null) nkr.leaf = d;
+				d.anchor = parent;
+				if (parent != null) parent.leaf = d;
 				float offset = 2.5f + d.sz;
 				d.targetx = x + BraroVia.Cos (d.rot) * offset;
 				d.targety = y + BraroVia.Sin (d.rot) * offset;
@@ -422,12 +422,12 @@ namespace AtomHex
 		false);
 						Graphics.SetColor (238, 0, 0);
 						Graphics.DrawLine (
-		virtualCameraPos (x1 - gxoff, y1 - gyoff - 2 / 2),
-		virtualCameraPos (x2 - gxoff, y2 - gyoff - 2 / 2), 
+		virtualCameraPos (x1 - gxoff, y1 - gyoff - 1),
+		virtualCameraPos (x2 - gxoff, y2 - gyoff - 1), 
 		false);
 						Graphics.DrawLine (
-		virtualCameraPos (x1 - gxoff, y1 - gyoff + 2 / 2),
-		virtualCameraPos (x2 - gxoff, y2 - gyoff + 2 / 2), 
+		virtualCameraPos (x1 - gxoff, y1 - gyoff + 1),
+		virtualCameraPos (x2 - gxoff, y2 - gyoff + 1), 
 		false);
 						break;
 					case 0:
@@ -439,12 +439,12 @@ namespace AtomHex
 		false);
 						Graphics.SetColor (238, 0, 0);
 						Graphics.DrawLine (
-		virtualCameraPos (x1 - gxoff - 2 / 2, y1 - gyoff),
-		virtualCameraPos (x2 - gxoff - 2 / 2, y2 - gyoff), 
+		virtualCameraPos (x1 - gxoff - 1, y1 - gyoff),
+		virtualCameraPos (x2 - gxoff - 1, y2 - gyoff), 
 		false);
 						Graphics.DrawLine (
-		virtualCameraPos (x1 - gxoff + 2 / 2, y1 - gyoff),
-		virtualCameraPos (x2 - gxoff + 2 / 2, y2 - gyoff), 
+		virtualCameraPos (x1 - gxoff + 1, y1 - gyoff),
+		virtualCameraPos (x2 - gxoff + 1, y2 - gyoff), 
 		false);
 						break;
 				}
@@ -636,7 +636,7 @@ namespace AtomHex
 				if (dist > rng) {
 					dx += xdif / dist * 32;
 					dy += ydif / dist * 32;
-				} else if (dist < rng - 32/2) {
+				} else if (dist < rng - 16) {
 					dx -= xdif / dist * 32;
 					dy -= ydif / dist * 32;
 				}
@@ -712,7 +712,7 @@ namespace AtomHex
 					float stereo = (1.0f - Math.Abs (sx) / 10) * (1.0f - Math.Abs (y - py) / PLAYFIELDH / 10);
 					PlaySound2 (le_hit_snd, 1, sx, stereo);
 				}
-				// 如果左右相连才有缩水
+				// only a joint linked on both sides loses strength
 				if(this.le_tail!=null&&this.le_head!=null){
 					strength -= 2;
 					if (!points || frc)
@@ -740,7 +740,7 @@ namespace AtomHex
 				Graphics.SetOrigin (0, 0);
 				Graphics.SetAlpha (1);
 				if (this.move > 0) {
-					float scl = 1f - ((float)this.move / 10f);
+					float scl = 1f - (this.move / 10f);
 					Graphics.SetScale (scl, scl);
 				} else
 					Graphics.SetScale (cameraScale_bg, cameraScale_bg);
