@@ -216,7 +216,7 @@ namespace AtomHex {
 				Create(x,y,xd,yd,sp,split,-1);
 			}
 			public static void Create(float x, float y, float xd, float yd, float sp, int split, int col) {
-				if(shot_list.Count() < POINTS_BIGATOM) {	
+				if(shot_list.Count < 500) {	
 					shot ns = new shot();
 					ns.x = x;
 					ns.y = y;
@@ -294,7 +294,7 @@ namespace AtomHex {
 							break;
 						}
 						for (int j = 0; j <= 2; j++) {
-							part.Create(x, y, 0, rr, rg, rb);
+							part.Create(x, y, shotSPARK, rr, rg, rb);
 						}
 						shot_list.Remove(this);
 						float shotpx = (x-px)/PLAYFIELDW;
@@ -525,7 +525,7 @@ namespace AtomHex {
 				foreach(shot s in shot_list) {
 					int col = s.scol;
 					if (enemy_frozen > 0 && !subatomic)
-						col = 6;
+						col = SHOT_WHITE;
 					if (s.scol == 6) {
 						col = (s.rnb / 4) % 6;
 					}
@@ -766,10 +766,10 @@ namespace AtomHex {
 				bombdazzle = 20;
 				if (killed > 0) {
 					PlaySound2(plasma_bomb_snd);
-					player_shield = ACH_HSURVIVE10;
+					player_shield = 65;
 				}
 				if (killed < 2) {
-					float distfromship = BraroVia.Rand(60,GFX_HEIGHT);
+					float distfromship = BraroVia.Rand(60,200);
 					int angfromship = BraroVia.Rand(0,360);
 					float nsx = px + BraroVia.Cos(angfromship) * distfromship;
 					float nsy = py + BraroVia.Sin(angfromship) * distfromship;
@@ -789,7 +789,7 @@ namespace AtomHex {
 
 		public partial class lightning {
 			public static void DrawAll() {
-				Graphics.SetColor((byte)(GFX_HEIGHT - shot.bombdazzle * 4), (byte)(GFX_HEIGHT - shot.bombdazzle * 8), 255);
+				Graphics.SetColor((byte)(200 - shot.bombdazzle * 4), (byte)(200 - shot.bombdazzle * 8), 255);
 				LinkedListNode<lightning> zn;
 				for (LinkedListNode<lightning> z = lightning_list.First; z != null; z = zn) {
 					zn = z.Next;
