@@ -74,7 +74,7 @@ namespace AtomHex {
 				foreach(score o in score_list) {
 					float ss = 1 + o.life / 24.0f;
 					float tw = o.w * ss;
-					Graphics.SetAlpha((ss / 4) + 0.00f);
+					Graphics.SetAlpha(ss / 4);
 					Graphics.SetColor((byte)gcol, (byte)bcol, (byte)rcol);
 					DrawString(ref o.s, o.x - gxoff - tw, o.y - gyoff - 25.0f + ss * 16, ss);
 				}
@@ -248,11 +248,11 @@ namespace AtomHex {
 					x += dx/2f;
 					y += dy/2f;
 					if (x < 0 || x > PLAYFIELDW-1) {
-						x -= dx*2f/2f;
+						x -= dx;
 						collision = true;
 					}
 					if (y < 0 || y > PLAYFIELDH-1) {
-						y -= dy*2f/2f;
+						y -= dy;
 						collision = true;
 					}
 					if (!collision)
