@@ -328,9 +328,9 @@ namespace AtomHex {
 				float distx;
 				float disty;
 				float sqr;
-				int x;
-				float x3;
-				float y3;
+				int petalIndex;
+				float petalx;
+				float petaly;
 				if(subatomic) {
 					foreach(enemy_bigatom b in enemy_bigatom_list) {
 						distx = this.x - b.x;
@@ -431,29 +431,29 @@ namespace AtomHex {
 					disty = this.y - b.y;
 					sqr = distx * distx + disty * disty;
 					if (sqr < enemy_orbiter_Range) {
-						for (x = 0; x <= 3; x++) {
-							if (b.petal[x] == 1) {
-								x3 = 0;
-								y3 = 0;
-								switch (x) {
+						for (petalIndex = 0; petalIndex <= 3; petalIndex++) {
+							if (b.petal[petalIndex] == 1) {
+								petalx = 0;
+								petaly = 0;
+								switch (petalIndex) {
 									case 0:
-										y3 = 16;
+										petaly = 16;
 									break;
 									case 1:
-										x3 = -16;
+										petalx = -16;
 									break;
 									case 2:
-										y3 = -16;
+										petaly = -16;
 									break;
 									case 3:
-										x3 = 16;
+										petalx = 16;
 									break;
 								}
-								distx = this.x + x3 - b.x;
-								disty = this.y + y3 - b.y;
+								distx = this.x + petalx - b.x;
+								disty = this.y + petaly - b.y;
 								sqr = distx * distx + disty * disty;
 								if (sqr < petal_Range) {
-									b.Kill(true, 0, x);
+									b.Kill(true, 0, petalIndex);
 									return true;
 								}
 							}
@@ -545,197 +545,197 @@ namespace AtomHex {
 			}
 			public static void LightningBomb() {
 				int killed = 0;
-				float xi;
-				float xa;
-				float xd;
+				float xdif;
+				float ydif;
+				float distsq;
 				float check = PLAYFIELDW / 4 * PLAYFIELDW / 4 + PLAYFIELDH / 4 * PLAYFIELDH / 4;
 				if(!subatomic) {
-					LinkedListNode<enemy_freeze> node;
-					LinkedListNode<enemy_freeze> next;
-					enemy_freeze eo;
-					for (node = enemy_freeze_list.First; node != null; node = next) {
-						next = node.Next;
-						eo = node.Value;
-						xi = px - eo.x;
-						xa = py - eo.y;
-						xd = xi * xi + xa * xa;
-						if (xd < check) {
-							eo.Kill(0, 0, -1);
-							lightning.Create(eo.x, eo.y, px, py, true);
+					LinkedListNode<enemy_freeze> freezeNode;
+					LinkedListNode<enemy_freeze> freezeNext;
+					enemy_freeze freeze;
+					for (freezeNode = enemy_freeze_list.First; freezeNode != null; freezeNode = freezeNext) {
+						freezeNext = freezeNode.Next;
+						freeze = freezeNode.Value;
+						xdif = px - freeze.x;
+						ydif = py - freeze.y;
+						distsq = xdif * xdif + ydif * ydif;
+						if (distsq < check) {
+							freeze.Kill(0, 0, -1);
+							lightning.Create(freeze.x, freeze.y, px, py, true);
 							killed++;
 						}
 					}
-					LinkedListNode<enemy_hex> node1;
-					LinkedListNode<enemy_hex> next1;
-					enemy_hex eo1;
-					for (node1 = enemy_hex_list.First; node1 != null; node1 = next1) {
-						next1 = node1.Next;
-						eo1 = node1.Value;
-						xi = px - eo1.x;
-						xa = py - eo1.y;
-						xd = xi * xi + xa * xa;
-						if (xd < check) {
-							eo1.Kill(true, -1);
-							lightning.Create(eo1.x, eo1.y, px, py, true);
+					LinkedListNode<enemy_hex> hexNode;
+					LinkedListNode<enemy_hex> hexNext;
+					enemy_hex hex;
+					for (hexNode = enemy_hex_list.First; hexNode != null; hexNode = hexNext) {
+						hexNext = hexNode.Next;
+						hex = hexNode.Value;
+						xdif = px - hex.x;
+						ydif = py - hex.y;
+						distsq = xdif * xdif + ydif * ydif;
+						if (distsq < check) {
+							hex.Kill(true, -1);
+							lightning.Create(hex.x, hex.y, px, py, true);
 							killed++;
 						}
 					}
-					LinkedListNode<enemy_spinaker> node2 = enemy_spinaker_list.First;
-					LinkedListNode<enemy_spinaker> next2;
-					enemy_spinaker eo2;
-					for (; node2 != null; node2 = next2) {
-						next2 = node2.Next;
-						eo2 = node2.Value;
-						xi = px - eo2.x;
-						xa = py - eo2.y;
-						xd = xi * xi + xa * xa;
-						if (xd < check) {
-							eo2.Kill(1);
-							lightning.Create(eo2.x, eo2.y, px, py, true);
+					LinkedListNode<enemy_spinaker> spinakerNode = enemy_spinaker_list.First;
+					LinkedListNode<enemy_spinaker> spinakerNext;
+					enemy_spinaker spinaker;
+					for (; spinakerNode != null; spinakerNode = spinakerNext) {
+						spinakerNext = spinakerNode.Next;
+						spinaker = spinakerNode.Value;
+						xdif = px - spinaker.x;
+						ydif = py - spinaker.y;
+						distsq = xdif * xdif + ydif * ydif;
+						if (distsq < check) {
+							spinaker.Kill(1);
+							lightning.Create(spinaker.x, spinaker.y, px, py, true);
 							killed++;
 						}
 					}
-					LinkedListNode<enemy_exploder> node3 = enemy_exploder_list.First;
-					LinkedListNode<enemy_exploder> next3;
-					enemy_exploder eo3;
-					while (node3 != null) {
-						next3 = node3.Next;
-						eo3 = node3.Value;
-						xi = px - eo3.x;
-						xa = py - eo3.y;
-						xd = xi * xi + xa * xa;
-						if (xd < check) {
-							eo3.Kill(true, -1);
-							lightning.Create(eo3.x, eo3.y, px, py, true);
+					LinkedListNode<enemy_exploder> exploderNode = enemy_exploder_list.First;
+					LinkedListNode<enemy_exploder> exploderNext;
+					enemy_exploder exploder;
+					while (exploderNode != null) {
+						exploderNext = exploderNode.Next;
+						exploder = exploderNode.Value;
+						xdif = px - exploder.x;
+						ydif = py - exploder.y;
+						distsq = xdif * xdif + ydif * ydif;
+						if (distsq < check) {
+							exploder.Kill(true, -1);
+							lightning.Create(exploder.x, exploder.y, px, py, true);
 							killed++;
 						}
-						node3 = next3;
+						exploderNode = exploderNext;
 					}
-					LinkedListNode<enemy_orbiter> node4;
-					LinkedListNode<enemy_orbiter> next4;
-					enemy_orbiter eo4;
-					for (node4 = enemy_orbiter_list.First; node4 != null; node4 = next4) {
-						next4 = node4.Next;
-						eo4 = node4.Value;
-						xi = px - eo4.x;
-						xa = py - eo4.y;
-						xd = xi * xi + xa * xa;
-						if (xd < check) {
-							eo4.Kill(true, -1, 0);
-							lightning.Create(eo4.x, eo4.y, px, py, true);
-							killed++;
-						}
-					}
-					LinkedListNode<enemy_atom> node7;
-					LinkedListNode<enemy_atom> next7;
-					enemy_atom eo7;
-					for (node7 = enemy_atom_list.First; node7 != null; node7 = next7) {
-						next7 = node7.Next;
-						eo7 = node7.Value;
-						xi = px - eo7.x;
-						xa = py - eo7.y;
-						xd = xi * xi + xa * xa;
-						if (xd < check) {
-							eo7.Kill();
-							lightning.Create(eo7.x, eo7.y, px, py, true);
+					LinkedListNode<enemy_orbiter> orbiterNode;
+					LinkedListNode<enemy_orbiter> orbiterNext;
+					enemy_orbiter orbiter;
+					for (orbiterNode = enemy_orbiter_list.First; orbiterNode != null; orbiterNode = orbiterNext) {
+						orbiterNext = orbiterNode.Next;
+						orbiter = orbiterNode.Value;
+						xdif = px - orbiter.x;
+						ydif = py - orbiter.y;
+						distsq = xdif * xdif + ydif * ydif;
+						if (distsq < check) {
+							orbiter.Kill(true, -1, 0);
+							lightning.Create(orbiter.x, orbiter.y, px, py, true);
 							killed++;
 						}
 					}
-					LinkedListNode<le> node8 = le_list.First;
-					while (node8 != null) {
-						LinkedListNode<le> next8 = node8.Next;
-						le eo8 = node8.Value;
-						xi = px - eo8.x;
-						xa = py - eo8.y;
-						xd = xi * xi + xa * xa;
-						if (xd < check) {
-							eo8.Kill(true, 0, 0, true);
-							lightning.Create(eo8.x, eo8.y, px, py, true);
+					LinkedListNode<enemy_atom> atomNode;
+					LinkedListNode<enemy_atom> atomNext;
+					enemy_atom atom;
+					for (atomNode = enemy_atom_list.First; atomNode != null; atomNode = atomNext) {
+						atomNext = atomNode.Next;
+						atom = atomNode.Value;
+						xdif = px - atom.x;
+						ydif = py - atom.y;
+						distsq = xdif * xdif + ydif * ydif;
+						if (distsq < check) {
+							atom.Kill();
+							lightning.Create(atom.x, atom.y, px, py, true);
 							killed++;
 						}
-						node8 = next8;
+					}
+					LinkedListNode<le> jointNode = le_list.First;
+					while (jointNode != null) {
+						LinkedListNode<le> jointNext = jointNode.Next;
+						le joint = jointNode.Value;
+						xdif = px - joint.x;
+						ydif = py - joint.y;
+						distsq = xdif * xdif + ydif * ydif;
+						if (distsq < check) {
+							joint.Kill(true, 0, 0, true);
+							lightning.Create(joint.x, joint.y, px, py, true);
+							killed++;
+						}
+						jointNode = jointNext;
 					}
 					{
-						LinkedListNode<enemy_barriermaker> node10 = enemy_barriermaker_list.First;
-						LinkedListNode<enemy_barriermaker> next10;
-						enemy_barriermaker eo10;
-						for (; node10 != null; node10 = next10) {
-							next10 = node10.Next;
-							eo10 = node10.Value;
-							xi = px - eo10.x;
-							xa = py - eo10.y;
-							xd = xi * xi + xa * xa;
-							if (xd < check) {
-								eo10.Kill(true, -1);
-								lightning.Create(eo10.x, eo10.y, px, py, true);
+						LinkedListNode<enemy_barriermaker> barriermakerNode = enemy_barriermaker_list.First;
+						LinkedListNode<enemy_barriermaker> barriermakerNext;
+						enemy_barriermaker barriermaker;
+						for (; barriermakerNode != null; barriermakerNode = barriermakerNext) {
+							barriermakerNext = barriermakerNode.Next;
+							barriermaker = barriermakerNode.Value;
+							xdif = px - barriermaker.x;
+							ydif = py - barriermaker.y;
+							distsq = xdif * xdif + ydif * ydif;
+							if (distsq < check) {
+								barriermaker.Kill(true, -1);
+								lightning.Create(barriermaker.x, barriermaker.y, px, py, true);
 								killed++;
 							}
 						}
 					}
 					{
-						LinkedListNode<enemy_divider> node11 = enemy_divider_list.First;
-						LinkedListNode<enemy_divider> next11;
-						enemy_divider eo11;
-						for (; node11 != null; node11 = next11) {
-							next11 = node11.Next;
-							eo11 = node11.Value;
-							xi = px - eo11.x;
-							xa = py - eo11.y;
-							xd = xi * xi + xa * xa;
-							if (xd < check) {
-								eo11.Kill(true);
-								lightning.Create(eo11.x, eo11.y, px, py, true);
+						LinkedListNode<enemy_divider> dividerNode = enemy_divider_list.First;
+						LinkedListNode<enemy_divider> dividerNext;
+						enemy_divider divider;
+						for (; dividerNode != null; dividerNode = dividerNext) {
+							dividerNext = dividerNode.Next;
+							divider = dividerNode.Value;
+							xdif = px - divider.x;
+							ydif = py - divider.y;
+							distsq = xdif * xdif + ydif * ydif;
+							if (distsq < check) {
+								divider.Kill(true);
+								lightning.Create(divider.x, divider.y, px, py, true);
 								killed++;
 							}
 						}
 					}
 					{
-						LinkedListNode<enemy_debris> node12 = enemy_debris_list.First;
-						LinkedListNode<enemy_debris> next12;
-						enemy_debris eo12;
-						for (; node12 != null; node12 = next12) {
-							next12 = node12.Next;
-							eo12 = node12.Value;
-							xi = px - eo12.x;
-							xa = py - eo12.y;
-							xd = xi * xi + xa * xa;
-							if (xd < check) {
-								eo12.Kill();
-								lightning.Create(eo12.x, eo12.y, px, py, true);
+						LinkedListNode<enemy_debris> debrisNode = enemy_debris_list.First;
+						LinkedListNode<enemy_debris> debrisNext;
+						enemy_debris debris;
+						for (; debrisNode != null; debrisNode = debrisNext) {
+							debrisNext = debrisNode.Next;
+							debris = debrisNode.Value;
+							xdif = px - debris.x;
+							ydif = py - debris.y;
+							distsq = xdif * xdif + ydif * ydif;
+							if (distsq < check) {
+								debris.Kill();
+								lightning.Create(debris.x, debris.y, px, py, true);
 								killed++;
 							}
 						}
 					}
 					{
-						LinkedListNode<enemy_pod> node16 = enemy_pod_list.First;
-						LinkedListNode<enemy_pod> next16;
-						enemy_pod eo16;
-						for (; node16 != null; node16 = next16) {
-							next16 = node16.Next;
-							eo16 = node16.Value;
-							xi = px - eo16.x;
-							xa = py - eo16.y;
-							xd = xi * xi + xa * xa;
-							if (xd < check) {
-								eo16.Kill(true, 0, 0, true);
-								lightning.Create(eo16.x, eo16.y, px, py, true);
+						LinkedListNode<enemy_pod> podNode = enemy_pod_list.First;
+						LinkedListNode<enemy_pod> podNext;
+						enemy_pod pod;
+						for (; podNode != null; podNode = podNext) {
+							podNext = podNode.Next;
+							pod = podNode.Value;
+							xdif = px - pod.x;
+							ydif = py - pod.y;
+							distsq = xdif * xdif + ydif * ydif;
+							if (distsq < check) {
+								pod.Kill(true, 0, 0, true);
+								lightning.Create(pod.x, pod.y, px, py, true);
 								killed++;
 							}
 						}
 					}
 					{
-						LinkedListNode<enemy_chaser> node18 = enemy_chaser_list.First;
-						LinkedListNode<enemy_chaser> next18;
-						enemy_chaser eo18;
-						for (; node18 != null; node18 = next18) {
-							next18 = node18.Next;
-							eo18 = node18.Value;
-							xi = px - eo18.x;
-							xa = py - eo18.y;
-							xd = xi * xi + xa * xa;
-							if (xd < check) {
-								eo18.Kill(false, true);
-								lightning.Create(eo18.x, eo18.y, px, py, true);
+						LinkedListNode<enemy_chaser> chaserNode = enemy_chaser_list.First;
+						LinkedListNode<enemy_chaser> chaserNext;
+						enemy_chaser chaser;
+						for (; chaserNode != null; chaserNode = chaserNext) {
+							chaserNext = chaserNode.Next;
+							chaser = chaserNode.Value;
+							xdif = px - chaser.x;
+							ydif = py - chaser.y;
+							distsq = xdif * xdif + ydif * ydif;
+							if (distsq < check) {
+								chaser.Kill(false, true);
+								lightning.Create(chaser.x, chaser.y, px, py, true);
 								killed--;
 								if (killed < 1) {
 									killed = 1;
@@ -746,18 +746,18 @@ namespace AtomHex {
 					}
 				} else {
 					{
-						LinkedListNode<enemy_quark> node20 = enemy_quark_list.First;
-						LinkedListNode<enemy_quark> next20;
-						enemy_quark eo20;
-						for (; node20 != null; node20 = next20) {
-							next20 = node20.Next;
-							eo20 = node20.Value;
-							xi = px - eo20.x;
-							xa = py - eo20.y;
-							xd = xi * xi + xa * xa;
-							if (xd < check) {
-								eo20.Kill(true, -1, 0, 0);
-								lightning.Create(eo20.x, eo20.y, px, py, true);
+						LinkedListNode<enemy_quark> quarkNode = enemy_quark_list.First;
+						LinkedListNode<enemy_quark> quarkNext;
+						enemy_quark quark;
+						for (; quarkNode != null; quarkNode = quarkNext) {
+							quarkNext = quarkNode.Next;
+							quark = quarkNode.Value;
+							xdif = px - quark.x;
+							ydif = py - quark.y;
+							distsq = xdif * xdif + ydif * ydif;
+							if (distsq < check) {
+								quark.Kill(true, -1, 0, 0);
+								lightning.Create(quark.x, quark.y, px, py, true);
 								killed++;
 							}
 						}
