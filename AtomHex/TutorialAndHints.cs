@@ -15,7 +15,7 @@ namespace AtomHex
         {
             #region VARIABLES
             static int index = 0;
-            static Tutorial[] tutorials = new Tutorial[20];
+            static Tutorial[] tutorials = new Tutorial[TotalMessages];
             static TimeSpan appearSecs = TimeSpan.FromSeconds(0.4);
             static string ksSeperator = "*";
             #endregion
@@ -63,7 +63,7 @@ namespace AtomHex
                     {
                         if (centred)
                             pos.X = Atomhex.SCREENW / 2 - FontTextWidth(ref line2) * textSize / 2;
-                        Atomhex.FontText(ref line2, pos.X, pos.Y + Atomhex.shipSize, textSize);
+                        Atomhex.FontText(ref line2, pos.X, pos.Y + 20f, textSize);
                     }
                 }
             }
@@ -153,7 +153,7 @@ namespace AtomHex
                 Atomhex.miShootDelayCount = 150;
                 Atomhex.mbRedShotsMessageDone = false;
                 Atomhex.miMoveBackWarnings = 0;
-                for (int i = 0; i < 20; i++)
+                for (int i = 0; i < TotalMessages; i++)
                 {
                     if (tutorials[i] != null)
                     {
