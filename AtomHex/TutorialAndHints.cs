@@ -206,13 +206,13 @@ namespace AtomHex
                 "When you're eyes start bleeding, it's time to take a break."
             };
 
-            static int[] hintsIndices = new int[hintsAndTips.Count()];
+            static int[] hintsIndices = new int[hintsAndTips.Length];
             static int hintIndex = 0;
             const int msgDuration = 60 * 6;
             static int hintCounter = 0;
             public static void Init()
             {
-                int count = hintsIndices.Count();
+                int count = hintsIndices.Length;
                 for(int i=0;i<count;i++)
                 {
                     int j = BraroVia.Rand(0, count - 1);
@@ -237,13 +237,13 @@ namespace AtomHex
                     float size = 0.66F;
                     int width = (int)(FontTextWidth(ref hintsAndTips[hintsIndices[hintIndex]]) * size);
                     Graphics.SetBlend(Graphics.BlendModes.Alpha);
-                    Graphics.SetColor((float)bri, (float)bri, (float)bri);
+                    Graphics.SetColor(bri, bri, bri);
                     FontText(ref hintsAndTips[hintsIndices[hintIndex]], SCREENW / 2 - width / 2, 140, size);
                     hintCounter--;
                     if (hintCounter == 0)
                     {
                         hintIndex++;
-                        if (hintIndex >= hintsIndices.Count())
+                        if (hintIndex >= hintsIndices.Length)
                             hintIndex = 0;
                     }
                 }
