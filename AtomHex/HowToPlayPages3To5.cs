@@ -30,7 +30,7 @@ namespace AtomHex
 
             FontTextH(ref ksHowToPlay3[2], hpos + 190, SCREENH / 2 - 225, 0.75f, rcol, gcol, bcol);
 
-            FontTextH(ref ksHowToPlay3[3], hpos + 190, SCREENH / 2 - GFX_HEIGHT, 0.75f, rcol, gcol, bcol);
+            FontTextH(ref ksHowToPlay3[3], hpos + 190, SCREENH / 2 - 200, 0.75f, rcol, gcol, bcol);
             FontTextH(ref ksHowToPlay3[4], hpos + 190, SCREENH / 2 - 175, 0.75f, rcol, gcol, bcol);
 
             FontTextH(ref ksHowToPlay3[5], hpos + 190, SCREENH / 2 - 150, 0.75f, rcol, gcol, bcol);
@@ -50,18 +50,18 @@ namespace AtomHex
             Graphics.SetScale(0.8f, 0.8f);
             Graphics.DrawImage(ref hexshield_img,
                                   hpos + 90,
-                                  SCREENH / 2 - kiLogoHoldStartFrames);
+                                  SCREENH / 2 - 170);
             
             // atoms and rings
             Graphics.SetScale(1.0f, 1.0f);
             {
                 Graphics.DrawImage(ref atom_small_img,
-                                      hpos + 90 - BraroVia.Cos(((count * 2) + 45)) * shipSize,
-                                      SCREENH / 2 - kiLogoHoldStartFrames - BraroVia.Sin((((count * 2) + 45))) * shipSize);
+                                      hpos + 90 - BraroVia.Cos(((count * 2) + 45)) * 20f,
+                                      SCREENH / 2 - 170 - BraroVia.Sin((((count * 2) + 45))) * 20f);
                 
                 Graphics.DrawImage(ref rings_imgs,
-                                      hpos + 90 - BraroVia.Cos(((count * 2) + 45)) * shipSize,
-                                      SCREENH / 2 - kiLogoHoldStartFrames - BraroVia.Sin((((count * 2) + 45))) * shipSize,
+                                      hpos + 90 - BraroVia.Cos(((count * 2) + 45)) * 20f,
+                                      SCREENH / 2 - 170 - BraroVia.Sin((((count * 2) + 45))) * 20f,
                                       (count / 4) % 24);
             }
             
@@ -72,13 +72,13 @@ namespace AtomHex
             Graphics.SetAlpha(1.0f);
             Graphics.DrawImage(ref gem_img,
                                   hpos + 90,
-                                  SCREENH / 2 - kiLogoHoldStartFrames);
+                                  SCREENH / 2 - 170);
             
 
             Graphics.SetTransform(0.0f, 1.0f, 1.0f);
 
             Graphics.SetColor((byte)gcol, (byte)bcol, (byte)rcol);
-            FontText(ref ksEnergizedHex, hpos + 20, SCREENH / 2 - kiLogoHoldFrames, cameraScale_distantBG);
+            FontText(ref ksEnergizedHex, hpos + 20, SCREENH / 2 - 120, 0.4f);
         }
 
         public static void DrawPage3b(int count)
@@ -95,7 +95,7 @@ namespace AtomHex
 
             FontTextH(ref ksHowToPlay4[1], hpos, SCREENH / 2 - 250, 0.75f, rcol, gcol, bcol);
             FontTextH(ref ksHowToPlay4[2], hpos, SCREENH / 2 - 225, 0.75f, rcol, gcol, bcol);
-            FontTextH(ref ksHowToPlay4[3], hpos, SCREENH / 2 - GFX_HEIGHT, 0.75f, rcol, gcol, bcol);
+            FontTextH(ref ksHowToPlay4[3], hpos, SCREENH / 2 - 200, 0.75f, rcol, gcol, bcol);
 
             FontTextH(ref ksHowToPlay4[4], hpos + 120, SCREENH / 2 - 150, 0.75f, rcol, gcol, bcol);
 
@@ -126,7 +126,7 @@ namespace AtomHex
             Graphics.SetTransform(0.0f, 1.0f, 1.0f);
 
             Graphics.SetColor((byte)gcol, (byte)bcol, (byte)rcol);
-            FontText(ref ksPos, hpos + 415, SCREENH / 2 - 190, cameraScale_distantBG);
+            FontText(ref ksPos, hpos + 415, SCREENH / 2 - 190, 0.4f);
 
             // draw dividers
             int i;
@@ -157,7 +157,7 @@ namespace AtomHex
 
             // Draw cholox
             Graphics.SetColor((byte)gcol, (byte)bcol, (byte)rcol);
-            FontText(ref ksCholox, hpos + 20, SCREENH / 2 - 50, cameraScale_distantBG);
+            FontText(ref ksCholox, hpos + 20, SCREENH / 2 - 50, 0.4f);
 
             Graphics.SetRotation(count);
             Graphics.SetColor(255, 255, 255);
@@ -172,7 +172,7 @@ namespace AtomHex
 
             Graphics.SetTransform(0.0f, 1.0f, 1.0f);
             Graphics.SetColor((byte)gcol, (byte)bcol, (byte)rcol);
-            FontText(ref ksVespa, hpos + 455, SCREENH / 2 + 110, cameraScale_distantBG);
+            FontText(ref ksVespa, hpos + 455, SCREENH / 2 + 110, 0.4f);
         }
 
         public static void DrawPage4(int count)
@@ -188,7 +188,7 @@ namespace AtomHex
             Graphics.SetColor(255, 255, 255);
             FontTextH(ref ksHowToPlay5[1], hpos, SCREENH / 2 - 250, 0.75f, rcol, gcol, bcol);
             FontTextH(ref ksHowToPlay5[2], hpos + 120, SCREENH / 2 - 225, 0.75f, rcol, gcol, bcol);
-            FontTextH(ref ksHowToPlay5[3], hpos + 120, SCREENH / 2 - GFX_HEIGHT, 0.75f, rcol, gcol, bcol);
+            FontTextH(ref ksHowToPlay5[3], hpos + 120, SCREENH / 2 - 200, 0.75f, rcol, gcol, bcol);
             FontTextH(ref ksHowToPlay5[4], hpos + 120, SCREENH / 2 - 175, 0.75f, rcol, gcol, bcol);
 
             FontTextH(ref ksHowToPlay5[5], hpos, SCREENH / 2 - 150, 0.75f, rcol, gcol, bcol);
@@ -205,7 +205,7 @@ namespace AtomHex
 
             Graphics.SetRotation((count * 2));
             Graphics.SetColor(245, 120, 0);
-            Graphics.DrawImage(ref exploderout_img, hpos + 50, SCREENH / 2 - GFX_HEIGHT);
+            Graphics.DrawImage(ref exploderout_img, hpos + 50, SCREENH / 2 - 200);
             if (count % 60 > 30)
             {
                 Graphics.SetColor(235, 120, 0);
@@ -214,11 +214,11 @@ namespace AtomHex
             {
                 Graphics.SetColor(230, 200, 200);
             }
-            Graphics.DrawImage(ref exploderinner_img, hpos + 50, SCREENH / 2 - GFX_HEIGHT);
+            Graphics.DrawImage(ref exploderinner_img, hpos + 50, SCREENH / 2 - 200);
 
             Graphics.SetTransform(0.0f, 1.0f, 1.0f);
             Graphics.SetColor((byte)gcol, (byte)bcol, (byte)rcol);
-            FontText(ref ksGrex, hpos + 30, SCREENH / 2 - kiLogoHoldStartFrames, cameraScale_distantBG);
+            FontText(ref ksGrex, hpos + 30, SCREENH / 2 - 170, 0.4f);
 
             Graphics.SetColor(255, 255, 255);
             Graphics.SetRotation(0.0f);
@@ -244,7 +244,7 @@ namespace AtomHex
             Graphics.SetTransform(0.0f, 1.0f, 1.0f);
 
             Graphics.SetColor((byte)gcol, (byte)bcol, (byte)rcol);
-            FontText(ref ksDrex, hpos + 520, SCREENH / 2 - 120, cameraScale_distantBG);
+            FontText(ref ksDrex, hpos + 520, SCREENH / 2 - 120, 0.4f);
 
             // draw orbiter inner
             Graphics.SetColor(255, 255, 255);
@@ -276,11 +276,11 @@ namespace AtomHex
 
             if (draw == 0)
             {
-                FontText(ref ksXap, hpos + 60, SCREENH / 2 + 45, cameraScale_distantBG);
+                FontText(ref ksXap, hpos + 60, SCREENH / 2 + 45, 0.4f);
             }
             else
             {
-                FontText(ref ksCrux, hpos + 55, SCREENH / 2 + 45, cameraScale_distantBG);
+                FontText(ref ksCrux, hpos + 55, SCREENH / 2 + 45, 0.4f);
             }
 
             if (count % 8 < 4)
@@ -298,7 +298,7 @@ namespace AtomHex
 
             Graphics.SetTransform(0.0f, 1.0f, 1.0f);
             Graphics.SetColor((byte)gcol, (byte)bcol, (byte)rcol);
-            FontText(ref ksPax, hpos + 495, SCREENH / 2 + 55, cameraScale_distantBG);
+            FontText(ref ksPax, hpos + 495, SCREENH / 2 + 55, 0.4f);
         }
 
         public static void DrawPage5(int count)
@@ -315,7 +315,7 @@ namespace AtomHex
             FontTextH(ref ksHowToPlay6[1], hpos, SCREENH / 2 - 250, 0.75f, rcol, gcol, bcol);
             FontTextH(ref ksHowToPlay6[2], hpos, SCREENH / 2 - 225, 0.75f, rcol, gcol, bcol);
 
-            FontText(ref ksHowToPlay6[3], hpos, SCREENH / 2 - GFX_HEIGHT, 0.75f);
+            FontText(ref ksHowToPlay6[3], hpos, SCREENH / 2 - 200, 0.75f);
             FontText(ref ksHowToPlay6[4], hpos, SCREENH / 2 - 175, 0.75f);
         
             FontTextH(ref ksHowToPlay6[5], hpos, SCREENH / 2 - 150, 0.75f, rcol, gcol, bcol);
@@ -361,7 +361,7 @@ namespace AtomHex
 
                     Graphics.SetTransform(0.0f, 1.0f, 1.0f);
                     Graphics.SetColor((byte)gcol, (byte)bcol, (byte)rcol);
-                    FontText(ref ksPuncti, hpos + 415, SCREENH / 2 - 110, cameraScale_distantBG);
+                    FontText(ref ksPuncti, hpos + 415, SCREENH / 2 - 110, 0.4f);
 
                     break;
                 case 0:
@@ -390,7 +390,7 @@ namespace AtomHex
 
                     Graphics.SetTransform(0.0f, 1.0f, 1.0f);
                     Graphics.SetColor((byte)gcol, (byte)bcol, (byte)rcol);
-                    FontText(ref ksPunctus, hpos + 405, SCREENH / 2 - 110, cameraScale_distantBG);
+                    FontText(ref ksPunctus, hpos + 405, SCREENH / 2 - 110, 0.4f);
                     break;
             }
             SetToCol(((count + 60) / 60) % 6);
@@ -427,7 +427,7 @@ namespace AtomHex
             Graphics.SetTransform(0.0f, 1.0f, 1.0f);
 
             Graphics.SetColor((byte)gcol, (byte)bcol, (byte)rcol);
-            FontText(ref ksAtomHex, hpos + 245, SCREENH / 2 + 155, cameraScale_distantBG);
+            FontText(ref ksAtomHex, hpos + 245, SCREENH / 2 + 155, 0.4f);
         }
     }
 }
