@@ -9,9 +9,6 @@ using GarveNo;
 
 namespace AtomHex
 {
-    /// <summary>
-    /// This is the main type for your game
-    /// </summary>
     public partial class Atomhex : Microsoft.Xna.Framework.Game
     {
         public static void DrawPage3(int count)
@@ -250,7 +247,7 @@ namespace AtomHex
             Graphics.SetColor(255, 255, 255);
 
             int draw = System.Math.Abs((count / 5) % 63 - 31) - 10;
-            int secondaryBeamIntensity = System.Math.Abs(draw);
+            int beamLength = System.Math.Abs(draw);
             if (draw < 0) draw = 0;
             if (draw > 15) draw = 15;
 
@@ -264,10 +261,10 @@ namespace AtomHex
 
             if (draw == 0)
             {
-                Graphics.DrawLine(hpos + 75, SCREENH / 2, hpos + 75, SCREENH / 2 + secondaryBeamIntensity * 12);
-                Graphics.DrawLine(hpos + 75, SCREENH / 2, hpos + 75, SCREENH / 2 - secondaryBeamIntensity * 12);
-                Graphics.DrawLine(hpos + 75, SCREENH / 2, hpos + 75 + secondaryBeamIntensity * 12, SCREENH / 2);
-                Graphics.DrawLine(hpos + 75, SCREENH / 2, hpos + 75 - secondaryBeamIntensity * 12, SCREENH / 2);
+                Graphics.DrawLine(hpos + 75, SCREENH / 2, hpos + 75, SCREENH / 2 + beamLength * 12);
+                Graphics.DrawLine(hpos + 75, SCREENH / 2, hpos + 75, SCREENH / 2 - beamLength * 12);
+                Graphics.DrawLine(hpos + 75, SCREENH / 2, hpos + 75 + beamLength * 12, SCREENH / 2);
+                Graphics.DrawLine(hpos + 75, SCREENH / 2, hpos + 75 - beamLength * 12, SCREENH / 2);
             }
 
             Graphics.SetTransform(0.0f, 1.0f, 1.0f);
