@@ -2,25 +2,25 @@ namespace AtomHex
 { 
     public class Bass
     { 
-        public static int Init(int val1, int val2, int val3, int val4, int val5)
+        public static int Init(int device, int freq, int flags, int win, int dsguid)
         {return 0;}
         public static void Free()
         {}
-        public static int MusicLoad(int val1, string val2, int val3, int val4, int val5, int val6)
+        public static int MusicLoad(int mem, string file, int offset, int length, int flags, int freq)
         {return 0;}
-        public static int ChannelSetAttributes(int val1, int val2, float val3, int val4)
+        public static int ChannelSetAttributes(int handle, int freq, float volume, int pan)
         {return 0;}
-        public static void ChannelPlay(int val1, int val2)
+        public static void ChannelPlay(int handle, int restart)
         {}
-        public static void ChannelStop(int val1)
+        public static void ChannelStop(int handle)
         {}
-        public static void ChannelPause(int val1)
+        public static void ChannelPause(int handle)
         {}
-        public static int ChannelIsActive(int val1)
+        public static int ChannelIsActive(int handle)
         {return 0;}
-        public static int StreamCreateFile(int val1, string val2, int val3, int val4, int val5)
+        public static int StreamCreateFile(int mem, string file, int offset, int length, int flags)
         {return 0;}
-        public static int WMA_StreamCreateFile(int val1, string val2, int val3, int val4, int val5)
+        public static int WMA_StreamCreateFile(int mem, string file, int offset, int length, int flags)
         {return 0;}
     }
 }
