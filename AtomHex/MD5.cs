@@ -70,7 +70,7 @@ namespace MD5
     }
 
     /// <summary>
-    /// Definisce alcune costanti utili per l'inizializzazione dell'algoritmo
+    /// Defines some constants used to initialise the algorithm
     /// </summary>
     public enum MD5InitializerConstant : uint
     {
