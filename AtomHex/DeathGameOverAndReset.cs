@@ -38,10 +38,10 @@ namespace AtomHex
 			gxoff = 0;
 			gyoff = 0;
 
-			bool hiscoreonly = false;
-			if (current_player.scores_long[laststartingdifficulty] < pscore) hiscoreonly = true;
+			bool newPersonalBest = false;
+			if (current_player.scores_long[laststartingdifficulty] < pscore) newPersonalBest = true;
 
-			if (pscore > lowesthiscore || achievementset > 0 || hiscoreonly)
+			if (pscore > lowesthiscore || achievementset > 0 || newPersonalBest)
 			{
 				if (playMusic == musicSelection.Internal)
 					StartMusic(2);
@@ -113,7 +113,7 @@ namespace AtomHex
 			Graphics.Cls();
 			DrawPsych2(2, 2, 0, 6, hscale);
 			DrawAll();
-			Graphics.SetAlpha(cameraScale_distantBG);
+			Graphics.SetAlpha(0.4f);
 			for (int rep = 0; rep <= 5; rep++)
 			{
 				float tscale = BraroVia.Sin(gameOverLooper / 2 + rep * 2);
@@ -170,7 +170,7 @@ namespace AtomHex
 				}
 				getReadyCount++;
 
-				if (getReadyCount == ACH_25MILLION5MIN)
+				if (getReadyCount == 80)
 				{
 					getReadyCount = 0;
 					GameState = gameState.getReady2;
@@ -259,9 +259,9 @@ namespace AtomHex
 					}
 				}
 
-				if (killCount < ACH_5MILLIONHARD)
+				if (killCount < 48)
 				{
-					CreateBurstPlasma(px, py, (int)(killCount/8));
+					CreateBurstPlasma(px, py, killCount/8);
 				}
 
 				UpdateAll(killCount);
@@ -295,9 +295,9 @@ namespace AtomHex
 				notshooting = 0;
 				releasecounter = 0;
 				enemy_hex.wehave6 = 0;
-				for (var repz = 0; repz <= 5; repz++) enemy_hex.Hexcounts[repz] = 0;
+				for (var rep = 0; rep <= 5; rep++) enemy_hex.Hexcounts[rep] = 0;
 				shot.shotcol = 0;
-				for (var repzx=0;repzx<=5;repzx++)gem.samecount[repzx]=0;
+				for (var rep=0;rep<=5;rep++)gem.samecount[rep]=0;
 
 				numplayers--;
 				CenterPlayer();
@@ -571,7 +571,7 @@ namespace AtomHex
 		{
 			message_type_list.Clear();
 			lebond_list.Clear(); enemy_freeze_list.Clear(); gem_list.Clear();
-			for (var repp = 0; repp <= 5; repp++) gem.samecount[repp] = 0;
+			for (var rep = 0; rep <= 5; rep++) gem.samecount[rep] = 0;
 			enemy_hex.wehave6 = 0;
 			enemy_atomic_force.inFlight = 0; enemy_atomic_force_list.Clear(); 
 			laser_list.Clear(); lightning_list.Clear();
@@ -603,7 +603,7 @@ namespace AtomHex
 			//performs a full reset of the game
 
 			//initial plasma depth
-			pattern_next = GFX_HEIGHT;
+			pattern_next = 200;
 			MakePlasma();
 			hscale = 1;
 
@@ -658,7 +658,7 @@ namespace AtomHex
 			enemy_hex.pcol = -1;
 			enemy_hex.wehave6 = 0;
 			enemy_hex.centertime = 0;
-			for (var repzz = 0; repzz <= 5; repzz++) enemy_hex.Hexcounts[repzz] = 0;
+			for (var rep = 0; rep <= 5; rep++) enemy_hex.Hexcounts[rep] = 0;
 
 
 			cheat = false;
