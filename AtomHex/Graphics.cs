@@ -57,9 +57,9 @@ namespace AtomHex
             gfx_dir = "gfx/";
 
             Graphics.AutoMidHandle(false);
-            font_imgs = LoadAnimImage2(gfx_dir + "font", 32, 32, 0, FONT_CHARCOUNT);
+            font_imgs = LoadAnimImage2(gfx_dir + "font", FONT_CHARSIZE, FONT_CHARSIZE, 0, FONT_CHARCOUNT);
             Graphics.AutoMidHandle(true);
-            trispin_imgs = LoadAnimImage2(gfx_dir + "trispins.PNG", 32, 32, 0, ACH_SUB5MIN);
+            trispin_imgs = LoadAnimImage2(gfx_dir + "trispins.PNG", 32, 32, 0, 90);
             logo_imgs = LoadAnimImage2(gfx_dir + "logo.PNG", 77, 82, 0, 2);
             icon_img = LoadImage2(gfx_dir + "icons.PNG");
             powerups_imgs = LoadAnimImage2(gfx_dir + "powerups.PNG", 64, 64, 0, 16);
@@ -115,9 +115,7 @@ namespace AtomHex
 
         public static Image LoadImage2(string f, int l)
         {
-            Image rim = null;
-
-            rim = Graphics.LoadImage(f);
+            Image rim = Graphics.LoadImage(f);
             if (rim == null)
             {
                 AppendErrorFile("Error loading image: " + f);
@@ -128,9 +126,7 @@ namespace AtomHex
 
         public static Image LoadAnimImage2(string f, float w, float h, float s, int c)
         {
-            Image rim = null;
-
-            rim = Graphics.LoadAnimImage(f, (int)w, (int)h, (int)s, c);
+            Image rim = Graphics.LoadAnimImage(f, (int)w, (int)h, (int)s, c);
             if (rim == null)
             {
                 AppendErrorFile("Error loading anim image: " + f);
@@ -150,7 +146,6 @@ namespace AtomHex
                 charwidths[i] = 30;
             }
 
-            j = 0;
             f = BraroVia.ReadFile("gfx\\fontwidths.txt", true);
             if (f != null)
             {
@@ -268,7 +263,7 @@ namespace AtomHex
 
         public static void FontTextH(ref string m, float x, float y, float sz, int rh, int gh, int bh)
         {
-			int r = 0, g = 0, b = 0;
+			int r, g, b;
 			Graphics.GetColor(out r, out g, out b);
 			int k;
             int j = 0;
@@ -280,7 +275,7 @@ namespace AtomHex
                 k = m[i] - 32;
                 if (k < 0 || k >= FONT_CHARCOUNT)
                     k = 0;
-                if (k == ACH_NSURVIVE25)
+                if (k == 62)
                 {
                     inHighlight = !inHighlight;
                     if (inHighlight)
@@ -301,14 +296,14 @@ namespace AtomHex
             Graphics.SetScale(1, 1);
         }
         #region MenuText
-        public static void FontTextC(string m, float x, float y, int i)
+        public static void FontTextC(string m, float x, float y, int firstCol)
         {
-            FontTextC(m, x, y, 1, i);
+            FontTextC(m, x, y, 1, firstCol);
         }
 
-        public static void FontTextC(string m, float x, float y, float sz, int i)
+        public static void FontTextC(string m, float x, float y, float sz, int firstCol)
         {
-            int r = 0, g = 0, b = 0;
+            int r, g, b;
             Graphics.GetColor(out r, out g, out b);
             int k;
             int curHighlightColor = -1;
@@ -321,7 +316,7 @@ namespace AtomHex
                 k = m[ii] - 32;
                 if (k < 0 || k >= FONT_CHARCOUNT)
                     k = 0;
-                if (k == ACH_NSURVIVE25)
+                if (k == 62)
                 {
                     inHighlight = !inHighlight;
                     if (inHighlight)
@@ -332,7 +327,7 @@ namespace AtomHex
                         }
                         else
                         {
-                            SetToCol(i);
+                            SetToCol(firstCol);
                         }
                         curHighlightColor++;
                     }
@@ -406,7 +401,7 @@ namespace AtomHex
                 for (int i = 0; i <= (w / FONT_CHARSIZE); i++)
                 {
                     int ii = i % 3;
-                    Graphics.SetColor((byte)25, (byte)(200 + ii * 25), (byte)(200 + ii * 25));
+                    Graphics.SetColor(25, (byte)(200 + ii * 25), (byte)(200 + ii * 25));
                     int xo, yo;
                     int rn = BraroVia.Rand(0, (w + FONT_CHARSIZE) * 2);
                     int xrng = rn - w * 2;
@@ -433,7 +428,7 @@ namespace AtomHex
                         yo = 32;
                         xo = rn;
                     }
-                    float sz = BraroVia.Rnd(jetStrength, 1);
+                    float sz = BraroVia.Rnd(0.3f, 1);
                     Graphics.SetTransform(BraroVia.Rand(0, 360), sz, sz);
 					Graphics.DrawImage(ref freeze_crystal_img, x + xo - 6, y + yo);
                 }
