@@ -32,15 +32,15 @@ namespace AtomHex
 					{
 						switch (msg.style)
 						{
-							case 0:
-								Atomhex.DrawString(ref msg.m, msg.x - msg.w / 2f, (float)msg.y, msg.sz);
+							case Atomhex.MESSAGE_FONT_STATE:
+								Atomhex.DrawString(ref msg.m, msg.x - msg.w / 2f, msg.y, msg.sz);
 								break;
-							case 1:
+							case Atomhex.MESSAGE_FONT_SITUATION:
 								msg.sz += 0.5f;
 								GarveNo.Graphics.SetAlpha(0.8f - msg.sz / 32f);
 								Atomhex.DrawString(ref msg.m, msg.x - msg.w / 2f * ((30f - msg.sz) / 4f), msg.y - (30f - msg.sz) * 10f, (30f - msg.sz) / 2f, (30f - msg.sz) / 2f);
 								break;
-							case 2:
+							case Atomhex.MESSAGE_FONT_BIG:
 								msg.sz += 0.2f;
 								GarveNo.Graphics.SetAlpha(0.8f - msg.sz / 32f);
 								Atomhex.DrawString(ref msg.m, msg.x - msg.w / 2f * msg.sz / 2f, msg.y - msg.sz * 10f, msg.sz);
@@ -48,31 +48,31 @@ namespace AtomHex
 							case 3:
 								msg.cnt++;
 								GarveNo.Graphics.SetAlpha(0.8f - msg.cnt / 60f * 0.6f);
-								Atomhex.DrawString(ref msg.m, Atomhex.SCREENW - msg.cnt * 16f, (float)msg.y, 4f, 4f);
+								Atomhex.DrawString(ref msg.m, Atomhex.SCREENW - msg.cnt * 16f, msg.y, 4f, 4f);
 								break;
 							case 4:
 								GarveNo.Graphics.SetAlpha(0.8f - msg.cnt / 60f * 0.6f);
 								if (msg.cnt <= 30f)
 								{
-									Atomhex.DrawString(ref msg.m, msg.x - msg.w / 2f * 3f, (float)(msg.y - 30), 6f, 6f);
+									Atomhex.DrawString(ref msg.m, msg.x - msg.w / 2f * 3f, msg.y - 30, 6f, 6f);
 								}
 								else
 								{
-									Atomhex.DrawString(ref msg.m, msg.x - msg.w / 2f * (3f + (msg.cnt - 31f) / 6f), msg.y - ACH_NSURVIVE20 + msg.cnt, 6f + (msg.cnt - 31f) / 4f, (61f - msg.cnt) / 5f);
+									Atomhex.DrawString(ref msg.m, msg.x - msg.w / 2f * (3f + (msg.cnt - 31f) / 6f), msg.y - 61 + msg.cnt, 6f + (msg.cnt - 31f) / 4f, (61f - msg.cnt) / 5f);
 								}
 								msg.cnt++;
 								break;
-							case 5:
+							case Atomhex.MESSAGE_FONT_SHIP:
 								msg.sz += 0.25f;
 								GarveNo.Graphics.SetAlpha(0.8f - msg.sz / 16f);
 								Atomhex.DrawString(ref msg.m, msg.x - msg.w / 2f * msg.sz / 2f, msg.y - msg.sz * 10f / 2f, GarveNo.BraroVia.Cos(msg.sz * 8f) * 8f, 4f);
 								break;
 							case 6:
-								Atomhex.DrawString(ref msg.m, (float)msg.x, (float)msg.y, msg.sz);
+								Atomhex.DrawString(ref msg.m, msg.x, msg.y, msg.sz);
 								break;
 							case 7:
 								GarveNo.Graphics.SetAlpha(0.5f);
-								Atomhex.DrawString(ref msg.m, msg.x - msg.w / 2f, (float)msg.y, msg.sz);
+								Atomhex.DrawString(ref msg.m, msg.x - msg.w / 2f, msg.y, msg.sz);
 								break;
 						}
 						msg.life--;
@@ -158,11 +158,11 @@ namespace AtomHex
 						speed = 8f;
 						break;
 					case 3:
-						angle = (int)(kiLogoHoldFrames * GarveNo.BraroVia.Rand(0, 2) + rot);
+						angle = (int)(120 * GarveNo.BraroVia.Rand(0, 2) + rot);
 						speed = GarveNo.BraroVia.Rnd(3f, 10f);
 						break;
 					case 4:
-						angle = (int)(ACH_SUB5MIN * GarveNo.BraroVia.Rand(0, 3) + rot);
+						angle = (int)(90 * GarveNo.BraroVia.Rand(0, 3) + rot);
 						speed = GarveNo.BraroVia.Rnd(3f, 10f);
 						break;
 					case 5:
@@ -174,11 +174,11 @@ namespace AtomHex
 						speed = GarveNo.BraroVia.Rnd(3f, 10f);
 						break;
 					case 7:
-						angle = (int)(ACH_100MILLIONHARD * GarveNo.BraroVia.Rand(0, 6) + rot);
+						angle = (int)(51 * GarveNo.BraroVia.Rand(0, 6) + rot);
 						speed = GarveNo.BraroVia.Rnd(3f, 10f);
 						break;
 					case 8:
-						angle = (int)(ACH_100MILLIONNORMAL * GarveNo.BraroVia.Rand(0, 7) + rot);
+						angle = (int)(45 * GarveNo.BraroVia.Rand(0, 7) + rot);
 						speed = GarveNo.BraroVia.Rnd(3f, 10f);
 						break;
 					default:
@@ -188,8 +188,8 @@ namespace AtomHex
 				}
 				if (known)
 				{
-					p.dx = GarveNo.BraroVia.Cos((float)angle) * speed;
-					p.dy = GarveNo.BraroVia.Sin((float)angle) * speed;
+					p.dx = GarveNo.BraroVia.Cos(angle) * speed;
+					p.dy = GarveNo.BraroVia.Sin(angle) * speed;
 				}
 				p.dx = p.dx * 2f;
 				p.dy = p.dy * 2f;
@@ -240,9 +240,9 @@ namespace AtomHex
 					g = (int)(g * 0.97f);
 					b = (int)(b * 0.97f);
 				}
-				else if (active > GFX_HEIGHT)
+				else if (active > 200)
 				{
-					active = GFX_HEIGHT;
+					active = 200;
 				}
 			}
 
@@ -289,9 +289,9 @@ namespace AtomHex
 					g *= 0.97f;
 					b *= 0.97f;
 				}
-				else if (active > GFX_HEIGHT)
+				else if (active > 200)
 				{
-					active = GFX_HEIGHT;
+					active = 200;
 				}
 			}
 
@@ -324,7 +324,7 @@ namespace AtomHex
 						float angle = GarveNo.BraroVia.ATan(p.dy / p.dx);
 						float screenX = p.x - Atomhex.gxoff;
 						float screenY = p.y - Atomhex.gyoff;
-						GarveNo.Graphics.SetTransform(angle, (float)Math.Sqrt((double)(p.dx * p.dx + p.dy * p.dy)) * cameraScale_distantBG, cameraScale_bg);
+						GarveNo.Graphics.SetTransform(angle, (float)Math.Sqrt(p.dx * p.dx + p.dy * p.dy) * cameraScale_distantBG, cameraScale_bg);
 						GarveNo.Graphics.DrawImage(ref Atomhex.particle_img, Atomhex.virtualCameraPos(screenX + p.dx, screenY + p.dy));
 					}
 				}
@@ -336,14 +336,14 @@ namespace AtomHex
 				UpdateParticles(false);
 			}
 
-			public static void UpdateParticles(bool ww)
+			public static void UpdateParticles(bool wide)
 			{
 				for (int i = 0; i < Atomhex.MAXPARTICLES; i++)
 				{
 					part p = Atomhex.partarray[i];
 					if (p.active > 0)
 					{
-						if (ww)
+						if (wide)
 						{
 							p.UpdateWide();
 						}
@@ -392,9 +392,9 @@ namespace AtomHex
 					fx = GarveNo.BraroVia.Rand(100, Atomhex.SCREENW - 100);
 					fy = GarveNo.BraroVia.Rand(50, Atomhex.SCREENH - 50);
 				}
-				for (int i = 0; i <= ACH_NSURVIVE25; i++)
+				for (int i = 0; i <= 62; i++)
 				{
-					Create((float)fx, (float)fy, 0, red, green, blue);
+					Create(fx, fy, 0, red, green, blue);
 				}
 			}
 
@@ -429,7 +429,7 @@ namespace AtomHex
 
 			public static void CreateAll()
 			{
-				for (int i = 0; i < 1000; i++)
+				for (int i = 0; i < Atomhex.MAXTRAILS; i++)
 				{
 					Atomhex.trailarray[i] = new trail();
 				}
@@ -449,7 +449,7 @@ namespace AtomHex
 				t.active = 40;
 				Atomhex.trail_list.AddFirst(t);
 				Atomhex.trailIndex++;
-				if (Atomhex.trailIndex == 1000)
+				if (Atomhex.trailIndex == Atomhex.MAXTRAILS)
 				{
 					Atomhex.trailIndex = 0;
 				}
@@ -691,14 +691,14 @@ namespace AtomHex
 					playing = false;
 					return;
 				}
-				mc = Bass.StreamCreateFile(0, song.filename, 0, 0, 131072);
+				mc = Bass.StreamCreateFile(0, song.filename, 0, 0, Atomhex.BASS_MP3_SETPOS);
 				if (mc == 0)
 				{
-					mc = Bass.WMA_StreamCreateFile(0, song.filename, 0, 0, 131072);
+					mc = Bass.WMA_StreamCreateFile(0, song.filename, 0, 0, Atomhex.BASS_MP3_SETPOS);
 				}
 				if (mc == 0)
 				{
-					mc = Bass.MusicLoad(0, song.filename, 0, 0, 8198, 0);
+					mc = Bass.MusicLoad(0, song.filename, 0, 0, Atomhex.BASS_MUSIC_RAMPS | Atomhex.BASS_MUSIC_LOOP | Atomhex.BASS_MUSIC_CALCLEN, 0);
 				}
 				if (mc == 0)
 				{
@@ -804,19 +804,18 @@ namespace AtomHex
 								player.gemsrun[mode, gem] = GarveNo.Bank.PeekShort(Atomhex.outbuff, offset);
 								offset += 2;
 							}
-							player.scoresetting[mode] = ReadBufferString(offset, ACH_10MILLIONHARD + 1);
+							player.scoresetting[mode] = ReadBufferString(offset, 50);
 							offset += 50;
-							player.clocktime[mode] = ReadBufferString(offset, ACH_10MILLIONHARD + 1);
+							player.clocktime[mode] = ReadBufferString(offset, 50);
 							offset += 50;
 							player.scores_webID[mode] = (int)GarveNo.Bank.PeekLong(Atomhex.outbuff, offset);
 							offset += 8;
 						}
-						player.webuploadeddate = ReadBufferString(offset, ACH_10MILLIONHARD + 1);
+						player.webuploadeddate = ReadBufferString(offset, 50);
 						offset += 50;
 						player.webuploaded = GarveNo.Bank.PeekShort(Atomhex.outbuff, offset);
 						offset += 2;
 						player.webid = GarveNo.Bank.PeekInt(Atomhex.outbuff, offset);
-						offset += 8;
 					}
 				}
 				else
