@@ -42,44 +42,44 @@ namespace AtomHex
 			{
 				while (!BraroVia.Eof(f))
 				{
-					string r, p;
-					r = BraroVia.ReadLine(f);
-					p = BraroVia.ReadLine(f);
+					string key, value;
+					key = BraroVia.ReadLine(f);
+					value = BraroVia.ReadLine(f);
 
-					switch (r)
+					switch (key)
 					{
 						case "[First Play]":
-                            mbFirstPlay = Convert.ToBoolean(Convert.ToInt32(p));
+                            mbFirstPlay = Convert.ToBoolean(Convert.ToInt32(value));
                             break;
 						case "[Last Player]":
-							lastplayername = p;
+							lastplayername = value;
 							break;
 						case "[Music Playlist]":
-							musicplaylist = p;
+							musicplaylist = value;
 							break;
 						case "[Music Type]":
-							playMusic = (musicSelection)Convert.ToInt32(p);
+							playMusic = (musicSelection)Convert.ToInt32(value);
 							break;
 						case "[Shuffle MP3s]":
-							shuffle_mp3s = (Convert.ToInt32(p) != 0);
+							shuffle_mp3s = (Convert.ToInt32(value) != 0);
 							break;
 						case "[Playlist Index]":
-							playListIndex = Convert.ToInt32(p);
+							playListIndex = Convert.ToInt32(value);
 							break;
 						case "[SFX Volume]":
-							sfxvol = Convert.ToSingle(p) / 100.0f;
+							sfxvol = Convert.ToSingle(value) / 100.0f;
 							break;
 						case "[Game Music Volume]":
-							game_music_vol = Convert.ToSingle(p) / 100;
+							game_music_vol = Convert.ToSingle(value) / 100;
 							break;
 						case "[DifficultyAsk]":
-							mbAskForDifficulty = (Convert.ToInt32(p) != 0);
+							mbAskForDifficulty = (Convert.ToInt32(value) != 0);
 							break;
 						case "[Difficulty]":
-							startingdifficulty = Convert.ToInt32(p);
+							startingdifficulty = Convert.ToInt32(value);
 							break;
 						case "[Rumble]":
-							mbRumbleEnabled = (Convert.ToInt32(p) != 0);
+							mbRumbleEnabled = (Convert.ToInt32(value) != 0);
 							break;
 					}
 				}
