@@ -13,9 +13,9 @@ namespace AtomHex
         public static void MakePlasma()
         {
 
-            int x, y, n, i, j;
+            int x, n, i, j;
             bool bdir = false;
-            int col = 0;
+            int col;
             int colinc = 0;
             float scale = BraroVia.Rand(30, 140);
 
@@ -46,14 +46,13 @@ namespace AtomHex
             {
                 i = BraroVia.Rand(0, 4095);
                 col = 0;
-                for (j = 0; j < BASS_MUSIC_FX; j++)
+                for (j = 0; j < 4096; j++)
                 {
                     if (j % 256 == 0)
                     {
                         bdir = System.Convert.ToBoolean(BraroVia.Rand(0, 1));
                         colinc = BraroVia.Rand(1, 2) * BraroVia.Rand(1, 2);
-						int col2=64 * BraroVia.Rand(1, 2) * BraroVia.Rand(1, 2);
-                        if (col >= col2)
+                        if (col >= 64 * BraroVia.Rand(1, 2) * BraroVia.Rand(1, 2))
                             colinc = -System.Math.Abs(colinc);
                     }
 
@@ -74,7 +73,7 @@ namespace AtomHex
                         default:
                             break;
                     }
-                    i = (i + 1) % BASS_MUSIC_FX;
+                    i = (i + 1) % 4096;
 
                     // Force a cyclical pattern
 
@@ -104,9 +103,9 @@ namespace AtomHex
             for (x = 0; x <= 4095; x++)
                 mrgb[x] = (colr[x] * 65536 + colg[x] * 256 + colb[x]) & 16777215;
 
-            wave1 = BraroVia.Rand(0, POINTS_BIGATOM);
-            wave2 = BraroVia.Rand(0, POINTS_BIGATOM);
-            wave3 = BraroVia.Rand(0, POINTS_BIGATOM);
+            wave1 = BraroVia.Rand(0, 500);
+            wave2 = BraroVia.Rand(0, 500);
+            wave3 = BraroVia.Rand(0, 500);
 
         }
 
@@ -150,8 +149,8 @@ namespace AtomHex
 			cameraScale=cameraScale_bg;
 			
 			
-            wave1 = wave1 + (float)levr / 2048 + wave1inc;
-            wave2 = wave2 + (float)levl / 2048 + wave2inc;
+            wave1 = wave1 + levr / 2048 + wave1inc;
+            wave2 = wave2 + levl / 2048 + wave2inc;
             wave3 += wave3inc;
             sc = 1;
 
@@ -250,24 +249,22 @@ namespace AtomHex
             float xmax = dx + 256 + 32;
             float ymax = dy + 192;
             
-            int xpow=(int)(64*scl);
-            int ypow=(int)(48*scl);
-            int xpowhalf=(int)(32*scl);
+            int cellW=(int)(64*scl);
+            int cellH=(int)(48*scl);
+            int halfCellW=(int)(32*scl);
             
-            int xrow=xpow*2;
+            int xrow=cellW*2;
             
             int inc=(int)(96*scl);
             
-            int dis=0;
-            
-            float yoffset=gyoff+inc+dis;
+            float yoffset=gyoff+inc;
 
             while (y < ymax)
             {
                 // Offset each second row
 
                 if (y % inc == 0)
-                    rowoff = -xpowhalf + img_offset_x;
+                    rowoff = -halfCellW + img_offset_x;
                 else
                     rowoff = img_offset_x;
 
@@ -276,22 +273,22 @@ namespace AtomHex
 				x = 0;
             	float yy=(y-yoffset);
             	
-            	int ga=(int)(y/ypow);
+            	int ga=(int)(y/cellH);
             	Vector2 xy;
                 while (x < xmax)
                 {
                 	xy = virtualCameraPos(x - gxoff+ rowoff-xrow, yy);
-                	if(xy.X>SCREENW || xy.Y>SCREENH || xy.X<-xpow || xy.Y<-ypow){
-                			x+=xpow;
+                	if(xy.X>SCREENW || xy.Y>SCREENH || xy.X<-cellW || xy.Y<-cellH){
+                			x+=cellW;
                 	}else{
-                		gx=(int)(x/xpow);
+                		gx=(int)(x/cellW);
 	                	Graphics.SetColor((byte)(rgb_r[gx, ga]), (byte)(rgb_g[gx, ga]), (byte)(rgb_b[gx, ga]));
 		           		Graphics.DrawImage(ref blob_img, xy);
-	                     x+=xpow;
+	                     x+=cellW;
                 	}
                 }
 
-                y += ypow;
+                y += cellH;
             }
 
             Graphics.SetScale(1, 1);
@@ -432,7 +429,7 @@ namespace AtomHex
                 cy = SCREENH;
             }
             
-            for (gy = 0; gy <= cy + 192; gy += ACH_5MILLIONHARD)
+            for (gy = 0; gy <= cy + 192; gy += 48)
             {
             	c = cosinus[(gy / 4 + e / 2) & 1023] + sinus[(gy / 4 + d / 2) & 1023];
                 for (gx = 0; gx <= (cx + 256); gx += 64)
@@ -595,7 +592,7 @@ namespace AtomHex
 					break;
 			}
 
-            bool bAccepted = false;
+            bool bAccepted;
 			
 			if(howToPlayPage==0){
 				sel-=1;
@@ -713,14 +710,14 @@ namespace AtomHex
             Graphics.SetRotation(BraroVia.Sin(count) * 360);
             Graphics.DrawImage(ref player_img, x + 40, SCREENH / 2 - 220);
 
-            SetToCol(count / ACH_25MILLION5MIN % 6);
+            SetToCol(count / 80 % 6);
             Graphics.DrawImage(ref shooter_img, x + 40, SCREENH / 2 - 220);
 
 			
 			
             Graphics.SetTransform(0, 1,1);
             Graphics.SetColor((byte)(gcol), (byte)(bcol), (byte)(rcol));
-            FontText(ref ksNaus, x + 20, SCREENH / 2 - 180,cameraScale_distantBG);
+            FontText(ref ksNaus, x + 20, SCREENH / 2 - 180,0.4f);
             Graphics.SetColor(250,250,250);
             Graphics.SetTransform(0, 1,1);
             Graphics.DrawImage(ref atom_small_img, x + 190, SCREENH / 2 - 175);
@@ -730,7 +727,7 @@ namespace AtomHex
 			
             Graphics.SetTransform(0, 1,1);
             Graphics.SetColor((byte)(gcol), (byte)(bcol), (byte)(rcol));
-            FontText(ref ksAtom, x + 170, SCREENH / 2 - 145,cameraScale_distantBG);
+            FontText(ref ksAtom, x + 170, SCREENH / 2 - 145,0.4f);
 
             //Gem
             Graphics.SetRotation(count);
@@ -742,7 +739,7 @@ namespace AtomHex
 
             if (gemCount < 20)
             {
-                Graphics.SetAlpha(0.25f + (float)Math.Abs(10 - (gemCount - 10)) / 20);
+                Graphics.SetAlpha(0.25f + Math.Abs(10 - (gemCount - 10)) / 20);
                 Graphics.DrawImage(ref gem_halo_img, x + 390, SCREENH / 2 - 170);
             }
             Graphics.SetAlpha(1f);
@@ -750,7 +747,7 @@ namespace AtomHex
 			
             Graphics.SetTransform(0, 1,1);
             Graphics.SetColor((byte)(gcol), (byte)(bcol), (byte)(rcol));
-            FontText(ref ksHex, x + 375, SCREENH / 2 - 145,cameraScale_distantBG);
+            FontText(ref ksHex, x + 375, SCREENH / 2 - 145,0.4f);
 			
 
             Graphics.SetTransform(0, 1,1);
@@ -761,21 +758,21 @@ namespace AtomHex
             int shldr, shldg, shldb;
             SetRGB(count / 128 % 6, out shldr, out shldg, out shldb);
 
-            float shldcol;
+            float shieldR;
 
-            shldcol = shldr / 4.0f + shldc * 128;
-            if (shldcol > 255)
-                shldcol = 255;
-            float shldcol2;
-            shldcol2 = shldg / 4.0f + shldc * 128;
-            if (shldcol2 > 255)
-                shldcol2 = 255;
-            float shldcol3;
-            shldcol3 = shldb / 4.0f + shldc * 128;
-            if (shldcol3 > 255)
-                shldcol3 = 255;
+            shieldR = shldr / 4.0f + shldc * 128;
+            if (shieldR > 255)
+                shieldR = 255;
+            float shieldG;
+            shieldG = shldg / 4.0f + shldc * 128;
+            if (shieldG > 255)
+                shieldG = 255;
+            float shieldB;
+            shieldB = shldb / 4.0f + shldc * 128;
+            if (shieldB > 255)
+                shieldB = 255;
 
-            Graphics.SetColor((byte)shldcol, (byte)shldcol2, (byte)shldcol3);
+            Graphics.SetColor((byte)shieldR, (byte)shieldG, (byte)shieldB);
             Graphics.SetAlpha(0.9f);
             Graphics.DrawImage(ref hexshield_img, x + 490, SCREENH / 2 - 20);
 
@@ -787,7 +784,7 @@ namespace AtomHex
 
             Graphics.SetTransform(0, 1,1);
             Graphics.SetColor((byte)(gcol), (byte)(bcol), (byte)(rcol));
-            FontText(ref ksShieldedHex, x + 440, SCREENH / 2 + 15,cameraScale_distantBG);
+            FontText(ref ksShieldedHex, x + 440, SCREENH / 2 + 15,0.4f);
 
 
         }
@@ -826,7 +823,7 @@ namespace AtomHex
             Graphics.DrawImage(ref rings_imgs, x + 40, SCREENH / 2 - 230, count/2 % 32);
              Graphics.SetTransform(0, 1,1);
             Graphics.SetColor((byte)(gcol), (byte)(bcol), (byte)(rcol));
-            FontText(ref ksAtom, x + 20, SCREENH /2 - GFX_HEIGHT,cameraScale_distantBG);
+            FontText(ref ksAtom, x + 20, SCREENH /2 - 200,0.4f);
             
             // Chaser
             Graphics.SetColor(255,255,255);
@@ -834,14 +831,14 @@ namespace AtomHex
             Graphics.DrawImage(ref chaser_imgs, x + 440, SCREENH / 2 - 160, Math.Abs((count / 8) % 6 - 3));
 			
 			// Zap!
-            if (Math.Abs(BraroVia.Sin(count) * 90 - shipSize) < shipSize)
+            if (Math.Abs(BraroVia.Sin(count) * 90 - 20f) < 20f)
                 Graphics.DrawImage(ref chaser_zap_imgs, x + 440, SCREENH / 2 - 160,(int)BraroVia.Rnd(0,3));
 			
 			
 			
             Graphics.SetTransform(0,1,1);
             Graphics.SetColor((byte)(gcol), (byte)(bcol), (byte)(rcol));
-            FontText(ref ksKarkata, x + 400, SCREENH / 2 - kiLogoHoldFrames, 0.5f);
+            FontText(ref ksKarkata, x + 400, SCREENH / 2 - 120, 0.5f);
             
             
 			
@@ -851,18 +848,18 @@ namespace AtomHex
 			// Weird animationlines
             Graphics.SetColor((byte)(gcol), (byte)(bcol), (byte)(rcol));
 			Graphics.SetTransform(0 , cameraScale_bg,cameraScale_bg);
-            Graphics.DrawImage(ref particle_img, x + 350, SCREENH / 2 + 60 + BraroVia.Sin(count) * shipSize);
-            Graphics.DrawImage(ref particle_img, x + 400, SCREENH / 2 + 60 + BraroVia.Sin(count * 1.5f) * shipSize);
-            Graphics.DrawImage(ref particle_img, x + 450, SCREENH / 2 + 60 + BraroVia.Cos(count / 2 + ACH_SUB5MIN) * shipSize);
-            Graphics.DrawImage(ref particle_img, x + POINTS_BIGATOM, SCREENH / 2 + 60 + BraroVia.Sin(count + ACH_SUB5MIN) * shipSize);
+            Graphics.DrawImage(ref particle_img, x + 350, SCREENH / 2 + 60 + BraroVia.Sin(count) * 20f);
+            Graphics.DrawImage(ref particle_img, x + 400, SCREENH / 2 + 60 + BraroVia.Sin(count * 1.5f) * 20f);
+            Graphics.DrawImage(ref particle_img, x + 450, SCREENH / 2 + 60 + BraroVia.Cos(count / 2 + 90) * 20f);
+            Graphics.DrawImage(ref particle_img, x + 500, SCREENH / 2 + 60 + BraroVia.Sin(count + 90) * 20f);
 			Graphics.SetTransform(0 , 1,1);
-            Graphics.DrawLine(x + 350, SCREENH / 2 + 60 + BraroVia.Sin(count) * shipSize,x + 400, SCREENH / 2 + 60 + BraroVia.Sin(count * 1.5f) * shipSize);
-            Graphics.DrawLine(x + 400, SCREENH / 2 + 60 + BraroVia.Sin(count * 1.5f) * shipSize,x + 450, SCREENH / 2 + 60 + BraroVia.Cos(count / 2 + ACH_SUB5MIN) * shipSize);
-            Graphics.DrawLine(x + 450, SCREENH / 2 + 60 + BraroVia.Cos(count / 2 + ACH_SUB5MIN) * shipSize,x + POINTS_BIGATOM, SCREENH / 2 + 60 + BraroVia.Sin(count + ACH_SUB5MIN) * shipSize);
+            Graphics.DrawLine(x + 350, SCREENH / 2 + 60 + BraroVia.Sin(count) * 20f,x + 400, SCREENH / 2 + 60 + BraroVia.Sin(count * 1.5f) * 20f);
+            Graphics.DrawLine(x + 400, SCREENH / 2 + 60 + BraroVia.Sin(count * 1.5f) * 20f,x + 450, SCREENH / 2 + 60 + BraroVia.Cos(count / 2 + 90) * 20f);
+            Graphics.DrawLine(x + 450, SCREENH / 2 + 60 + BraroVia.Cos(count / 2 + 90) * 20f,x + 500, SCREENH / 2 + 60 + BraroVia.Sin(count + 90) * 20f);
 
 			Graphics.SetTransform(0 , 1,1);
             Graphics.SetColor((byte)(gcol), (byte)(bcol), (byte)(rcol));
-            FontText(ref ksWeb, x + 410, SCREENH / 2 + ACH_25MILLION5MIN, 0.5f);
+            FontText(ref ksWeb, x + 410, SCREENH / 2 + 80, 0.5f);
         }
 
     }
