@@ -31,7 +31,6 @@ namespace AtomHex
 
             public static void SavePlayerIDs()
             {
-                Int64 counter;
                 int i, j, k;
                 int nbytes;
                 int plen;
@@ -42,10 +41,6 @@ namespace AtomHex
 
                 MemCardCheck();
                 if (Guide.IsTrialMode || gmContainer == null) return;
-
-                counter = 0;
-                i = 0;
-                nbytes = 0;
 
                 path = Path.Combine(gmContainer.Path, "players.dat");
                 stm = BraroVia.WriteFile(path);
@@ -58,7 +53,7 @@ namespace AtomHex
                 foreach (player_type plt in player_type_list)
                 {
                     nbytes = 0;
-                    ss = plt.name.ToString();
+                    ss = plt.name;
                     plen = ss.Length;
                     for (j = 0; j <= 19; j++)
                     {
@@ -140,7 +135,6 @@ namespace AtomHex
 
                     }
                     Bank.Write(inbuff, stm, 0, 600);
-                    counter++;
                 }
 
                 if (stm != null) BraroVia.CloseFile(stm);
@@ -232,12 +226,12 @@ namespace AtomHex
                 return null;
             }
 
-            public static void RemovePlayer(player_type dpltemp)
+            public static void RemovePlayer(player_type player)
             {
-                string ss = GetPlayerId(dpltemp.name);
+                string ss = GetPlayerId(player.name);
                 string filepath = Path.Combine(gmContainer.Path, ss + ".dat");
                 BraroVia.DeleteFile(filepath);
-                player_type_list.Remove(dpltemp);
+                player_type_list.Remove(player);
             }
 
             public static int FindId(string pid)
@@ -298,7 +292,7 @@ namespace AtomHex
                     int countGoal = 1 + ach.width / imgWidth;
 
                     int count = (maxLife - ach.life) / 3;
-                    int x = SCREENW / 2 - (countGoal * 64 + 100) / 2;
+                    int x = SCREENW / 2 - (countGoal * imgWidth + 100) / 2;
                     int y = SCREENH - 110;
 
                     if (count > countGoal)
@@ -320,20 +314,20 @@ namespace AtomHex
                     else
                     {
                         Graphics.DrawImage(ref awardPopUp2_img, x, y);
-                        int num64s = 64;
+                        int tileX = imgWidth;
                         if (count > 0)
                         {
                             for (int j = 0; j < count; j++)
                             {
-                                Graphics.DrawImage(ref awardPopUpBG_img, x + num64s, y);
-                                num64s += 64;
+                                Graphics.DrawImage(ref awardPopUpBG_img, x + tileX, y);
+                                tileX += imgWidth;
                             }
                         }
-                        Graphics.DrawImage(ref awardPopUpCap_img, x + num64s, y);
+                        Graphics.DrawImage(ref awardPopUpCap_img, x + tileX, y);
                     }
                     if(count == countGoal)
-                        Graphics.DrawText(ref ksAwardUnlocked, x + 64 + 8, y + 8);
-                    Graphics.DrawText(ref ach.m, x + 64 + 8, y + 32);
+                        Graphics.DrawText(ref ksAwardUnlocked, x + imgWidth + 8, y + 8);
+                    Graphics.DrawText(ref ach.m, x + imgWidth + 8, y + 32);
 
                     ach.life--;
                     if (ach.life <= 0)
@@ -356,7 +350,7 @@ namespace AtomHex
                     achvrecent[ach] = true;
                     ach_type.Create(achvdesc[ach]);
                     PlaySound2(achieve_snd, 1, 0, 1);
-                    if (CountAchs() == 100)
+                    if (CountAchs() == NUMACHS)
                     {
                         PlaySound2(achieve_all_snd, 1, 0, 1);
                         screenflashcol = 9;
@@ -375,11 +369,11 @@ namespace AtomHex
 
             public static void ResetMostRecent()
             {
-                for (int i = 0; i <= ACH_3POWERUPS; i++) achvrecent[i] = false;
+                for (int i = 0; i < NUMACHS; i++) achvrecent[i] = false;
             }
             public static void ResetAll()
             {
-                for (int i = 0; i <= ACH_3POWERUPS; i++)
+                for (int i = 0; i < NUMACHS; i++)
                 {
                     achvcomplete[i] = false;
                     achvrecent[i] = false;
@@ -390,7 +384,7 @@ namespace AtomHex
             {
                 int i;
                 int cnt = 0;
-                for (i = 0; i <= ACH_3POWERUPS; i++) if (achvcomplete[i]) cnt++;
+                for (i = 0; i < NUMACHS; i++) if (achvcomplete[i]) cnt++;
                 return cnt;
             }
 
@@ -399,7 +393,7 @@ namespace AtomHex
                 int i;
                 string ss = "";
 
-                for (i = 0; i <= ACH_3POWERUPS; i++) if (achvcomplete[i]) ss += "1"; else ss += "0";
+                for (i = 0; i < NUMACHS; i++) if (achvcomplete[i]) ss += "1"; else ss += "0";
 
                 return ss;
             }
@@ -427,11 +421,11 @@ namespace AtomHex
                 stm = BraroVia.ReadFile(path);
                 if (stm != null && !resetAllData)
                 {
-                    if (Bank.Read(outbuff, stm, 0, GFX_HEIGHT) != GFX_HEIGHT)
+                    if (Bank.Read(outbuff, stm, 0, 200) != 200)
                         perr = 3;
                     else
                     {
-                        for (i = 0; i <= ACH_3POWERUPS; i++)
+                        for (i = 0; i < NUMACHS; i++)
                         {
                             b = Bank.PeekByte(outbuff, i);
                             b = (byte)(b & 4);
@@ -447,7 +441,7 @@ namespace AtomHex
                             if (b < 255)
                                 line += (char)b;
                         }
-                        j = kiLogoHoldFrames;
+                        j = 120;
 
                         string tokenStr = "";
                         for (int n = j; n <= 127; n++)
@@ -479,7 +473,7 @@ namespace AtomHex
                     }
                     AppendErrorFile("Creating a new Achievements file for " + name);
 
-                    for (k = 0; k <= ACH_3POWERUPS; k++) achvcomplete[k] = false;
+                    for (k = 0; k < NUMACHS; k++) achvcomplete[k] = false;
                     if (name != "")
                         SaveAchievements(name);
                 }
@@ -509,7 +503,7 @@ namespace AtomHex
                 }
                 else
                 {
-                    for (i = 0; i <= ACH_3POWERUPS; i++)
+                    for (i = 0; i < NUMACHS; i++)
                     {
                         b = (byte)(BraroVia.Rand(0, 255) & 0xFb); // the completed bit must start zero
                         if (achvcomplete[i]) b |= 4;
@@ -523,11 +517,11 @@ namespace AtomHex
                         else
                             Bank.PokeByte(inbuff, k + 100, 255);
                     }
-                    for (k = 0; k <= 7; k++) Bank.PokeByte(inbuff, kiLogoHoldFrames + k, (byte)token[k]);
+                    for (k = 0; k <= 7; k++) Bank.PokeByte(inbuff, 120 + k, (byte)token[k]);
                     for (k = 128; k <= 199; k++)
                         Bank.PokeByte(inbuff, k, (byte)BraroVia.Rand(0, 255));
 
-                    Bank.Write(inbuff, stm, 0, GFX_HEIGHT);
+                    Bank.Write(inbuff, stm, 0, 200);
 
                 }
                 if (stm != null) BraroVia.CloseFile(stm);
@@ -549,7 +543,7 @@ namespace AtomHex
             public float[] ty = new float[20];
             public float[] dx = new float[20];
             public float[] dy = new float[20];
-            public bool[] r = new bool[20];
+            public bool[] roaming = new bool[20];
 
             public static void SetHome()
             {
@@ -559,7 +553,7 @@ namespace AtomHex
                 if (SCREENW < 1024)
                 {
                     scx = 110;
-                    sx = shipSize;
+                    sx = 20f;
                     scy = 25;
                 }
                 else
@@ -630,11 +624,11 @@ namespace AtomHex
                 RandomizeTarget(-1);
             }
 
-            public void RandomizeTarget(int all)
+            public void RandomizeTarget(int point)
             {
                 int i;
 
-                if (all == -1)
+                if (point == -1)
                 {
                     for (i = 0; i <= numpoints - 1; i++)
                     {
@@ -642,16 +636,16 @@ namespace AtomHex
                         ty[i] = BraroVia.Rand(32, SCREENH - 32);
                         dx[i] = BraroVia.Rnd(-4, 4);
                         dy[i] = BraroVia.Rnd(-4, 4);
-                        r[i] = true;
+                        roaming[i] = true;
                     }
                 }
-                else if (all > -1 && all < numpoints)
+                else if (point > -1 && point < numpoints)
                 {
-                    tx[all] = BraroVia.Rand(32, SCREENW - 32);
-                    ty[all] = BraroVia.Rand(32, SCREENH - 32);
-                    r[all] = true;
-                    dx[all] = BraroVia.Rnd(-4, 4);
-                    dy[all] = BraroVia.Rnd(-4, 4);
+                    tx[point] = BraroVia.Rand(32, SCREENW - 32);
+                    ty[point] = BraroVia.Rand(32, SCREENH - 32);
+                    roaming[point] = true;
+                    dx[point] = BraroVia.Rnd(-4, 4);
+                    dy[point] = BraroVia.Rnd(-4, 4);
                 }
             }
 
@@ -660,24 +654,24 @@ namespace AtomHex
                 SetTargetToOrigin(-1);
             }
 
-            public void SetTargetToOrigin(int all)
+            public void SetTargetToOrigin(int point)
             {
                 int i;
 
-                if (all == -1)
+                if (point == -1)
                 {
                     for (i = 0; i <= numpoints - 1; i++)
                     {
                         tx[i] = ox[i];
                         ty[i] = oy[i];
-                        r[i] = false;
+                        roaming[i] = false;
                     }
                 }
-                else if (all > -1 && all < numpoints)
+                else if (point > -1 && point < numpoints)
                 {
-                    tx[all] = ox[all];
-                    ty[all] = oy[all];
-                    r[all] = false;
+                    tx[point] = ox[point];
+                    ty[point] = oy[point];
+                    roaming[point] = false;
                 }
             }
 
@@ -699,7 +693,7 @@ namespace AtomHex
 
                 for (i = 0; i <= numpoints - 1; i++)
                 {
-                    if (!r[i])
+                    if (!roaming[i])
                     {
                         xd = tx[i] - x[i];
                         yd = ty[i] - y[i];
@@ -783,7 +777,7 @@ namespace AtomHex
                 {
                     this.line1 = BraroVia.Left(ref text, len - 1);
                     this.line2 = BraroVia.Right(ref text, text.Length - len);
-                    boxHeight = ACH_ESURVIVE5;
+                    boxHeight = 52;
                 }
                 else
                 {
@@ -870,7 +864,7 @@ namespace AtomHex
                             else
                             {
                                 x = atom.x;
-                                y = atom.y - shipSize;
+                                y = atom.y - 20f;
                                 x += Atomhex.atom_small_img.Width + 40;
                                 pointToX = atom.x + Atomhex.atom_small_img.Width + 5;
                                 pointToY = atom.y + Atomhex.atom_small_img.Height / 2;
@@ -886,7 +880,7 @@ namespace AtomHex
                             {
                                 x = hex.x;
                                 y = hex.y - 15;
-                                x += gem_img.Width + ACH_100THOUSAND1LIFE;
+                                x += gem_img.Width + 70;
                                 pointToX = hex.x + gem_img.Width + 38;
                                 pointToY = hex.y + gem_img.Height / 2 + 16;
                             }
@@ -901,7 +895,7 @@ namespace AtomHex
                             {
                                 x = gem.x;
                                 y = gem.y - 15;
-                                x += gem_img.Width + ACH_100THOUSAND1LIFE;
+                                x += gem_img.Width + 70;
                                 pointToX = gem.x + gem_img.Width + 38;
                                 pointToY = gem.y + gem_img.Height / 2 + 16;
                             }
@@ -916,7 +910,7 @@ namespace AtomHex
                             {
                                 x = pod.x;
                                 y = pod.y - 15;
-                                x += pod_imgs.Width + ACH_100THOUSAND1LIFE;
+                                x += pod_imgs.Width + 70;
                                 pointToX = pod.x + pod_imgs.Width + 22;
                                 pointToY = pod.y + pod_imgs.Height / 2 + 8;
                             }
