@@ -111,7 +111,7 @@ namespace AtomHex
 			dying = true;
 			UpdateAll();
 			Graphics.Cls();
-			DrawPsych2(2, 2, 0, 6, hscale);
+			DrawPsych2(2, 2, 0, SHOT_WHITE, hscale);
 			DrawAll();
 			Graphics.SetAlpha(0.4f);
 			for (int rep = 0; rep <= 5; rep++)
@@ -159,7 +159,7 @@ namespace AtomHex
 			{
 				Graphics.Cls();
 				UpdateAll();
-				DrawPsych2(2, 2, 0, 6);
+				DrawPsych2(2, 2, 0, SHOT_WHITE);
 				DrawAll();
 				for (int rep = 0; rep <= 5; rep++)
 				{
@@ -182,7 +182,7 @@ namespace AtomHex
 				{
 					Graphics.Cls();
 					UpdateAll();
-					DrawPsych2(2, 2, 0, 6);
+					DrawPsych2(2, 2, 0, SHOT_WHITE);
 					DrawAll();
 					if (getReadyCount > 10) DrawPlayer(px, py, pr);
 					for (int rep = 0; rep <= 5; rep++)
@@ -232,7 +232,7 @@ namespace AtomHex
 			// player death effects.
 			PlaySound2(player_hit_snd);
 			for (int rep = 0; rep <= 63; rep++)
-				part.Create(px, py, 0, 240, 240, 240);
+				part.Create(px, py, DEATHSPARK, 240, 240, 240);
 			RemoveAll(false);
 			killCount = 0;
 			if (mbFirstPlay)
@@ -255,7 +255,7 @@ namespace AtomHex
 					for (int rep = 0; rep <= 29; rep++)
 					{
 						SetRGB((rep+killCount) % 6, out cr, out cg, out cb);
-						part.Create(px, py, 0, (int)(cr*brightness), (int)(cg*brightness), (int)(cb*brightness));
+						part.Create(px, py, DEATHSPARK, (int)(cr*brightness), (int)(cg*brightness), (int)(cb*brightness));
 					}
 				}
 
