@@ -76,7 +76,7 @@ namespace AtomHex
             Graphics.SetColor(Color.White);
             if (Guide.IsTrialMode)
             {
-                FontText(ref ksAwardsOnlyInFullVersion, (float)(SCREENW / 2 - 300), (float)(SCREENH - GFX_HEIGHT),.75f);
+                FontText(ref ksAwardsOnlyInFullVersion, SCREENW / 2 - 300, SCREENH - 200,.75f);
             }
             awardsCnt++;
             bool bSelectPressed=DoMenuJoy(2 + 2 * awardsCpt);

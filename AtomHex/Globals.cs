@@ -335,7 +335,7 @@ namespace AtomHex
         public static long MAKEMUSICPOS(int order, int row)
         {
             long v = MakeLong(row, order);
-            return Convert.ToInt64("80000000", 16) | v;
+            return 0x80000000L | v;
         }
 
         public static long MakeLong(int HiWord, int LoWord)

@@ -91,7 +91,7 @@ namespace AtomHex
             joy_label[12] = "JoyAxis12()";
             joy_label[13] = "JoyAxis13()";
             joy_label[14] = "JoyAxis14()";
-            joy_label[15] = "JoyAxisl5()";
+            joy_label[15] = "JoyAxis15()";
             control_method[0] = "Dual Analog";
             control_method[1] = "Mouse";
             control_method[2] = "Keyboard";
