@@ -123,10 +123,7 @@ namespace GarveNo
             get { return blendMode; }
         }
     }
-}
 
-namespace GarveNo
-{
     /// <summary>
     /// Stores the vertices of one run of points, lines or triangles drawn in the same blend mode.
     /// Draw calls add to the current object, which is then drawn in one call with the primitives effect.
